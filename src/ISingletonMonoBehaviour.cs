@@ -1,0 +1,7 @@
+/// <summary>
+/// No access modifier, so this interface is internal to its assembly.
+/// </summary>
+interface ISingletonMonoBehaviour
+{
+	bool isSingletonObject {get; }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class RateUsScreen : MonoBehaviour {
+	public tk2dSprite boardSprite;
+
+	void Start()
+	{	
+		boardSprite.SetSprite(DataModule.currentLevel.gameGUISpriteCollectionData, "blank_board");
+
+		//offset for nicer rendering on specific levels
+		Vector2 boardPos = boardSprite.transform.localPosition;
+		boardPos.x += DataModule.currentLevel.blankBoardOffset.x;
+		boardPos.y += DataModule.currentLevel.blankBoardOffset.y;
+		boardSprite.transform.localPosition = boardPos;
+	}
+	
+	void Yes_Button()
+	{
+		AudioController.Play(DataModule.buttonSFXName);
+		// Unlike No, Yes neither hides this screen nor resets the game; only the answer is
+		// recorded before the store page opens.
+		DataModule.Instance().FinishedRateUs(true);
+		Application.OpenURL("market://details?id=com.example.app.runnergame");
+	}
+
+	void No_Button()
+	{
+		AudioController.Play(DataModule.buttonSFXName);
+		DataModule.Instance().FinishedRateUs(false);
+		MenuManager.Instance.HideRateUs();
+		GameManager.Instance.Reset(false);
+	}
+}

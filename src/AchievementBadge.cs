@@ -26,7 +26,7 @@ public class AchievementBadge : MonoBehaviour {
 
         // Text placement depends on the type. Apples text is drawn at double scale. Other types
         // keep the previous placement.
-        if (achievement.type == AchievementType.CharacterMeters) {
+        if (achievement.type == AchievementType.MetersRan) {
             onIconText.transform.localPosition = new Vector3(0, - 2.5f, 0);
             onIconText.transform.localScale = Vector3.one;
         }

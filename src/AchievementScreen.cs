@@ -92,7 +92,7 @@ public class AchievementScreen : MonoBehaviour
 			int colIndex = i % numCols;
 			
 			// find the position for centering
-			float x = UtilityFunctions.GetSpreadXPositionFromCentre(badgeWidth, colIndex, numCols);
+			float x = UtilityFunctions.GetSpreadXPositionFromCentre(badgeWidth, colIndex, numCols, 0);
 			float y = startY - rowIndex * badgeHeight;
 			
 			// create a badge

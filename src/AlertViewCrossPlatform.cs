@@ -31,6 +31,7 @@ public class AlertViewCrossPlatform{
 
     public void ShowAlertView(string title, string message, string [] buttons)
     {
+        NativeAlert.Show(title, message, buttons, AlertButtonClickedEvent_IOS);
     }
 
     public void AlertButtonClickedEvent_IOS(string button)

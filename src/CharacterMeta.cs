@@ -49,8 +49,8 @@ public class CharacterMeta : ScriptableObject {
 		// handle initial state
 		if (initialState == CharacterState.ComingSoon) {
 			characterState = CharacterState.ComingSoon;
-		} else if (initialState == CharacterState.Unlocked) {
-			// Unlocked in the asset means free, so it maps to the Available runtime state without
+		} else if (initialState == CharacterState.Available) {
+			// Available in the asset means free, so it maps to the Available runtime state without
 			// consulting saves.
 			characterState = CharacterState.Available;
 		} else {

@@ -33,7 +33,7 @@ public class HighDistanceMarker : MonoBehaviour {
 
         // On menus, unpurchased levels hide both texts. The else branch re-enables them because
         // the board may be reused across levels.
-        if (inGame == false && levelMeta.levelState != LevelState.Purchased) {        // if we're not purchased, then we don't show high distances at all
+        if (inGame == false && levelMeta.levelState != LevelState.Available) {        // if we're not purchased, then we don't show high distances at all
             this.yourBestTextMesh.gameObject.SetActive(false);
             this.titleTextMesh.gameObject.SetActive(false);
         } else {

@@ -57,9 +57,9 @@ public class LevelMeta : ScriptableObject
 			iapProductID = iapProductIDApple;
 		}
 
-		// Plain uses an empty prefix, so its keys stay the unprefixed ones. Other levels get keys
+		// Candyland uses an empty prefix, so its keys stay the unprefixed ones. Other levels get keys
 		// such as "Desert_highScoreTag".
-		if (levelType == LevelType.Plain)
+		if (levelType == LevelType.Candyland)
 		{
 			saveTagPrefix = string.Empty;
 		}

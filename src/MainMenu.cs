@@ -302,10 +302,10 @@ public class MainMenu : MonoBehaviour {
     /// Both the level and the character must be unlocked. Otherwise the tap is ignored silently.
     /// </summary>
     public void PlayLevel() {
-        if (currentLevelMeta.levelState != LevelState.Unlocked) {
+        if (currentLevelMeta.levelState != LevelState.Available) {
             return;
         }
-        if (currentCharacterMeta.characterState != CharacterState.Unlocked) {
+        if (currentCharacterMeta.characterState != CharacterState.Available) {
             return;
         }
 
@@ -391,7 +391,7 @@ public class MainMenu : MonoBehaviour {
                 text.text = Language.Get("MENU_BUTTON_BUY");
             }
         }
-        else if (currentLevelMeta.levelState == LevelState.Unlocked) {
+        else if (currentLevelMeta.levelState == LevelState.Available) {
             runButton.gameObject.SetActive(true);
             comingSoonButton.gameObject.SetActive(false);
             buyButton.gameObject.SetActive(false);
@@ -442,7 +442,7 @@ public class MainMenu : MonoBehaviour {
                 text.text = Language.Get("MENU_BUTTON_BUY");
             }
         }
-        else if (currentCharacterMeta.characterState == CharacterState.Unlocked) {
+        else if (currentCharacterMeta.characterState == CharacterState.Available) {
             chooseCharacterButton.gameObject.SetActive(true);
             comingSoonButton.gameObject.SetActive(false);
             buyButton.gameObject.SetActive(false);

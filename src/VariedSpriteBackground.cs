@@ -51,7 +51,7 @@ public class VariedSpriteBackground : MonoBehaviour {
         // scrolling starts.
         int count = 6;
 
-        if(backgroundType == BackroundType.Mountains){
+        if(backgroundType == BackroundType.BackMountains){
             count = DataModule.currentLevel.levelType == LevelType.InSpace ? 1 : 10;
         }
         if(backgroundType == BackroundType.FrontMountains){
@@ -183,7 +183,7 @@ public class VariedSpriteBackground : MonoBehaviour {
         }
 
         // Desert mountains alternate between ids 0–4 and 5–6 and ignore the random pick above.
-        if(backgroundType == BackroundType.Mountains && DataModule.currentLevel.levelType == LevelType.Desert){
+        if(backgroundType == BackroundType.BackMountains && DataModule.currentLevel.levelType == LevelType.Desert){
             if(lastWasPalmTrees) 
                 spriteIdForSprite = UnityEngine.Random.Range(0,5);
             else

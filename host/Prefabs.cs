@@ -1,0 +1,146 @@
+// The host's prefabs: what the scripts instantiate, built in code as assets and registered under the paths the data names.
+using UnityEngine;
+using UnityEngine.UI;
+using static Build;
+
+static class Prefabs
+{
+	public static GameObject Platform, Apple, PageDot, Badge, AppleEffect, DateEffect;
+	public static GameObject NormalMinion, SkittleMinion, BouncingMinion, SpiderMinion;
+	public static GameObject BubblePickup, MagnetPickup, MultiplierPickup, DatePickup;
+
+	public static void BuildAll()
+	{
+		EngineLoop.CreatingAssets = true;
+		Platform = MakePlatform();
+		Apple = MakeApple();
+		PageDot = Sprite(null, "PageDot", Art.Menu, "menu_indicator_off").gameObject;
+		Badge = MakeBadge();
+		AppleEffect = Anim(null, "AppleEffect").gameObject;
+		DateEffect = Anim(null, "DateEffect").gameObject;
+		NormalMinion = Register("Prefabs/Minions/Normal", MakeMinion("NormalMinion", EnemyType.Minion_Normal, Vector3.zero, true));
+		SkittleMinion = Register("Prefabs/Minions/Skittle", MakeMinion("SkittleMinion", EnemyType.Minion_Skittle, new Vector3(-150, -400, 0), false));
+		BouncingMinion = Register("Prefabs/Minions/Bouncing", MakeMinion("BouncingMinion", EnemyType.Minion_Bouncing, Vector3.zero, false));
+		SpiderMinion = Register("Prefabs/Minions/Spider", MakeMinion("SpiderMinion", EnemyType.Minion_Spider, Vector3.zero, false));
+		BubblePickup = MakePickup("BubblePickup");
+		MagnetPickup = MakePickup("MagnetPickup");
+		MultiplierPickup = MakePickup("MultiplierPickup");
+		DatePickup = MakePickup("MegaDatePickup");
+		foreach (string level in new[] { "Candyland", "Desert", "Space" })
+		{
+			Art.Gui(level);
+			Art.Blocks(level);
+			int mountains = level == "Desert" ? 7 : 2;
+			Register("Prefabs/" + level + "/BackMountains", Background(level, "BackMountains", mountains));
+			Register("Prefabs/" + level + "/FrontMountains", Background(level, "FrontMountains", 2));
+			Register("Prefabs/" + level + "/Hills", Background(level, "Hills", 5));
+			Register("Prefabs/" + level + "/Clouds", Background(level, "Clouds", 3));
+			Register("Prefabs/" + level + "/Sun", Sprite(null, "Sun", Art.Menu, "sun").gameObject);
+			tk2dTiledSprite sky = Obj("TiledSky", null).AddComponent<tk2dTiledSprite>();
+			sky.SetSprite(Art.Menu, "sky");
+			sky.dimensions = new Vector2(10, 32);
+			Register("Prefabs/" + level + "/TiledSky", sky.gameObject);
+		}
+		foreach (string character in new[] { "Mellero", "Obaid", "Shamma" })
+			Register("Prefabs/Characters/" + character, MakeCharacterSprite(character));
+		EngineLoop.CreatingAssets = false;
+	}
+
+	static GameObject Register(string path, GameObject prefab)
+	{
+		Resources.Register(path, prefab);
+		return prefab;
+	}
+
+	// Root at the bottom-left corner; tiles under FrontSpriteHolder; colliders are unit boxes sized by their scale.
+	public static GameObject MakePlatform()
+	{
+		GameObject root = Obj("Platform", null);
+		Platform p = root.AddComponent<Platform>();
+		Transform holder = Obj("FrontSpriteHolder", root.transform).transform;
+		p.frontSpriteObject = Sprite(holder, "FrontSprite", Art.Blocks("Candyland"), "middleblock_1").gameObject;
+		p.normalCubeCollider = Box(Obj("NormalCube", root.transform), Vector3.zero, Vector3.one, false);
+		p.aboveCubeCollider = Box(Obj("AboveCube", root.transform), Vector3.zero, Vector3.one, true);
+		p.aboveCubeCollider.gameObject.tag = "AbovePlatform";
+		p.inCubeCollider = Box(Obj("InCube", root.transform), Vector3.zero, Vector3.one, true);
+		p.inCubeCollider.gameObject.tag = "InPlatform";
+		p.lakeTriggerCollider = Box(Obj("LakeTrigger", root.transform), Vector3.zero, Vector3.one, true);
+		p.lakeTriggerCollider.gameObject.tag = "Lake";
+		p.objectHolder = Obj("ObjectHolder", root.transform).transform;
+		return root;
+	}
+
+	// The fruit script sits on a child; the parent carries position and scale.
+	static GameObject MakeApple()
+	{
+		GameObject root = Obj("Apple", null);
+		GameObject child = Obj("Fruit", root.transform);
+		child.tag = "Apple";
+		ApplePickup apple = child.AddComponent<ApplePickup>();
+		apple.sprite = child.AddComponent<tk2dSprite>();
+		apple.sprite.SetSprite(Art.Fruit, "fruit_0");
+		Box(child, Vector3.zero, new Vector3(80, 80, 50), true);
+		return root;
+	}
+
+	static GameObject MakePickup(string tag)
+	{
+		tk2dSprite s = Sprite(null, tag, Art.Menu, "button_bg");
+		s.gameObject.tag = tag;
+		Box(s.gameObject, Vector3.zero, new Vector3(120, 120, 50), true);
+		return s.gameObject;
+	}
+
+	// Minions stand on their feet: the box rises from the transform. The trigger child passes player contact on.
+	static GameObject MakeMinion(string name, EnemyType type, Vector3 moveSpeed, bool flies)
+	{
+		GameObject root = Obj(name, null);
+		root.tag = "Enemy";
+		root.layer = LayerMask.NameToLayer("Enemy");
+		CharacterController cc = root.AddComponent<CharacterController>();
+		cc.center = new Vector3(0, 60, 0);
+		cc.height = 120;
+		cc.radius = 50;
+		Box(root, new Vector3(0, 60, 0), new Vector3(100, 120, 50), false);
+		root.AddComponent<Animator>();
+		root.AddComponent<Rigidbody>();
+		Enemy enemy = root.AddComponent<Enemy>();
+		enemy.myType = type;
+		enemy.moveSpeed = moveSpeed;
+		enemy.flysWhenDies = flies;
+		enemy.activateSoundName = "Candyland Minion_Obstacle Activate";
+		GameObject trigger = Obj("Trigger", root.transform);
+		Box(trigger, new Vector3(0, 60, 0), new Vector3(100, 120, 50), true);
+		trigger.AddComponent<SpiderTrigger>();
+		return root;
+	}
+
+	static GameObject Background(string level, string layer, int count)
+	{
+		return Sprite(null, layer, Art.Layer(level, layer, count), layer.ToLower() + "_0").gameObject;
+	}
+
+	static GameObject MakeCharacterSprite(string character)
+	{
+		GameObject go = Obj(character + "Sprite", null);
+		go.AddComponent<Animator>();
+		go.AddComponent<SpriteRenderer>().sprite = new Sprite(character.ToLower(), new Vector2(200, 200));
+		go.AddComponent<Blinker>();
+		return go;
+	}
+
+	static GameObject MakeBadge()
+	{
+		GameObject root = Obj("AchievementBadge", null);
+		AchievementBadge badge = root.AddComponent<AchievementBadge>();
+		tk2dUIItem view = root.AddComponent<tk2dUIItem>();
+		view.sendMessageTarget = root;
+		view.SendMessageOnClickMethodName = "View_Btn";
+		badge.onUpSprite = Sprite(root.transform, "Up", Art.Badges, "distance_blank");
+		badge.onDownSprite = Sprite(root.transform, "Down", Art.Badges, "distance_blank");
+		badge.titleText = Label(root.transform, "Title", null, 0, -150);
+		badge.onIconText = Label(root.transform, "IconText");
+		badge.onIconTextOutline = badge.onIconText.gameObject.AddComponent<Outline>();
+		return root;
+	}
+}

@@ -1,0 +1,72 @@
+// Stand-in for Unity's engine: Animator (parameters and state kept for display), Sprite, SpriteRenderer,
+// and UnityEngine.UI's Text and Outline as plain components.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum HorizontalWrapMode { Wrap, Overflow }
+
+	public sealed class Animator : Behaviour
+	{
+		Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
+		HashSet<string> m_triggers = new HashSet<string>();
+
+		public float speed = 1f;
+		public string state { get; private set; } = "";
+		public IReadOnlyDictionary<string, bool> bools => m_bools;
+
+		public void SetTrigger(string name) { m_triggers.Add(name); state = name; }
+		public void ResetTrigger(string name) { m_triggers.Remove(name); }
+		public void SetBool(string name, bool value) { m_bools[name] = value; }
+		public bool GetBool(string name) => m_bools.TryGetValue(name, out var v) && v;
+		public void Play(string stateName) { state = stateName; }
+
+		protected internal override void OnCloned()
+		{
+			m_bools = new Dictionary<string, bool>(m_bools);
+			m_triggers = new HashSet<string>(m_triggers);
+		}
+	}
+
+	public class Sprite : Object
+	{
+		public Sprite(string name, Vector2 size)
+		{
+			this.name = name;
+			bounds = new Bounds(Vector3.zero, new Vector3(size.x, size.y, 0f));
+		}
+
+		public Bounds bounds { get; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled { get; set; } = true;
+	}
+
+	public sealed class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Text : Behaviour
+	{
+		public string text { get; set; } = "";
+		public Color color { get; set; } = new Color(50f / 255f, 50f / 255f, 50f / 255f, 1f);
+		public int fontSize { get; set; } = 14;
+		public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
+		public HorizontalWrapMode horizontalOverflow { get; set; } = HorizontalWrapMode.Wrap;
+		public float preferredWidth => (text ?? "").Length * fontSize * 0.5f;
+	}
+
+	public class Outline : Behaviour
+	{
+		public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
+		public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
+	}
+}

@@ -34,7 +34,7 @@ static class MenuScene
 		menu.purchasingCover = Obj("PurchasingCover", t);
 
 		menu.optionsButton = Button(t, "Options", "Options_Button", m).gameObject.AddComponent<tk2dUIUpDownButton>();
-		menu.youTubeButton = Button(t, "Videos", "YouTube_Btn", m, 0, 0, "MENU_VIDEOS").gameObject.AddComponent<tk2dUIUpDownButton>();
+		menu.youTubeButton = Button(t, "Videos", "YouTube_Btn", m).gameObject.AddComponent<tk2dUIUpDownButton>();
 		menu.navLeftButton = Button(t, "NavLeft", "NavLeft_Button", m, 0, -100);
 		menu.navRightButton = Button(t, "NavRight", "NavRight_Button", m, 0, -100);
 		menu.navLeftButton.GetComponentInChildren<tk2dSprite>().SetSprite("menu_back_button");
@@ -73,11 +73,10 @@ static class MenuScene
 		options.mainMenu = menu;
 		options.titleText = Label(o.transform, "Title", "OPTIONS_TITLE", 0, 400);
 		options.optionsToggles = Toggles(o.transform, true);
-		options.restorePurchasesButton = Button(o.transform, "RestorePurchases", "RestorePurchases_Btn", o, 300, -300, "OPTIONS_RESTORE_PURCHASES").gameObject;
-		Button(o.transform, "ClearData", "ClearData_Btn", o, -300, -300, "OPTIONS_CLEAR_DATA");
+		options.restorePurchasesButton = Button(o.transform, "RestorePurchases", "RestorePurchases_Btn", o, 300, -300).gameObject;
+		Button(o.transform, "ClearData", "ClearData_Btn", o, -300, -300);
 		options.closeButton = Button(o.transform, "Back", "Back_Btn", o, 0, 400).gameObject;
 		options.langugeToggle = Toggle(o.transform, "Language", "Language_Btn", o, 0, 400);
-		Label(options.langugeToggle.transform, "Label", "OPTIONS_LANGUAGE");
 		options.languageButton = options.langugeToggle.gameObject;
 		options.regularHUDCanvas = canvas;
 		options.level2MenuCanvas = optionsCanvas;

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -26,8 +27,14 @@ public sealed class Play : IDisposable
 	public void Start(RuntimePlatform platform = RuntimePlatform.Android)
 	{
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
+		Type[] types = typeof(DataModule).Assembly.GetTypes();
+		foreach (Type type in types)
+			if (!type.ContainsGenericParameters)
+				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+		// Static constructors run again below, as in a new process; the frame event starts with no listeners.
+		typeof(EngineLoop).GetField("Tick", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		EngineLoop.ResetAll();
-		foreach (Type type in typeof(DataModule).Assembly.GetTypes())
+		foreach (Type type in types)
 		{
 			if (type.Namespace != null && type.Namespace.StartsWith("UnityEngine") || type.ContainsGenericParameters)
 				continue;

@@ -1,6 +1,7 @@
 // Test helpers: each test starts the game as a fresh program would, with its own save folder, and plays it through
 // the host's session without waiting for the clock.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -23,30 +24,34 @@ public sealed class Play : IDisposable
 		Start(platform);
 	}
 
+	// The static fields of the game and its stand-ins as a new process has them, taken before the first start.
+	static Dictionary<FieldInfo, object> fresh;
+
 	// A new start of the program: static state as a fresh process has it, the same save folder.
 	public void Start(RuntimePlatform platform = RuntimePlatform.Android)
 	{
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
-		Type[] types = typeof(DataModule).Assembly.GetTypes();
-		foreach (Type type in types)
-			if (!type.ContainsGenericParameters)
-				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
-		// Static constructors run again below, as in a new process; the frame event starts with no listeners.
-		typeof(EngineLoop).GetField("Tick", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		EngineLoop.ResetAll();
-		foreach (Type type in types)
+		if (fresh == null)
 		{
-			if (type.Namespace != null && type.Namespace.StartsWith("UnityEngine") || type.ContainsGenericParameters)
-				continue;
-			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			fresh = new Dictionary<FieldInfo, object>();
+			foreach (Type type in typeof(DataModule).Assembly.GetTypes())
 			{
-				if (!f.IsLiteral && !f.IsInitOnly)
-					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				else if (f.IsInitOnly && f.GetValue(null) is System.Collections.IEnumerable && f.FieldType.GetMethod("Clear", Type.EmptyTypes) != null)
-					f.FieldType.GetMethod("Clear", Type.EmptyTypes).Invoke(f.GetValue(null), null);
+				if (type.Namespace != null && type.Namespace.StartsWith("UnityEngine") || type.ContainsGenericParameters)
+					continue;
+				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral)
+						fresh[f] = f.GetValue(null);
 			}
-			if (type.TypeInitializer != null)
-				type.TypeInitializer.Invoke(null, null);
+		}
+		foreach (KeyValuePair<FieldInfo, object> field in fresh)
+		{
+			if (!field.Key.IsInitOnly)
+				field.Key.SetValue(null, field.Value);
+			MethodInfo clear = field.Value == null ? null : field.Value.GetType().GetMethod("Clear", Type.EmptyTypes);
+			if (clear != null)
+				clear.Invoke(field.Value, null);
 		}
 		output.GetStringBuilder().Clear();
 		Game = new Session(platform, false);

@@ -655,6 +655,37 @@ public class GameTests
 		}
 	}
 
+	// Rule: once the fruit saved from earlier runs covers the cost, continuing for fruit spends the cost and keeps the
+	// distance.
+	[Fact]
+	public void Rule_ContinueForFruitSpendsTheCostAndKeepsTheDistance()
+	{
+		using var p = new Play();
+		TutorialOff(p);
+		p.StartRun();
+		for (int play = 0; play < 12; play++)
+		{
+			ToContinueScreen(p);
+			int cost = int.Parse(Regex.Match(p.Look(), @"text Cost: (\d+)").Groups[1].Value);
+			if (DataModule.totalApples >= cost)
+			{
+				int fruit = DataModule.totalApples, distance = Gm.distance;
+				p.Tap("UseFruit_Button");
+				Assert.True(Until(p, () => Gm.gameState == GameState.Normal, 3));
+				Assert.Equal(fruit - cost, DataModule.totalApples);
+				p.Wait(0.5f);
+				Assert.InRange(Gm.distance, distance, distance + 10);
+				return;
+			}
+			p.Tap("No_Button");
+			Assert.True(Until(p, () => MenuManager.Instance.resultsScreenHolder.buttonHolder.localPosition.y > 36, 10));
+			p.Tap("Restart_Btn");
+			if (Showing("RateUs"))
+				p.Tap("No_Button");
+		}
+		Assert.Fail("the fruit never covered the cost");
+	}
+
 	// Rule: the rate-us prompt is due at 5 plays; No asks again 5 plays later; Yes never again; kept over a restart.
 	[Fact]
 	public void Rule_RateUsTiming()

@@ -10,8 +10,6 @@ public class FingerDownEvent
 
 public class FingerUpEvent
 {
-	public FingerUpEvent(Vector2 position) { Position = position; }
-	public Vector2 Position { get; private set; }
 }
 
 public class SwipeGesture
@@ -43,7 +41,7 @@ public class FingerGestures
 	public static void Up(Vector2 position)
 	{
 		lastPosition = position;
-		Send("OnFingerUp", new FingerUpEvent(position));
+		Send("OnFingerUp", new FingerUpEvent());
 		if (!fingerDown) return;
 		fingerDown = false;
 		Vector2 d = position - downPosition;
@@ -60,6 +58,6 @@ public class FingerGestures
 		var seen = new HashSet<GameObject>();
 		foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
 			if (b != null && seen.Add(b.gameObject))
-				b.gameObject.SendMessage(message, e, SendMessageOptions.DontRequireReceiver);
+				b.gameObject.SendMessage(message, e);
 	}
 }

@@ -13,7 +13,6 @@ namespace Prime31
 		public static event Action<string, string> submitScoreFailedEvent;
 
 		internal static void AuthenticationSucceeded(string userId) { if (authenticationSucceededEvent != null) authenticationSucceededEvent(userId); }
-		internal static void AuthenticationFailed(string error) { if (authenticationFailedEvent != null) authenticationFailedEvent(error); }
 		internal static void SubmitScoreSucceeded(string board, Dictionary<string, object> data) { if (submitScoreSucceededEvent != null) submitScoreSucceededEvent(board, data); }
 		internal static void SubmitScoreFailed(string board, string error) { if (submitScoreFailedEvent != null) submitScoreFailedEvent(board, error); }
 	}

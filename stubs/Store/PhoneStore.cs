@@ -11,7 +11,7 @@ public static class PhoneStore
 		public string id, title, description, price, currencySymbol;
 	}
 
-	public const string NotPaidError = "payment not completed";
+	private const string NotPaidError = "payment not completed";
 
 	private static readonly HashSet<string> paymentsReady = new HashSet<string>();
 	private static readonly List<string> bought = new List<string>();

@@ -14,7 +14,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-		public static bool isEditor => false;
 
 		public static string persistentDataPath
 		{
@@ -37,10 +36,8 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction { }
-
 	// Progress 0, 0.3, 0.6, 0.9 on the frames after the call, then done; the scene loads at the end of that frame.
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		internal readonly string m_scene;
 		int m_steps;
@@ -58,9 +55,6 @@ namespace UnityEngine
 		static float s_timeScale = 1f;
 		public static float deltaTime { get; internal set; }
 		public static float smoothDeltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
-		public static float time => (float)EngineLoop.s_time;
-		public static int frameCount { get; internal set; }
 		public static float timeScale { get => s_timeScale; set => s_timeScale = value < 0f ? 0f : value; }
 	}
 

@@ -26,7 +26,7 @@ namespace UnityEngine
 		static MonoBehaviour[] s_buffer = new MonoBehaviour[256];
 		static bool s_dirty;
 
-		sealed class PendingInvoke { public MonoBehaviour b; public string name; public double due; public bool cancelled; }
+		sealed class PendingInvoke { public MonoBehaviour b; public string name; public double due; }
 		static readonly List<PendingInvoke> s_invokes = new List<PendingInvoke>();
 		static readonly List<PendingInvoke> s_firing = new List<PendingInvoke>();
 
@@ -38,10 +38,8 @@ namespace UnityEngine
 
 		public static void Step(float dt)
 		{
-			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = Time.smoothDeltaTime = dt * Time.timeScale;
 			s_time += Time.deltaTime;
-			Time.frameCount++;
 			Input.AdvanceFrame();
 
 			RunStarts();
@@ -112,8 +110,7 @@ namespace UnityEngine
 			PhysicsWorld.Clear();
 			s_time = 0;
 			Time.timeScale = 1f;
-			Time.frameCount = 0;
-			Time.deltaTime = Time.smoothDeltaTime = Time.unscaledDeltaTime = 0f;
+			Time.deltaTime = Time.smoothDeltaTime = 0f;
 			Application.platform = RuntimePlatform.Android;
 			Random.InitState(1);
 			ExceptionCount = 0;
@@ -232,7 +229,7 @@ namespace UnityEngine
 			for (int i = 0; i < s_firing.Count; i++)
 			{
 				var p = s_firing[i];
-				if (p.cancelled || p.b.m_destroyed) continue;
+				if (p.b.m_destroyed) continue;
 				var target = p.b.Msgs.Find(p.name);
 				if (target == null || target.Zero == null)
 				{
@@ -278,20 +275,6 @@ namespace UnityEngine
 		internal static void AddInvoke(MonoBehaviour b, string name, float delay)
 		{
 			s_invokes.Add(new PendingInvoke { b = b, name = name, due = s_time + delay });
-		}
-
-		internal static void CancelInvokes(MonoBehaviour b, string name)
-		{
-			foreach (var p in s_firing)
-				if (ReferenceEquals(p.b, b) && (name == null || p.name == name)) p.cancelled = true;
-			s_invokes.RemoveAll(p => ReferenceEquals(p.b, b) && (name == null || p.name == name));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour b, string name)
-		{
-			foreach (var p in s_invokes)
-				if (ReferenceEquals(p.b, b) && !p.cancelled && (name == null || p.name == name)) return true;
-			return false;
 		}
 
 		// ---- Destroy ----

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> m_components = new List<Component>(4);
@@ -70,22 +68,6 @@ namespace UnityEngine
 			return default;
 		}
 
-		public Component GetComponent(Type type)
-		{
-			var comps = m_components;
-			for (int i = 0; i < comps.Count; i++)
-				if (type.IsInstanceOfType(comps[i])) return comps[i];
-			return null;
-		}
-
-		public T[] GetComponents<T>()
-		{
-			var result = new List<T>();
-			foreach (var c in m_components)
-				if (c is T t) result.Add(t);
-			return result.ToArray();
-		}
-
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
 			var all = GetComponentsInChildren<T>(includeInactive);
@@ -108,17 +90,12 @@ namespace UnityEngine
 				Collect(child.m_go, includeInactive || child.m_go.m_activeSelf, includeInactive, result);
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver)
+		public void SendMessage(string methodName, object value = null)
 		{
-			bool received = false;
-			if (!m_destroyed && activeInHierarchy)
-			{
-				var comps = m_components.ToArray();
-				foreach (var c in comps)
-					if (c is MonoBehaviour b && !b.m_destroyed && Messages.Send(b, methodName, value)) received = true;
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			if (m_destroyed || !activeInHierarchy) return;
+			var comps = m_components.ToArray();
+			foreach (var c in comps)
+				if (c is MonoBehaviour b && !b.m_destroyed) Messages.Send(b, methodName, value);
 		}
 
 		public static GameObject Find(string name)
@@ -151,16 +128,11 @@ namespace UnityEngine
 
 		public GameObject gameObject => m_go;
 		public Transform transform => m_go.m_transform;
-		public string tag { get => m_go.tag; set => m_go.tag = value; }
 		public override string name { get => m_go.name; set => m_go.name = value; }
 
 		public T GetComponent<T>() => m_go.GetComponent<T>();
-		public Component GetComponent(Type type) => m_go.GetComponent(type);
-		public T[] GetComponents<T>() => m_go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => m_go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_go.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver) =>
-			m_go.SendMessage(methodName, value, options);
 
 		// Called on each component made by Instantiate, after its references were remapped.
 		protected internal virtual void OnCloned() { }
@@ -191,8 +163,5 @@ namespace UnityEngine
 		internal override void ResetBookkeeping() { m_awoken = m_started = m_enabledCalled = false; }
 
 		public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time);
-		public void CancelInvoke() => EngineLoop.CancelInvokes(this, null);
-		public void CancelInvoke(string methodName) => EngineLoop.CancelInvokes(this, methodName);
-		public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
 	}
 }

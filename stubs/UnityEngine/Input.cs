@@ -6,9 +6,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -67,7 +65,7 @@ namespace UnityEngine
 		public static Touch GetTouch(int index)
 		{
 			if (!s_active || index != 0) throw new System.ArgumentException("Index out of bounds.");
-			return new Touch { fingerId = 0, position = s_pos, deltaPosition = s_delta, phase = s_phase };
+			return new Touch { position = s_pos, phase = s_phase };
 		}
 
 		public static Vector3 mousePosition => new Vector3(s_pos.x, s_pos.y, 0f);

@@ -23,7 +23,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => !IsNull(o);
 
 		public override bool Equals(object other)
 		{
@@ -33,11 +32,9 @@ namespace UnityEngine
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
-		public static Object Instantiate(Object original) => Cloner.Clone(original);
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
 
 		public static void Destroy(Object obj, float t = 0f) => EngineLoop.ScheduleDestroy(obj, t);
-		public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
@@ -54,17 +51,10 @@ namespace UnityEngine
 			}
 			return result.ToArray();
 		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			var all = FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
-		}
 	}
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 		public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
 	}
 

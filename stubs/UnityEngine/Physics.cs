@@ -38,8 +38,6 @@ namespace UnityEngine
 			s_ignore[layer1 * 32 + layer2] = ignore;
 			s_ignore[layer2 * 32 + layer1] = ignore;
 		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => s_ignore[layer1 * 32 + layer2];
 	}
 
 	public class Collider : Component
@@ -75,19 +73,6 @@ namespace UnityEngine
 			float cx = p.x + s.x * c.x, cy = p.y + s.y * c.y;
 			float hx = Math.Abs(s.x) * z.x * 0.5f, hy = Math.Abs(s.y) * z.y * 0.5f;
 			minX = cx - hx; maxX = cx + hx; minY = cy - hy; maxY = cy + hy;
-		}
-
-		public Rigidbody attachedRigidbody
-		{
-			get
-			{
-				for (var t = transform; t != null; t = t.m_parent)
-				{
-					var rb = t.m_go.GetComponent<Rigidbody>();
-					if (rb != null) return rb;
-				}
-				return null;
-			}
 		}
 	}
 
@@ -174,11 +159,8 @@ namespace UnityEngine
 	{
 		public float mass = 1f;
 		public bool useGravity;
-		public bool isKinematic;
 		public RigidbodyConstraints constraints;
-		public Vector3 velocity;
-		public Vector3 angularVelocity;
-		Vector3 m_accel, m_dv, m_angAccel, m_angDv;
+		Vector3 velocity, angularVelocity, m_accel, m_dv, m_angAccel, m_angDv;
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
@@ -206,7 +188,6 @@ namespace UnityEngine
 
 		internal void Integrate(float dt)
 		{
-			if (isKinematic) { m_accel = m_dv = m_angAccel = m_angDv = Vector3.zero; return; }
 			velocity += m_accel * dt + m_dv;
 			if (useGravity) velocity += Physics.gravity * dt;
 			angularVelocity += m_angAccel * dt + m_angDv;
@@ -222,7 +203,7 @@ namespace UnityEngine
 			if (dt <= 0f) return;
 			var t = transform;
 			if (velocity != Vector3.zero) t.position = t.position + velocity * dt;
-			if (angularVelocity != Vector3.zero) t.localEulerAngles = t.m_localEuler + angularVelocity * (Mathf.Rad2Deg * dt);
+			if (angularVelocity != Vector3.zero) t.m_localEuler += angularVelocity * (180f / (float)Math.PI * dt);
 		}
 	}
 

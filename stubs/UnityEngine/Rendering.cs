@@ -10,22 +10,18 @@ namespace UnityEngine
 	public sealed class Animator : Behaviour
 	{
 		Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
-		HashSet<string> m_triggers = new HashSet<string>();
 
 		public float speed = 1f;
 		public string state { get; private set; } = "";
 		public IReadOnlyDictionary<string, bool> bools => m_bools;
 
-		public void SetTrigger(string name) { m_triggers.Add(name); state = name; }
-		public void ResetTrigger(string name) { m_triggers.Remove(name); }
+		public void SetTrigger(string name) { state = name; }
 		public void SetBool(string name, bool value) { m_bools[name] = value; }
-		public bool GetBool(string name) => m_bools.TryGetValue(name, out var v) && v;
 		public void Play(string stateName) { state = stateName; }
 
 		protected internal override void OnCloned()
 		{
 			m_bools = new Dictionary<string, bool>(m_bools);
-			m_triggers = new HashSet<string>(m_triggers);
 		}
 	}
 
@@ -48,7 +44,6 @@ namespace UnityEngine
 	public sealed class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 }
 

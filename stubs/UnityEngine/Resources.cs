@@ -23,8 +23,6 @@ namespace UnityEngine
 			s_cache.Clear();
 		}
 
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
-
 		public static Object Load(string path)
 		{
 			if (s_registered.TryGetValue(path, out var asset)) return asset;

@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
 		public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
-		public Vector3 localEulerAngles { get => m_localEuler; set => m_localEuler = value; }
 
 		public Vector3 position
 		{
@@ -60,25 +59,22 @@ namespace UnityEngine
 
 		static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
+		// Keeps world position, scale and angles, as Unity does.
 		public Transform parent
 		{
 			get => m_parent;
-			set => SetParent(value, true);
-		}
-
-		public void SetParent(Transform p, bool worldPositionStays = true)
-		{
-			if (p == m_parent) return;
-			for (var a = p; a != null; a = a.m_parent)
-				if (a == this) { Debug.LogError("Cannot make " + name + " a child of itself"); return; }
-
-			bool wasActive = m_go.activeInHierarchy;
-			Vector3 pos = position, scale = lossyScale, euler = eulerAngles;
-			m_parent?.m_children.Remove(this);
-			m_parent = p;
-			p?.m_children.Add(this);
-			if (worldPositionStays)
+			set
 			{
+				var p = value;
+				if (p == m_parent) return;
+				for (var a = p; a != null; a = a.m_parent)
+					if (a == this) { Debug.LogError("Cannot make " + name + " a child of itself"); return; }
+
+				bool wasActive = m_go.activeInHierarchy;
+				Vector3 pos = position, scale = lossyScale, euler = eulerAngles;
+				m_parent?.m_children.Remove(this);
+				m_parent = p;
+				p?.m_children.Add(this);
 				position = pos;
 				if (p == null) m_localScale = scale;
 				else
@@ -87,13 +83,8 @@ namespace UnityEngine
 					m_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 				}
 				eulerAngles = euler;
+				if (m_go.activeInHierarchy != wasActive) Lifecycle.RefreshSubtree(m_go);
 			}
-			if (m_go.activeInHierarchy != wasActive) Lifecycle.RefreshSubtree(m_go);
-		}
-
-		public Transform root
-		{
-			get { var t = this; while (t.m_parent != null) t = t.m_parent; return t; }
 		}
 
 		public int childCount => m_children.Count;

@@ -82,5 +82,6 @@ public sealed class Play : IDisposable
 	{
 		Console.SetOut(console);
 		try { Directory.Delete(SaveDir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+		Assert.True(EngineLoop.ExceptionCount == 0, "a script threw:\n" + Output);
 	}
 }

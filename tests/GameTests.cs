@@ -17,6 +17,16 @@ public class GameTests
 		p.Tap("Back_Btn");
 	}
 
+	// A run without the tutorial, past the start sequence.
+	static Play NormalRun()
+	{
+		Play p = new Play();
+		TutorialOff(p);
+		p.StartRun();
+		Assert.True(Until(p, () => Gm.gameState == GameState.Normal, 5));
+		return p;
+	}
+
 	static bool Until(Play p, Func<bool> done, float seconds)
 	{
 		for (int i = 0; i < seconds * 60 && !done(); i++)
@@ -136,10 +146,7 @@ public class GameTests
 	[Fact]
 	public void G2_PlatformsStreamWithLakesFloatersAndDesertGaps()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
-		Assert.True(Until(p, () => Gm.gameState == GameState.Normal, 5));
+		using var p = NormalRun();
 		float startSpeed = Gm.gameSpeed;
 		Assert.True(Until(p, () => p.Output.Contains("[sound] Candyland Minion_Obstacle Bounce 4"), 20), "no lake bounce");
 		Assert.True(Until(p, () => Gm.playerMover.transform.position.y > -100, 1));
@@ -171,10 +178,7 @@ public class GameTests
 	[Fact]
 	public void G3_JumpDoubleJumpGlideLand()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
-		Assert.True(Until(p, () => Gm.gameState == GameState.Normal, 5));
+		using var p = NormalRun();
 		p.Clear();
 		p.Press();
 		Assert.Contains("mellero_jump", p.Look());
@@ -246,10 +250,7 @@ public class GameTests
 	[Fact]
 	public void G6_PowerUpsPickedUpInThePath()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
-		Assert.True(Until(p, () => Gm.gameState == GameState.Normal, 5));
+		using var p = NormalRun();
 		Assert.True(PickedUp(p, PlaceAhead(p, Gm.platformGenerator.bubblePickupPrefab)));
 		Assert.Contains("Bubble:  On=on", p.Look());
 		Assert.True(Until(p, () => Gm.playerMover.currentPowerUp == PowerUp.None, 6));
@@ -404,10 +405,7 @@ public class GameTests
 	[Fact]
 	public void G12_ContinueForADateKeepsTheDistanceUnaffordableFruitDoesNot()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
-		Assert.True(Until(p, () => Gm.gameState == GameState.Normal, 5));
+		using var p = NormalRun();
 		Assert.True(PickedUp(p, PlaceAhead(p, Gm.platformGenerator.megaDatePickupPrefab)));
 		ToContinueScreen(p);
 		int distance = Gm.distance;

@@ -141,6 +141,10 @@ public class Session
 			s.Append("animator ").Append(a.gameObject.name).Append(": ").Append(a.state);
 			foreach (var b in a.bools)
 				s.Append(' ').Append(b.Key).Append('=').Append(b.Value ? "on" : "off");
+			if (a.speed != 1)
+				s.Append(" speed=").Append(a.speed);
+			if (!a.enabled)
+				s.Append(" disabled");
 			Vector3 p = a.transform.position;
 			s.Append(" at (").Append(Mathf.RoundToInt(p.x)).Append(", ").Append(Mathf.RoundToInt(p.y)).Append(")\n");
 		}

@@ -111,10 +111,6 @@ static class GameScene
 		PlatformGenerator gen = go.AddComponent<PlatformGenerator>();
 		gen.platformPrefab = Prefabs.Platform;
 		gen.applePrefab = Prefabs.Apple;
-		gen.minionNormalPrefab = Prefabs.NormalMinion;
-		gen.minionSkittlePrefab = Prefabs.SkittleMinion;
-		gen.minionBouncingPrefab = Prefabs.BouncingMinion;
-		gen.minionSpiderPrefab = Prefabs.SpiderMinion;
 		gen.bubblePickupPrefab = Prefabs.BubblePickup;
 		gen.magnetPickupPrefab = Prefabs.MagnetPickup;
 		gen.multiplierPickupPrefab = Prefabs.MultiplierPickup;

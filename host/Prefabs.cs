@@ -6,7 +6,6 @@ using static Build;
 static class Prefabs
 {
 	public static GameObject Platform, Apple, PageDot, Badge, AppleEffect, DateEffect;
-	public static GameObject NormalMinion, SkittleMinion, BouncingMinion, SpiderMinion;
 	public static GameObject BubblePickup, MagnetPickup, MultiplierPickup, DatePickup;
 
 	public static void BuildAll()
@@ -18,10 +17,10 @@ static class Prefabs
 		Badge = MakeBadge();
 		AppleEffect = Anim(null, "AppleEffect").gameObject;
 		DateEffect = Anim(null, "DateEffect").gameObject;
-		NormalMinion = Register("Prefabs/Minions/Normal", MakeMinion("NormalMinion", EnemyType.Minion_Normal, Vector3.zero, true));
-		SkittleMinion = Register("Prefabs/Minions/Skittle", MakeMinion("SkittleMinion", EnemyType.Minion_Skittle, new Vector3(-150, -400, 0), false));
-		BouncingMinion = Register("Prefabs/Minions/Bouncing", MakeMinion("BouncingMinion", EnemyType.Minion_Bouncing, Vector3.zero, false));
-		SpiderMinion = Register("Prefabs/Minions/Spider", MakeMinion("SpiderMinion", EnemyType.Minion_Spider, Vector3.zero, false));
+		Register("Prefabs/Minions/Normal", MakeMinion("NormalMinion", EnemyType.Minion_Normal, Vector3.zero, true));
+		Register("Prefabs/Minions/Skittle", MakeMinion("SkittleMinion", EnemyType.Minion_Skittle, new Vector3(-150, -400, 0), false));
+		Register("Prefabs/Minions/Bouncing", MakeMinion("BouncingMinion", EnemyType.Minion_Bouncing, Vector3.zero, false));
+		Register("Prefabs/Minions/Spider", MakeMinion("SpiderMinion", EnemyType.Minion_Spider, Vector3.zero, false));
 		BubblePickup = MakePickup("BubblePickup");
 		MagnetPickup = MakePickup("MagnetPickup");
 		MultiplierPickup = MakePickup("MultiplierPickup");

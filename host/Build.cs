@@ -92,6 +92,16 @@ static class Build
 		return box;
 	}
 
+	// A character controller whose box stands on the transform: its feet are at the transform's y.
+	public static CharacterController Controller(GameObject go, float height, float radius)
+	{
+		CharacterController cc = go.AddComponent<CharacterController>();
+		cc.center = new Vector3(0, height / 2, 0);
+		cc.height = height;
+		cc.radius = radius;
+		return cc;
+	}
+
 	public static Camera Camera(string name, Transform parent, float size, float x = 0, float y = 0)
 	{
 		Camera cam = Obj(name, parent, x, y, -10).AddComponent<Camera>();

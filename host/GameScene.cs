@@ -78,10 +78,7 @@ static class GameScene
 		GameObject go = Obj("Player", null);
 		go.tag = "Player";
 		go.layer = LayerMask.NameToLayer("Player");
-		CharacterController cc = go.AddComponent<CharacterController>();
-		cc.center = new Vector3(0, 100, 0);
-		cc.height = 200;
-		cc.radius = 50;
+		Controller(go, 200, 50);
 		go.AddComponent<PlayerCollider>();
 		PlayerMover p = go.AddComponent<PlayerMover>();
 		p.jumpSpeed = 1800;

@@ -96,10 +96,7 @@ static class Prefabs
 		GameObject root = Obj(name, null);
 		root.tag = "Enemy";
 		root.layer = LayerMask.NameToLayer("Enemy");
-		CharacterController cc = root.AddComponent<CharacterController>();
-		cc.center = new Vector3(0, 60, 0);
-		cc.height = 120;
-		cc.radius = 50;
+		Controller(root, 120, 50);
 		Box(root, new Vector3(0, 60, 0), new Vector3(100, 120, 50), false);
 		root.AddComponent<Animator>();
 		root.AddComponent<Rigidbody>();

@@ -17,12 +17,19 @@ public class GameTests
 		p.Tap("Back_Btn");
 	}
 
-	// A run without the tutorial, past the start sequence.
-	static Play NormalRun()
+	// A run started with the tutorial turned off, as a player does it.
+	static Play RunWithoutTutorial()
 	{
 		Play p = new Play();
 		TutorialOff(p);
 		p.StartRun();
+		return p;
+	}
+
+	// Such a run, past the start sequence.
+	static Play NormalRun()
+	{
+		Play p = RunWithoutTutorial();
 		Assert.True(Until(p, () => Gm.gameState == GameState.Normal, 5));
 		return p;
 	}
@@ -117,9 +124,7 @@ public class GameTests
 	[Fact]
 	public void G1_StartSequenceThenTheHudRuns()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		Assert.Equal(GameState.Beginning, Gm.gameState);
 		Assert.Contains("text Distance: 0m", p.Look());
 		Assert.True(Until(p, () => Gm.monsterMover.myState == MonsterState.StartSequenceApproaching, 3));
@@ -201,9 +206,7 @@ public class GameTests
 	[Fact]
 	public void G4_FruitCountsFillsPowerAndFullPowerSlides()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		Assert.True(Until(p, () => Gm.numApples > 0, 30));
 		Assert.Contains("text Fruit: " + Gm.numApples, p.Look());
 		Assert.Equal(20 + 1.35f * Gm.numApples, Gm.power, 2);
@@ -226,9 +229,7 @@ public class GameTests
 	[Fact]
 	public void G5_MinionsStompOrFacePlant()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		Run(p, () => Gm.playerMover.onMinionBounceRun > 0);
 		Assert.Contains("[sound] Mellero Run minion hit_bad", p.Output);
 		Assert.Contains("queuing achievement Stomper", p.Output);
@@ -269,9 +270,7 @@ public class GameTests
 	[Fact]
 	public void G7_MonsterClosesInAndCatches()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		Assert.True(Until(p, () => Gm.playerMover.currentAction == PlayerAction.FacePlanting, 60));
 		p.Clear();
 		float gap = Gm.playerMover.transform.position.x - Gm.monsterMover.transform.position.x;
@@ -289,9 +288,7 @@ public class GameTests
 	[Fact]
 	public void G8_BestDistanceMarkerBoosts()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		ToResults(p);
 		int best = Gm.distance;
 		p.Tap("Restart_Btn");
@@ -358,9 +355,7 @@ public class GameTests
 	[Fact]
 	public void G10_AchievementsShowInTurnAndStayUnlocked()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		Assert.True(Until(p, () => Gm.distance >= 101, 30));
 		Assert.Contains("text AchievementText: Achievement earned: 'Run 100m'", p.Look());
 		Assert.True(PickedUp(p, PlaceAhead(p, Gm.platformGenerator.multiplierPickupPrefab)));
@@ -376,9 +371,7 @@ public class GameTests
 	[Fact]
 	public void G11_PauseResumeRestartMainMenu()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		Assert.True(Until(p, () => Gm.distance > 50, 20));
 		p.Tap("Pause_Button");
 		string look = p.Look();
@@ -431,9 +424,7 @@ public class GameTests
 	[Fact]
 	public void G13_ResultsCountUpAndTheRunUnlocksDesert()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		Run(p, () => Gm.distance > 3000);
 		Assert.True(Gm.distance > 3000, "died at " + Gm.distance);
 		ToContinueScreen(p);
@@ -458,9 +449,7 @@ public class GameTests
 	[Fact]
 	public void G14_RestartAsksRateUsWhenDueAndMainMenu()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		for (int play = 1; play <= 5; play++)
 		{
 			ToResults(p);
@@ -484,9 +473,7 @@ public class GameTests
 	[Fact]
 	public void G15_RateUsYesOpensTheStoreAndNeverAsksAgain()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		for (int play = 1; play <= 5; play++)
 		{
 			ToResults(p);
@@ -506,9 +493,7 @@ public class GameTests
 	[Fact]
 	public void G16_EnterScoreSubmitsTheBest()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		ToResults(p);
 		int best = DataModule.Instance().GetCurrentHighScore();
 		p.Clear();
@@ -523,9 +508,7 @@ public class GameTests
 	[Fact]
 	public void G17_AchievementsScreenPages()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		ToResults(p);
 		p.Tap("Achievements_Btn");
 		string look = p.Look();
@@ -575,9 +558,7 @@ public class GameTests
 	[Fact]
 	public void G19_GameOverAnalytics()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		Assert.True(Until(p, () => Gm.gameState == GameState.GameOver, 60));
 		Assert.Matches(@"\[analytics\] gameover \{distance=" + Gm.distance + ", score=" + Gm.score + @", time=[0-9.E-]+, totalFruit=0\}", p.Output);
 	}
@@ -641,9 +622,7 @@ public class GameTests
 	[Fact]
 	public void Rule_ContinueCost()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		ToContinueScreen(p);
 		Assert.Contains("text Cost: " + Mathf.RoundToInt(Gm.distance * 0.33f), p.Look());
 		foreach (var (distance, cost) in new[] { (0, 20), (30, 20), (61, 20), (100, 33), (3000, 990) })
@@ -658,9 +637,7 @@ public class GameTests
 	[Fact]
 	public void Rule_ContinueForFruitSpendsTheCostAndKeepsTheDistance()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		for (int play = 0; play < 12; play++)
 		{
 			ToContinueScreen(p);
@@ -718,9 +695,7 @@ public class GameTests
 	[Fact]
 	public void Rule_PowerBarsAndPowerSlide()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		int wrongBars = 0;
 		Run(p, () =>
 		{
@@ -745,9 +720,7 @@ public class GameTests
 	[Fact]
 	public void Rule_FacePlantTaps()
 	{
-		using var p = new Play();
-		TutorialOff(p);
-		p.StartRun();
+		using var p = RunWithoutTutorial();
 		Assert.True(Until(p, () => Gm.playerMover.currentAction == PlayerAction.FacePlanting, 60));
 		Assert.Equal(0, Gm.gameHUD.tapSprites.Count(s => s.gameObject.activeSelf));
 		p.Press();

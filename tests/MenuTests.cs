@@ -244,11 +244,18 @@ public class MenuTests
 		p.Tap("ChooseLevel_Button");
 		Assert.Matches("text LoadingText: LOADING [0-9]+%\n", p.Look());
 		Assert.Equal("MenuScene", EngineLoop.CurrentScene);
-		p.Wait(0.2f);
+		for (int i = 0; i < 12 && EngineLoop.CurrentScene != "GameScene"; i++)
+			p.Wait(1 / 60f);
+		// The first look at the game scene shows it as its scripts' Start set it up.
+		string look = p.Look();
 		Assert.Equal("GameScene", EngineLoop.CurrentScene);
 		Assert.Equal(LevelType.Candyland, DataModule.currentLevel.levelType);
 		Assert.Equal(CharacterType.Mellero, DataModule.currentCharacter.characterType);
-		Assert.Matches("animator CharacterSprite: mellero_", p.Look());
+		Assert.Matches("animator CharacterSprite: mellero_", look);
+		Assert.Contains("button Pause_Button", look);
+		Assert.DoesNotContain("Cheat_", look);
+		Assert.DoesNotContain("GAME OVER", look);
+		Assert.DoesNotContain("toggle ", look);
 	}
 
 	// Rule: each purchase fail reason shows its alert; only "no products" connects to the store.

@@ -69,6 +69,7 @@ namespace UnityEngine
 			BeginBuild();
 			try { SceneBuilder?.Invoke(name); }
 			finally { EndBuild(); }
+			RunStarts();
 		}
 
 		public static void BeginBuild() { s_building = true; }

@@ -14,11 +14,6 @@ static class Build
 		return go;
 	}
 
-	public static T Add<T>(GameObject go) where T : Component
-	{
-		return go.AddComponent<T>();
-	}
-
 	public static tk2dSprite Sprite(Transform parent, string name, tk2dSpriteCollectionData collection, string sprite, float x = 0, float y = 0)
 	{
 		tk2dSprite s = Obj(name, parent, x, y).AddComponent<tk2dSprite>();
@@ -105,7 +100,6 @@ static class Build
 	public static Camera Camera(string name, Transform parent, float size, float x = 0, float y = 0)
 	{
 		Camera cam = Obj(name, parent, x, y, -10).AddComponent<Camera>();
-		cam.orthographic = true;
 		cam.orthographicSize = size;
 		return cam;
 	}

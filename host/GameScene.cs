@@ -275,7 +275,7 @@ static class GameScene
 		PauseMenu p = go.AddComponent<PauseMenu>();
 		p.boardSprite = SkinSprite(go.transform, "Board", "options_board");
 		Label(go.transform, "Title", "PAUSE_TITLE", 0, 300);
-		p.optionsToggles = MenuScene.Toggles(go.transform, false);
+		p.optionsToggles = MenuScene.Toggles(go.transform);
 		p.closeButton = Button(go.transform, "Resume", "Resume_Btn", go, 0, 300, "PAUSE_RESUME").gameObject;
 		Button(go.transform, "Restart", "Restart_Btn", go, -200, -250, "PAUSE_RESTART");
 		Button(go.transform, "BackToMenu", "BackToMenu_Btn", go, 200, -250, "PAUSE_MAIN_MENU");

@@ -72,7 +72,7 @@ static class MenuScene
 		manager.optionsMenuHolder = options;
 		options.mainMenu = menu;
 		options.titleText = Label(o.transform, "Title", "OPTIONS_TITLE", 0, 400);
-		options.optionsToggles = Toggles(o.transform, true);
+		options.optionsToggles = Toggles(o.transform);
 		options.restorePurchasesButton = Button(o.transform, "RestorePurchases", "RestorePurchases_Btn", o, 300, -300).gameObject;
 		Button(o.transform, "ClearData", "ClearData_Btn", o, -300, -300);
 		options.closeButton = Button(o.transform, "Back", "Back_Btn", o, 0, 400).gameObject;
@@ -104,8 +104,8 @@ static class MenuScene
 		return carousel;
 	}
 
-	// The row of option toggles, each with its label; the tutorial toggle is shown in options only.
-	public static OptionsToggles Toggles(Transform parent, bool withTutorial)
+	// The row of option toggles, each with its label; OptionsToggles shows the tutorial toggle in options only.
+	public static OptionsToggles Toggles(Transform parent)
 	{
 		OptionsToggles toggles = Obj("Toggles", parent, 0, 0).AddComponent<OptionsToggles>();
 		GameObject g = toggles.gameObject;

@@ -9,7 +9,6 @@ namespace UnityEngine
 
 	public sealed class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
 		public float aspect => (float)Screen.width / Screen.height;

@@ -80,6 +80,9 @@ static class MenuScene
 		options.languageButton = options.langugeToggle.gameObject;
 		options.regularHUDCanvas = canvas;
 		options.level2MenuCanvas = optionsCanvas;
+		// A menu built in a right-to-left language starts with the adjustments that the language switch undoes.
+		canvas.AddComponent<ArabicAlignment>().makeAllChildAdjustments = true;
+		optionsCanvas.AddComponent<ArabicAlignment>().makeAllChildAdjustments = true;
 	}
 
 	// A button whose label the menu rewrites (run, buy, coming soon).

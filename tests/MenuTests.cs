@@ -187,6 +187,24 @@ public class MenuTests
 		Assert.Contains("toggle Language_Btn (Language): off\n", look);
 		Assert.Equal(size, title.fontSize);
 		Assert.Equal(y, title.transform.localPosition.y, 3);
+
+		// A menu built again in Arabic starts adjusted; English brings its labels back.
+		p.Tap("Language_Btn");
+		p.Tap("Back_Btn");
+		p.StartRun();
+		p.Tap("Pause_Button");
+		p.Tap("BackToMenu_Btn");
+		for (int i = 0; i < 60 && EngineLoop.CurrentScene != "MenuScene"; i++)
+			p.Wait(1 / 60f);
+		title = MainMenu.Instance.menuTitleText;
+		Assert.Equal(Mathf.RoundToInt(size * 1.2f), title.fontSize);
+		Assert.Equal(y + size * 0.1f, title.transform.localPosition.y, 3);
+		p.Tap("Options_Button");
+		p.Tap("Language_Btn");
+		Assert.Contains("text Title: CHOOSE YOUR RUNNER\n", p.Look());
+		Assert.Equal(size, title.fontSize);
+		Assert.Equal(y, title.transform.localPosition.y, 3);
+		Assert.All(Object.FindObjectsOfType<Text>(), label => Assert.Equal(40, label.fontSize));
 	}
 
 	// M8

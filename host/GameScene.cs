@@ -81,10 +81,11 @@ static class GameScene
 		Controller(go, 200, 50);
 		go.AddComponent<PlayerCollider>();
 		PlayerMover p = go.AddComponent<PlayerMover>();
-		p.jumpSpeed = 1800;
-		p.gravity = 4000;
+		// One jump lands on a level-2 floater (500 above the ground's top), a double jump on a level-3 one (700).
+		p.jumpSpeed = 2600;
+		p.gravity = 5800;
 		p.glideSpeed = 150;
-		p.minVSpeed = -1500;
+		p.minVSpeed = -2600;
 
 		GameObject bubble = Obj("Bubble", go.transform);
 		bubble.tag = "Bubble";
@@ -112,7 +113,9 @@ static class GameScene
 		gen.magnetPickupPrefab = Prefabs.MagnetPickup;
 		gen.multiplierPickupPrefab = Prefabs.MultiplierPickup;
 		gen.megaDatePickupPrefab = Prefabs.DatePickup;
-		gen.platformHolder = Obj("PlatformHolder", go.transform, 0, -680).transform;
+		// The ground is one block high, so a running player meets the trigger under a level-2 floater (Platform.Setup).
+		gen.maxBlocksHeight = 1;
+		gen.platformHolder = Obj("PlatformHolder", go.transform, 0, -480).transform;
 
 		// The first platform is laid in the scene under the run-in; the generator carries on from its end.
 		GameObject first = Obj("FirstPlatform", gen.platformHolder, -2400, 0);
@@ -120,9 +123,9 @@ static class GameScene
 		gen.firstPlatform.myWidth = 4400;
 		Transform tiles = Obj("FrontSpriteHolder", first.transform).transform;
 		for (int i = 0; i < 22; i++)
-			Sprite(tiles, "FrontSprite" + i, Art.Blocks("Candyland"), "middleblock_1", 100 + i * 200, 300);
-		GameObject ground = Obj("NormalCube", first.transform, 2200, 200);
-		ground.transform.localScale = new Vector3(4400, 400, 50);
+			Sprite(tiles, "FrontSprite" + i, Art.Blocks("Candyland"), "middleblock_1", 100 + i * 200, 100);
+		GameObject ground = Obj("NormalCube", first.transform, 2200, 100);
+		ground.transform.localScale = new Vector3(4400, 200, 50);
 		gen.firstPlatform.normalCubeCollider = Box(ground, Vector3.zero, Vector3.one, false);
 
 		tk2dSprite marker = Sprite(go.transform, "HighDistanceMarker", Art.Gui("Candyland"), "distance_board");

@@ -59,7 +59,7 @@ public class GameTests
 				p.Press();
 				continue;
 			}
-			GameObject minion = !jump ? null : GameObject.FindGameObjectsWithTag("Enemy").FirstOrDefault(e => !seen.Contains(e)
+			GameObject minion = !jump ? null : GameObject.FindGameObjectsWithTag("Enemy").FirstOrDefault(e => !seen.Contains(e) && pl.GetComponent<CharacterController>().isGrounded
 				&& e.transform.position.x > pl.transform.position.x && e.transform.position.x - pl.transform.position.x < Gm.gameSpeed * 0.8f
 				&& Math.Abs(e.transform.position.y - pl.transform.position.y) < 150);
 			if (minion != null)
@@ -156,16 +156,21 @@ public class GameTests
 		Assert.True(Until(p, () => p.Output.Contains("[sound] Candyland Minion_Obstacle Bounce 4"), 20), "no lake bounce");
 		Assert.True(Until(p, () => Gm.playerMover.transform.position.y > -100, 1));
 		Assert.True(Until(p, () => Gm.playerMover.currentAction == PlayerAction.Running, 3));
-		Func<Platform> overhead = () => UnityEngine.Object.FindObjectsOfType<Platform>().FirstOrDefault(f => f.name.Contains("level2floater")
-			&& f.transform.position.x < Gm.playerMover.transform.position.x + 300 && Gm.playerMover.transform.position.x + 900 < f.transform.position.x + f.myWidth);
-		Assert.True(Until(p, () => Gm.playerMover.transform.position.y < -270 && overhead() != null, 20), "no floater overhead");
-		Platform floater = overhead();
+		// A floater made solid ahead of him (as its trigger above does) turns passable as he runs under it, so a press
+		// jumps up through it and he stands on it.
+		Func<Platform> ahead = () => UnityEngine.Object.FindObjectsOfType<Platform>().FirstOrDefault(f => f.name.Contains("level2floater")
+			&& f.myWidth >= 1400 && f.transform.position.x > Gm.playerMover.transform.position.x + 300);
+		Assert.True(Until(p, () => Gm.playerMover.transform.position.y < -270 && ahead() != null, 20), "no floater ahead");
+		Platform floater = ahead();
+		floater.ActivateFloater(true);
+		Assert.True(Until(p, () => Gm.playerMover.transform.position.x > floater.transform.position.x + 100, 10));
+		Assert.True(Gm.playerMover.transform.position.y < -270);
 		Assert.Equal(LayerMask.NameToLayer("IgnorePlatform"), floater.normalCubeCollider.gameObject.layer);
 		p.Press();
-		Assert.True(Until(p, () => Gm.playerMover.transform.position.y > 100, 1));
+		Assert.True(Until(p, () => Gm.playerMover.transform.position.y > 250, 1));
 		Assert.Equal(LayerMask.NameToLayer("Default"), floater.normalCubeCollider.gameObject.layer);
 		Assert.True(Until(p, () => Gm.playerMover.currentAction == PlayerAction.Running, 2));
-		Assert.InRange(Gm.playerMover.transform.position.y, 0, 40);
+		Assert.InRange(Gm.playerMover.transform.position.y, 200, 240);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<Platform>(), g => g.transform.position.x > Gm.playerMover.transform.position.x + 1920);
 		Assert.True(Gm.gameSpeed > startSpeed + 30);
 
@@ -219,7 +224,7 @@ public class GameTests
 		Assert.True(Gm.gameHUD.x2Indicator.gameObject.activeSelf);
 		int before = Gm.numApples;
 		float power = Gm.power;
-		Assert.True(Until(p, () => Gm.numApples != before, 30));
+		Run(p, () => Gm.numApples != before, seconds: 30);
 		Assert.Equal(2, Gm.numApples - before);
 		Assert.Equal(power + 1.35f, Gm.power, 2);
 	}
@@ -243,7 +248,16 @@ public class GameTests
 		p.Press();
 		Assert.Equal(PlayerAction.Running, Gm.playerMover.currentAction);
 		Assert.True(Gm.playerMover.speedBoostOn);
-		Run(p, () => false, jump: false);
+		// Side hits that take the power below zero end the game; a player caught up by the monster first starts again.
+		for (int run = 0; run < 4 && Gm.gameState != GameState.GameOver; run++)
+		{
+			Run(p, () => Gm.dieTimer < 3, jump: false);
+			if (Gm.gameState != GameState.GameOver)
+			{
+				p.Tap("Pause_Button");
+				p.Tap("Restart_Btn");
+			}
+		}
 		Assert.Contains("GameOver! Reason:NoPower", p.Output);
 	}
 

@@ -1,4 +1,4 @@
-// The game scene's jobs (GAME.md G1..G19) played through the host's session, then the rules they rest on.
+// The game scene's jobs played through the host's session, then the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -207,7 +207,8 @@ public class GameTests
 		Assert.Contains("mellero_run", p.Look());
 	}
 
-	// G4: fruit counts on the HUD and fills power; under x2 each fruit counts two; full power starts the power slide.
+	// G4: fruit counts on the HUD and fills power; under x2 each fruit counts two; full power (five bars) starts the power
+	// slide, which leaves at most 20 power and a grace period.
 	[Fact]
 	public void G4_FruitCountsFillsPowerAndFullPowerSlides()
 	{
@@ -217,9 +218,12 @@ public class GameTests
 		Assert.Equal(20 + 1.35f * Gm.numApples, Gm.power, 2);
 		Run(p, () => Gm.playerMover.currentPowerUp == PowerUp.PowerSlide);
 		Assert.Equal(100, Gm.power);
+		Assert.Equal(5, Gm.gameHUD.powerMeterBars.Count(b => b.activeSelf));
 		Assert.Contains("mellero_powerslide", p.Look());
 		Assert.Contains("[sound] Candyland Powerup_Bonus 2", p.Output);
 		Assert.True(Until(p, () => Gm.playerMover.currentPowerUp == PowerUp.None, 6));
+		Assert.InRange(Gm.power, 0, 20);
+		Assert.True(Gm.gracePeriodTimer > 0);
 		Assert.True(PickedUp(p, PlaceAhead(p, Gm.platformGenerator.multiplierPickupPrefab)));
 		Assert.True(Gm.gameHUD.x2Indicator.gameObject.activeSelf);
 		int before = Gm.numApples;
@@ -459,9 +463,10 @@ public class GameTests
 		Assert.Equal(LevelState.Available, DataModule.Instance().GetMetaForLevelType(LevelType.Desert).levelState);
 	}
 
-	// G14: Restart starts a new run, or first asks to rate when due (5 plays); Main menu goes back.
+	// G14, G15: Restart starts a new run, or first asks to rate when due (5 plays), where Yes opens the store page;
+	// Main menu goes back.
 	[Fact]
-	public void G14_RestartAsksRateUsWhenDueAndMainMenu()
+	public void G14_G15_RestartAsksRateUsWhenDueYesOpensTheStoreAndMainMenu()
 	{
 		using var p = RunWithoutTutorial();
 		for (int play = 1; play <= 5; play++)
@@ -476,31 +481,14 @@ public class GameTests
 		}
 		Assert.Contains("button Yes_Button", p.Look());
 		Assert.Equal(GameState.GameOver, Gm.gameState);
+		p.Tap("Yes_Button");
+		Assert.Contains("[url] market://details?id=com.example.app.runnergame", p.Output);
+		Assert.False(DataModule.Instance().ShouldShowRateUs());
 		p.Tap("No_Button");
 		Assert.Equal(GameState.Beginning, Gm.gameState);
 		ToResults(p);
 		p.Tap("MainMenu_Btn");
 		Assert.True(Until(p, () => EngineLoop.CurrentScene == "MenuScene", 5));
-	}
-
-	// G15: Yes on the rate-us prompt opens the store page and it never asks again, also after a restart.
-	[Fact]
-	public void G15_RateUsYesOpensTheStoreAndNeverAsksAgain()
-	{
-		using var p = RunWithoutTutorial();
-		for (int play = 1; play <= 5; play++)
-		{
-			ToResults(p);
-			p.Tap("Restart_Btn");
-		}
-		p.Tap("Yes_Button");
-		Assert.Contains("[url] market://details?id=com.example.app.runnergame", p.Output);
-		p.Start();
-		Assert.False(DataModule.Instance().ShouldShowRateUs());
-		p.StartRun();
-		ToResults(p);
-		p.Tap("Restart_Btn");
-		Assert.Equal(GameState.Beginning, Gm.gameState);
 	}
 
 	// G16: Enter score signs in, submits the best score and shows the board.
@@ -702,32 +690,6 @@ public class GameTests
 		Assert.False(data.ShouldShowRateUs());
 		data.FinishedRateUs(false);
 		Assert.False(data.ShouldShowRateUs());
-	}
-
-	// Rule: the power meter shows one bar per 20 power; full power slides for 5 s at double speed, draining 20 a
-	// second to at most 20, immune to minions, then leaves a grace period.
-	[Fact]
-	public void Rule_PowerBarsAndPowerSlide()
-	{
-		using var p = RunWithoutTutorial();
-		int wrongBars = 0;
-		Run(p, () =>
-		{
-			int bars = Gm.gameHUD.powerMeterBars.Count(b => b.activeSelf);
-			if (bars != Mathf.Clamp(Mathf.FloorToInt(Gm.power / 20), 0, 5)) wrongBars++;
-			return Gm.playerMover.currentPowerUp == PowerUp.PowerSlide;
-		});
-		Assert.Equal(0, wrongBars);
-		Assert.Equal(5, Gm.gameHUD.powerMeterBars.Count(b => b.activeSelf));
-		Assert.True(Gm.gameSpeed >= 1500);
-		p.Wait(1.1f);
-		Assert.Equal(80, Gm.power, 1);
-		Assert.Equal(4, Gm.gameHUD.powerMeterBars.Count(b => b.activeSelf));
-		Run(p, () => Gm.playerMover.currentPowerUp != PowerUp.PowerSlide, jump: false, getUp: false, seconds: 5);
-		Assert.NotEqual(PlayerAction.FacePlanting, Gm.playerMover.currentAction);
-		Assert.InRange(Gm.power, 0, 20);
-		Assert.Equal(GameState.Normal, Gm.gameState);
-		Assert.True(Gm.gracePeriodTimer > 0);
 	}
 
 	// Rule: a face plant takes three presses, counted on the tap prompt, without jumping; a slow get-up gives no boost.

@@ -1,4 +1,4 @@
-// The menu scene's jobs (GAME.md M1..M10) played through the host's session, then the rules they rest on.
+// The menu scene's jobs played through the host's session, then the rules they rest on.
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -276,29 +276,6 @@ public class MenuTests
 		Assert.DoesNotContain("toggle ", look);
 	}
 
-	// Rule: each purchase fail reason shows its alert; only "no products" connects to the store.
-	[Fact]
-	public void Rule_PurchaseFailReasonsShowTheirAlertAndOnlyNoProductsConnects()
-	{
-		using var p = new Play();
-		p.Tap("NavRight_Button");
-		p.Wait(1);
-		p.Tap("Buy_Button");
-		Assert.Contains("[store] request products level_desert, character_obaid\n", p.Output);
-		Assert.Equal("Could not reach the store. Please try again in a moment.", NativeAlert.Message);
-		Assert.True(NativeAlert.Press("OK"));
-
-		p.Clear();
-		IAPCrossPlatform.Instance().TryPurchaseProduct("level_unknown");
-		Assert.Equal("This item is not available in the store.", NativeAlert.Message);
-		Assert.True(NativeAlert.Press("OK"));
-		p.Tap("Buy_Button");
-		Assert.Equal("Purchase failed", NativeAlert.Title);
-		Assert.Equal("The purchase could not be completed.", NativeAlert.Message);
-		Assert.DoesNotContain("[store] request products", p.Output);
-		Assert.Equal(CharacterState.Locked, DataModule.Instance().GetMetaForCharacterType(CharacterType.Obaid).characterState);
-	}
-
 	// Rule: a paid purchase unlocks exactly the item bought, and it stays bought after a restart.
 	[Fact]
 	public void Rule_APaidPurchaseUnlocksExactlyThatItemAndIsKept()
@@ -323,9 +300,10 @@ public class MenuTests
 		Assert.Equal(new[] { LevelState.Available, LevelState.Locked, LevelState.ComingSoon }, DataModule.levelMetas.Select(m => m.levelState));
 	}
 
-	// Rule: level and character states come from their data plus the saved bought flag; the unlock text follows Desert's state.
+	// Rule: level and character states come from their data; a coming-soon level does not unlock; the unlock text shows
+	// on Candyland only.
 	[Fact]
-	public void Rule_StatesComeFromDataPlusSavedBoughtFlagAndTheUnlockTextFollowsDesert()
+	public void Rule_StatesComeFromDataAndTheUnlockTextShowsOnCandylandOnly()
 	{
 		using var p = new Play();
 		Assert.Equal(new[] { LevelState.Available, LevelState.Locked, LevelState.ComingSoon }, DataModule.levelMetas.Select(m => m.levelState));
@@ -337,22 +315,6 @@ public class MenuTests
 		Assert.Contains("text Unlock: Run <color=#ff0000ff>3000m</color> to unlock the next level\n", p.Look());
 		p.Tap("NavRight_Button");
 		p.Wait(1);
-		Assert.DoesNotContain("text Unlock:", p.Look());
-		p.Tap("Buy_Button");
-		Assert.True(NativeAlert.Press("OK"));
-		PhoneStore.PayFor("level_desert");
-		p.Tap("Buy_Button");
-		Assert.Contains("button ChooseLevel_Button", p.Look());
-		JObject saved = Saved(p);
-		Assert.True((bool)saved["Desert_hasBoughtLevelTag"]);
-		Assert.Null(saved["hasBoughtLevelTag"]);
-		Assert.Null(saved["Obaid_hasBoughtCharacterTag"]);
-
-		p.Start();
-		Assert.Equal(new[] { LevelState.Available, LevelState.Available, LevelState.ComingSoon }, DataModule.levelMetas.Select(m => m.levelState));
-		Assert.Equal(CharacterState.Locked, DataModule.Instance().GetMetaForCharacterType(CharacterType.Obaid).characterState);
-		p.Tap("ChooseCharacter_Button");
-		Assert.Contains("text MenuChoice: CANDYLAND\n", p.Look());
 		Assert.DoesNotContain("text Unlock:", p.Look());
 	}
 

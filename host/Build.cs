@@ -97,9 +97,9 @@ static class Build
 		return cc;
 	}
 
-	public static Camera Camera(string name, Transform parent, float size, float x = 0, float y = 0)
+	public static Camera Camera(string name, Transform parent, float size)
 	{
-		Camera cam = Obj(name, parent, x, y, -10).AddComponent<Camera>();
+		Camera cam = Obj(name, parent, 0, 0, -10).AddComponent<Camera>();
 		cam.orthographicSize = size;
 		return cam;
 	}

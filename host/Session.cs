@@ -111,7 +111,6 @@ public class Session
 	{
 		finger = to;
 		Input.FingerMove(to);
-		FingerGestures.Move(to);
 		Frames(1);
 	}
 

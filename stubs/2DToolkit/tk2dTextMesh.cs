@@ -8,7 +8,7 @@ public class tk2dTextMesh : MonoBehaviour
 	public string text { get { return _text; } set { _text = value ?? ""; } }
 	public Color color { get; set; } = Color.white;
 	public TextAnchor anchor { get; set; } = TextAnchor.LowerLeft;
-	public Vector3 scale { get; set; } = Vector3.one;
+	public Vector3 scale { get; } = Vector3.one;
 
 	// tk2d rebuilds the label's mesh here; the stand-in draws no mesh, so the values set above are already final.
 	public void Commit()

@@ -24,23 +24,17 @@ public class FingerGestures
 
 	private const float SwipeMinDistance = 200f;
 	private static bool fingerDown;
-	private static Vector2 downPosition, lastPosition;
+	private static Vector2 downPosition;
 
 	public static void Down(Vector2 position)
 	{
 		fingerDown = true;
-		downPosition = lastPosition = position;
+		downPosition = position;
 		Send("OnFingerDown", new FingerDownEvent(position));
-	}
-
-	public static void Move(Vector2 position)
-	{
-		lastPosition = position;
 	}
 
 	public static void Up(Vector2 position)
 	{
-		lastPosition = position;
 		Send("OnFingerUp", new FingerUpEvent());
 		if (!fingerDown) return;
 		fingerDown = false;

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum LeanTweenType { notUsed, linear, easeOutSine }
+public enum LeanTweenType { linear, easeOutSine }
 
 public class LTDescr
 {

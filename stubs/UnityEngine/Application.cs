@@ -19,55 +19,87 @@ namespace UnityEngine
 		{
 			get
 			{
-				var dir = Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
-				if (string.IsNullOrEmpty(dir))
-					dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "runner-game");
-				return dir;
+				string directory = Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
+				if (string.IsNullOrEmpty(directory))
+					directory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "runner-game");
+				return directory;
 			}
 		}
 
-		public static void OpenURL(string url) => Console.WriteLine("[url] " + url);
+		public static void OpenURL(string url)
+		{
+			Console.WriteLine("[url] " + url);
+		}
 
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
-			var op = new AsyncOperation(levelName);
-			EngineLoop.s_pendingLoad = op;
-			return op;
+			AsyncOperation operation = new AsyncOperation(levelName);
+			EngineLoop.pendingLoad = operation;
+			return operation;
 		}
 	}
 
 	// Progress 0, 0.3, 0.6, 0.9 on the frames after the call, then done; the scene loads at the end of that frame.
 	public class AsyncOperation
 	{
-		internal readonly string m_scene;
-		int m_steps;
+		internal readonly string scene;
+		private int steps;
 
-		internal AsyncOperation(string scene) { m_scene = scene; }
+		internal AsyncOperation(string scene)
+		{
+			this.scene = scene;
+		}
 
-		public bool isDone => m_steps >= 4;
-		public float progress => m_steps >= 4 ? 1f : m_steps * 0.3f;
+		public bool isDone { get { return steps >= 4; } }
+		public float progress { get { return steps >= 4 ? 1f : steps * 0.3f; } }
 
-		internal void Advance() { m_steps++; }
+		internal void Advance()
+		{
+			steps++;
+		}
 	}
 
 	public static class Time
 	{
-		static float s_timeScale = 1f;
+		private static float currentTimeScale = 1f;
 		public static float deltaTime { get; internal set; }
 		public static float smoothDeltaTime { get; internal set; }
-		public static float timeScale { get => s_timeScale; set => s_timeScale = value < 0f ? 0f : value; }
+
+		public static float timeScale
+		{
+			get { return currentTimeScale; }
+			set { currentTimeScale = value < 0f ? 0f : value; }
+		}
 	}
 
 	public static class Debug
 	{
-		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine("[warning] " + message);
-		public static void LogError(object message) => Console.WriteLine("[error] " + message);
-		public static void LogException(Exception exception) => Console.WriteLine("[error] " + exception);
+		public static void Log(object message)
+		{
+			Console.WriteLine(message);
+		}
+
+		public static void LogWarning(object message)
+		{
+			Console.WriteLine("[warning] " + message);
+		}
+
+		public static void LogError(object message)
+		{
+			Console.WriteLine("[error] " + message);
+		}
+
+		public static void LogException(Exception exception)
+		{
+			Console.WriteLine("[error] " + exception);
+		}
 	}
 
 	public static class Handheld
 	{
-		public static void Vibrate() => Console.WriteLine("[vibrate]");
+		public static void Vibrate()
+		{
+			Console.WriteLine("[vibrate]");
+		}
 	}
 }

@@ -15,31 +15,42 @@ namespace UnityEngine
 		public static bool CreatingAssets { get; set; }
 		public static int ExceptionCount;
 
-		internal static bool s_building;
-		internal static double s_time;
+		internal static bool building;
+		internal static double elapsedTime;
 
-		internal static readonly List<GameObject> s_sceneObjects = new List<GameObject>();
-		internal static readonly List<GameObject> s_assets = new List<GameObject>();
-		internal static readonly List<Camera> s_cameras = new List<Camera>();
-		static readonly List<MonoBehaviour> s_startQueue = new List<MonoBehaviour>();
-		static readonly List<MonoBehaviour> s_updaters = new List<MonoBehaviour>();
-		static MonoBehaviour[] s_buffer = new MonoBehaviour[256];
-		static bool s_dirty;
+		internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
+		internal static readonly List<GameObject> assets = new List<GameObject>();
+		internal static readonly List<Camera> cameras = new List<Camera>();
+		private static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
+		private static readonly List<MonoBehaviour> updaters = new List<MonoBehaviour>();
+		private static MonoBehaviour[] buffer = new MonoBehaviour[256];
+		private static bool dirty;
 
-		sealed class PendingInvoke { public MonoBehaviour b; public string name; public double due; }
-		static readonly List<PendingInvoke> s_invokes = new List<PendingInvoke>();
-		static readonly List<PendingInvoke> s_firing = new List<PendingInvoke>();
-
-		struct PendingDestroy { public Object obj; public double due; }
-		static readonly List<PendingDestroy> s_destroys = new List<PendingDestroy>();
-		static readonly List<Object> s_dueDestroys = new List<Object>();
-
-		internal static AsyncOperation s_pendingLoad;
-
-		public static void Step(float dt)
+		private sealed class PendingInvoke
 		{
-			Time.deltaTime = Time.smoothDeltaTime = dt * Time.timeScale;
-			s_time += Time.deltaTime;
+			public MonoBehaviour behaviour;
+			public string name;
+			public double due;
+		}
+
+		private static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
+		private static readonly List<PendingInvoke> firing = new List<PendingInvoke>();
+
+		private struct PendingDestroy
+		{
+			public Object target;
+			public double due;
+		}
+
+		private static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
+		private static readonly List<Object> dueDestroys = new List<Object>();
+
+		internal static AsyncOperation pendingLoad;
+
+		public static void Step(float frameTime)
+		{
+			Time.deltaTime = Time.smoothDeltaTime = frameTime * Time.timeScale;
+			elapsedTime += Time.deltaTime;
 			Input.AdvanceFrame();
 
 			RunStarts();
@@ -50,14 +61,14 @@ namespace UnityEngine
 			RunDestroys();
 			Compact();
 
-			var op = s_pendingLoad;
-			if (op != null)
+			AsyncOperation operation = pendingLoad;
+			if (operation != null)
 			{
-				op.Advance();
-				if (op.isDone)
+				operation.Advance();
+				if (operation.isDone)
 				{
-					s_pendingLoad = null;
-					LoadScene(op.m_scene);
+					pendingLoad = null;
+					LoadScene(operation.scene);
 				}
 			}
 		}
@@ -67,49 +78,58 @@ namespace UnityEngine
 			TearDownScene();
 			CurrentScene = name;
 			BeginBuild();
-			try { SceneBuilder?.Invoke(name); }
-			finally { EndBuild(); }
+			try
+			{
+				if (SceneBuilder != null) SceneBuilder(name);
+			}
+			finally
+			{
+				EndBuild();
+			}
 			RunStarts();
 		}
 
-		public static void BeginBuild() { s_building = true; }
+		public static void BeginBuild()
+		{
+			building = true;
+		}
 
 		public static void EndBuild()
 		{
-			s_building = false;
-			var objs = s_sceneObjects.ToArray();
-			foreach (var go in objs)
+			building = false;
+			GameObject[] objects = sceneObjects.ToArray();
+			foreach (GameObject gameObject in objects)
 			{
-				if (go.m_destroyed || !go.activeInHierarchy) continue;
-				var comps = go.m_components.ToArray();
-				foreach (var c in comps)
-					if (c is MonoBehaviour b) Lifecycle.Refresh(b);
+				if (gameObject.destroyed || !gameObject.activeInHierarchy) continue;
+				Component[] components = gameObject.components.ToArray();
+				foreach (Component component in components)
+					if (component is MonoBehaviour) Lifecycle.Refresh((MonoBehaviour)component);
 			}
 		}
 
 		public static void ResetAll()
 		{
-			s_building = false;
+			building = false;
 			CreatingAssets = false;
 			TearDownScene();
-			foreach (var go in s_assets)
+			foreach (GameObject asset in assets)
 			{
-				go.m_destroyed = true;
-				foreach (var c in go.m_components) c.m_destroyed = true;
+				asset.destroyed = true;
+				foreach (Component component in asset.components) component.destroyed = true;
 			}
-			s_assets.Clear();
+			assets.Clear();
 			Compact();
-			s_startQueue.Clear();
-			s_updaters.Clear();
-			s_invokes.Clear();
-			s_firing.Clear();
-			s_destroys.Clear();
-			s_pendingLoad = null;
+			startQueue.Clear();
+			updaters.Clear();
+			invokes.Clear();
+			firing.Clear();
+			destroys.Clear();
+			pendingLoad = null;
 			CurrentScene = "";
 			Resources.Clear();
 			Input.Clear();
 			PhysicsWorld.Clear();
-			s_time = 0;
+			elapsedTime = 0;
 			Time.timeScale = 1f;
 			Time.deltaTime = Time.smoothDeltaTime = 0f;
 			Application.platform = RuntimePlatform.Android;
@@ -117,282 +137,295 @@ namespace UnityEngine
 			ExceptionCount = 0;
 		}
 
-		static void TearDownScene()
+		private static void TearDownScene()
 		{
-			var roots = new List<GameObject>();
-			foreach (var go in s_sceneObjects)
-				if (!go.m_destroyed && go.m_transform.m_parent == null) roots.Add(go);
-			foreach (var go in roots) DestroyNow(go);
+			List<GameObject> roots = new List<GameObject>();
+			foreach (GameObject gameObject in sceneObjects)
+				if (!gameObject.destroyed && gameObject.ownTransform.parentTransform == null) roots.Add(gameObject);
+			foreach (GameObject root in roots) DestroyNow(root);
 			Compact();
 		}
 
-		internal static void Report(Exception e)
+		internal static void Report(Exception exception)
 		{
-			if (e is TargetInvocationException tie && tie.InnerException != null) e = tie.InnerException;
+			if (exception is TargetInvocationException && exception.InnerException != null) exception = exception.InnerException;
 			ExceptionCount++;
-			Debug.LogException(e);
+			Debug.LogException(exception);
 		}
 
 		// ---- registration ----
 
-		internal static void RegisterObject(GameObject go)
+		internal static void RegisterObject(GameObject gameObject)
 		{
-			if (go.m_isAsset) s_assets.Add(go);
-			else s_sceneObjects.Add(go);
+			if (gameObject.isAsset) assets.Add(gameObject);
+			else sceneObjects.Add(gameObject);
 		}
 
-		internal static void RegisterComponent(Component c)
+		internal static void RegisterComponent(Component component)
 		{
-			if (c is MonoBehaviour b)
+			if (component is MonoBehaviour)
 			{
-				var m = b.Msgs;
-				if (m.Start != null || m.Update != null) s_startQueue.Add(b);
-				if (m.Update != null) s_updaters.Add(b);
+				MonoBehaviour behaviour = (MonoBehaviour)component;
+				Messages messages = behaviour.MessageMethods;
+				if (messages.Start != null || messages.Update != null) startQueue.Add(behaviour);
+				if (messages.Update != null) updaters.Add(behaviour);
 			}
-			else if (c is Camera cam) s_cameras.Add(cam);
-			else PhysicsWorld.Register(c);
+			else if (component is Camera) cameras.Add((Camera)component);
+			else PhysicsWorld.Register(component);
 		}
 
-		static void Compact()
+		private static void Compact()
 		{
-			if (!s_dirty) return;
-			s_dirty = false;
-			s_sceneObjects.RemoveAll(g => g.m_destroyed);
-			s_startQueue.RemoveAll(b => b.m_destroyed);
-			s_updaters.RemoveAll(b => b.m_destroyed);
-			s_cameras.RemoveAll(c => c.m_destroyed);
+			if (!dirty) return;
+			dirty = false;
+			sceneObjects.RemoveAll(gameObject => gameObject.destroyed);
+			startQueue.RemoveAll(behaviour => behaviour.destroyed);
+			updaters.RemoveAll(behaviour => behaviour.destroyed);
+			cameras.RemoveAll(camera => camera.destroyed);
 			PhysicsWorld.Compact();
 		}
 
 		// ---- frame phases ----
 
-		static int Snapshot(List<MonoBehaviour> list)
+		private static int Snapshot(List<MonoBehaviour> list)
 		{
-			int n = list.Count;
-			if (s_buffer.Length < n) s_buffer = new MonoBehaviour[n * 2];
-			list.CopyTo(s_buffer);
-			return n;
+			int count = list.Count;
+			if (buffer.Length < count) buffer = new MonoBehaviour[count * 2];
+			list.CopyTo(buffer);
+			return count;
 		}
 
-		static void RunStarts()
+		private static void RunStarts()
 		{
-			int n = Snapshot(s_startQueue);
+			int count = Snapshot(startQueue);
 			bool any = false;
-			for (int i = 0; i < n; i++)
+			for (int i = 0; i < count; i++)
 			{
-				var b = s_buffer[i];
-				if (b.m_started || b.m_destroyed || !b.m_enabledCalled) continue;
-				b.m_started = true;
+				MonoBehaviour behaviour = buffer[i];
+				if (behaviour.started || behaviour.destroyed || !behaviour.enabledCalled) continue;
+				behaviour.started = true;
 				any = true;
-				var start = b.Msgs.Start;
+				Action<MonoBehaviour> start = behaviour.MessageMethods.Start;
 				if (start != null)
 				{
-					try { start(b); } catch (Exception e) { Report(e); }
+					try { start(behaviour); } catch (Exception exception) { Report(exception); }
 				}
 			}
-			Array.Clear(s_buffer, 0, n);
-			if (any) s_startQueue.RemoveAll(b => b.m_started || b.m_destroyed);
+			Array.Clear(buffer, 0, count);
+			if (any) startQueue.RemoveAll(behaviour => behaviour.started || behaviour.destroyed);
 		}
 
-		static void RunUpdates()
+		private static void RunUpdates()
 		{
-			int n = Snapshot(s_updaters);
-			for (int i = 0; i < n; i++)
+			int count = Snapshot(updaters);
+			for (int i = 0; i < count; i++)
 			{
-				var b = s_buffer[i];
-				if (!b.m_started || b.m_destroyed || !b.m_enabledCalled) continue;
-				try { b.Msgs.Update(b); } catch (Exception e) { Report(e); }
+				MonoBehaviour behaviour = buffer[i];
+				if (!behaviour.started || behaviour.destroyed || !behaviour.enabledCalled) continue;
+				try { behaviour.MessageMethods.Update(behaviour); } catch (Exception exception) { Report(exception); }
 			}
-			Array.Clear(s_buffer, 0, n);
+			Array.Clear(buffer, 0, count);
 		}
 
-		static void RunInvokes()
+		private static void RunInvokes()
 		{
-			if (s_invokes.Count == 0) return;
-			double now = s_time + 1e-6;
+			if (invokes.Count == 0) return;
+			double now = elapsedTime + 1e-6;
 			int keep = 0;
-			for (int i = 0; i < s_invokes.Count; i++)
+			for (int i = 0; i < invokes.Count; i++)
 			{
-				var p = s_invokes[i];
-				if (p.due <= now) s_firing.Add(p);
-				else s_invokes[keep++] = p;
+				PendingInvoke pending = invokes[i];
+				if (pending.due <= now) firing.Add(pending);
+				else invokes[keep++] = pending;
 			}
-			s_invokes.RemoveRange(keep, s_invokes.Count - keep);
-			if (s_firing.Count == 0) return;
+			invokes.RemoveRange(keep, invokes.Count - keep);
+			if (firing.Count == 0) return;
 			// stable by due time; ties keep the order they were asked in
-			for (int i = 1; i < s_firing.Count; i++)
+			for (int i = 1; i < firing.Count; i++)
 			{
-				var p = s_firing[i];
+				PendingInvoke pending = firing[i];
 				int j = i - 1;
-				while (j >= 0 && s_firing[j].due > p.due) { s_firing[j + 1] = s_firing[j]; j--; }
-				s_firing[j + 1] = p;
+				while (j >= 0 && firing[j].due > pending.due) { firing[j + 1] = firing[j]; j--; }
+				firing[j + 1] = pending;
 			}
-			for (int i = 0; i < s_firing.Count; i++)
+			for (int i = 0; i < firing.Count; i++)
 			{
-				var p = s_firing[i];
-				if (p.b.m_destroyed) continue;
-				var target = p.b.Msgs.Find(p.name);
+				PendingInvoke pending = firing[i];
+				if (pending.behaviour.destroyed) continue;
+				Messages.Target target = pending.behaviour.MessageMethods.Find(pending.name);
 				if (target == null || target.Zero == null)
 				{
-					Debug.LogError("Trying to Invoke method: " + p.b.GetType().Name + "." + p.name + " couldn't be called.");
+					Debug.LogError("Trying to Invoke method: " + pending.behaviour.GetType().Name + "." + pending.name + " couldn't be called.");
 					continue;
 				}
-				try { target.Zero(p.b); } catch (Exception e) { Report(e); }
+				try { target.Zero(pending.behaviour); } catch (Exception exception) { Report(exception); }
 			}
-			s_firing.Clear();
+			firing.Clear();
 		}
 
-		static void RaiseTick()
+		private static void RaiseTick()
 		{
-			var tick = Tick;
+			Action tick = Tick;
 			if (tick == null) return;
-			foreach (Action a in tick.GetInvocationList())
+			foreach (Action handler in tick.GetInvocationList())
 			{
-				try { a(); } catch (Exception e) { Report(e); }
+				try { handler(); } catch (Exception exception) { Report(exception); }
 			}
 		}
 
-		static void RunDestroys()
+		private static void RunDestroys()
 		{
-			for (int guard = 0; guard < 100 && s_destroys.Count > 0; guard++)
+			for (int guard = 0; guard < 100 && destroys.Count > 0; guard++)
 			{
 				int keep = 0;
-				for (int i = 0; i < s_destroys.Count; i++)
+				for (int i = 0; i < destroys.Count; i++)
 				{
-					var d = s_destroys[i];
-					if (d.due <= s_time + 1e-6) s_dueDestroys.Add(d.obj);
-					else s_destroys[keep++] = d;
+					PendingDestroy pending = destroys[i];
+					if (pending.due <= elapsedTime + 1e-6) dueDestroys.Add(pending.target);
+					else destroys[keep++] = pending;
 				}
-				s_destroys.RemoveRange(keep, s_destroys.Count - keep);
-				if (s_dueDestroys.Count == 0) break;
-				var due = s_dueDestroys.ToArray();
-				s_dueDestroys.Clear();
-				foreach (var o in due) DestroyNow(o);
+				destroys.RemoveRange(keep, destroys.Count - keep);
+				if (dueDestroys.Count == 0) break;
+				Object[] due = dueDestroys.ToArray();
+				dueDestroys.Clear();
+				foreach (Object target in due) DestroyNow(target);
 			}
 		}
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour b, string name, float delay)
+		internal static void AddInvoke(MonoBehaviour behaviour, string name, float delay)
 		{
-			s_invokes.Add(new PendingInvoke { b = b, name = name, due = s_time + delay });
+			invokes.Add(new PendingInvoke { behaviour = behaviour, name = name, due = elapsedTime + delay });
 		}
 
 		// ---- Destroy ----
 
-		internal static void ScheduleDestroy(Object obj, float t)
+		internal static void ScheduleDestroy(Object target, float delay)
 		{
-			if (ReferenceEquals(obj, null) || obj.m_destroyed) return;
-			s_destroys.Add(new PendingDestroy { obj = obj, due = t > 0f ? s_time + t : double.NegativeInfinity });
+			if (ReferenceEquals(target, null) || target.destroyed) return;
+			destroys.Add(new PendingDestroy { target = target, due = delay > 0f ? elapsedTime + delay : double.NegativeInfinity });
 		}
 
-		internal static void DestroyNow(Object obj)
+		internal static void DestroyNow(Object target)
 		{
-			if (ReferenceEquals(obj, null) || obj.m_destroyed) return;
-			s_dirty = true;
-			switch (obj)
+			if (ReferenceEquals(target, null) || target.destroyed) return;
+			dirty = true;
+			if (target is GameObject)
 			{
-				case GameObject go:
-					DestroyGameObject(go);
-					break;
-				case Transform t:
-					Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject " + t.name + " instead.");
-					break;
-				case Component c:
-					if (c is MonoBehaviour b)
-					{
-						if (b.m_enabledCalled) { b.m_enabledCalled = false; Lifecycle.Call(b.Msgs.OnDisable, b); }
-						if (b.m_awoken) Lifecycle.Call(b.Msgs.OnDestroy, b);
-					}
-					c.m_go.m_components.Remove(c);
-					c.m_destroyed = true;
-					break;
-				default:
-					obj.m_destroyed = true;
-					break;
+				DestroyGameObject((GameObject)target);
+			}
+			else if (target is Transform)
+			{
+				Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject " + target.name + " instead.");
+			}
+			else if (target is Component)
+			{
+				Component component = (Component)target;
+				if (component is MonoBehaviour)
+				{
+					MonoBehaviour behaviour = (MonoBehaviour)component;
+					if (behaviour.enabledCalled) { behaviour.enabledCalled = false; Lifecycle.Call(behaviour.MessageMethods.OnDisable, behaviour); }
+					if (behaviour.awoken) Lifecycle.Call(behaviour.MessageMethods.OnDestroy, behaviour);
+				}
+				component.owner.components.Remove(component);
+				component.destroyed = true;
+			}
+			else
+			{
+				target.destroyed = true;
 			}
 		}
 
-		static void DestroyGameObject(GameObject root)
+		private static void DestroyGameObject(GameObject root)
 		{
-			var all = new List<GameObject>();
+			List<GameObject> all = new List<GameObject>();
 			Gather(root, all);
-			foreach (var go in all)
-				foreach (var c in go.m_components.ToArray())
-					if (c is MonoBehaviour b && !b.m_destroyed && b.m_enabledCalled)
+			foreach (GameObject gameObject in all)
+				foreach (Component component in gameObject.components.ToArray())
+				{
+					if (!(component is MonoBehaviour)) continue;
+					MonoBehaviour behaviour = (MonoBehaviour)component;
+					if (!behaviour.destroyed && behaviour.enabledCalled)
 					{
-						b.m_enabledCalled = false;
-						Lifecycle.Call(b.Msgs.OnDisable, b);
+						behaviour.enabledCalled = false;
+						Lifecycle.Call(behaviour.MessageMethods.OnDisable, behaviour);
 					}
-			foreach (var go in all)
-				foreach (var c in go.m_components.ToArray())
-					if (c is MonoBehaviour b && !b.m_destroyed && b.m_awoken)
-						Lifecycle.Call(b.Msgs.OnDestroy, b);
-			foreach (var go in all)
+				}
+			foreach (GameObject gameObject in all)
+				foreach (Component component in gameObject.components.ToArray())
+				{
+					if (!(component is MonoBehaviour)) continue;
+					MonoBehaviour behaviour = (MonoBehaviour)component;
+					if (!behaviour.destroyed && behaviour.awoken)
+						Lifecycle.Call(behaviour.MessageMethods.OnDestroy, behaviour);
+				}
+			foreach (GameObject gameObject in all)
 			{
-				go.m_destroyed = true;
-				foreach (var c in go.m_components) c.m_destroyed = true;
+				gameObject.destroyed = true;
+				foreach (Component component in gameObject.components) component.destroyed = true;
 			}
-			root.m_transform.m_parent?.m_children.Remove(root.m_transform);
-			root.m_transform.m_parent = null;
-			s_dirty = true;
+			Transform rootParent = root.ownTransform.parentTransform;
+			if (!ReferenceEquals(rootParent, null)) rootParent.children.Remove(root.ownTransform);
+			root.ownTransform.parentTransform = null;
+			dirty = true;
 		}
 
-		static void Gather(GameObject go, List<GameObject> all)
+		private static void Gather(GameObject gameObject, List<GameObject> all)
 		{
-			if (go.m_destroyed) return;
-			all.Add(go);
-			foreach (var child in go.m_transform.m_children) Gather(child.m_go, all);
+			if (gameObject.destroyed) return;
+			all.Add(gameObject);
+			foreach (Transform child in gameObject.ownTransform.children) Gather(child.owner, all);
 		}
 	}
 
 	// Awake / OnEnable / OnDisable transitions of one behaviour, run whenever its state may have changed.
 	static class Lifecycle
 	{
-		internal static void Call(Action<MonoBehaviour> a, MonoBehaviour b)
+		internal static void Call(Action<MonoBehaviour> message, MonoBehaviour behaviour)
 		{
-			if (a == null) return;
-			try { a(b); } catch (Exception e) { EngineLoop.Report(e); }
+			if (message == null) return;
+			try { message(behaviour); } catch (Exception exception) { EngineLoop.Report(exception); }
 		}
 
-		internal static void Refresh(MonoBehaviour b)
+		internal static void Refresh(MonoBehaviour behaviour)
 		{
-			var go = b.m_go;
-			if (b.m_destroyed || go.m_isAsset) return;
-			bool active = go.activeInHierarchy;
-			if (active && !b.m_awoken)
+			GameObject gameObject = behaviour.owner;
+			if (behaviour.destroyed || gameObject.isAsset) return;
+			bool active = gameObject.activeInHierarchy;
+			if (active && !behaviour.awoken)
 			{
-				if (EngineLoop.s_building) return;
-				b.m_awoken = true;
-				Call(b.Msgs.Awake, b);
-				if (b.m_destroyed) return;
-				active = go.activeInHierarchy;
+				if (EngineLoop.building) return;
+				behaviour.awoken = true;
+				Call(behaviour.MessageMethods.Awake, behaviour);
+				if (behaviour.destroyed) return;
+				active = gameObject.activeInHierarchy;
 			}
-			bool live = active && b.enabled && b.m_awoken;
-			if (live && !b.m_enabledCalled)
+			bool live = active && behaviour.enabled && behaviour.awoken;
+			if (live && !behaviour.enabledCalled)
 			{
-				if (EngineLoop.s_building) return;
-				b.m_enabledCalled = true;
-				Call(b.Msgs.OnEnable, b);
+				if (EngineLoop.building) return;
+				behaviour.enabledCalled = true;
+				Call(behaviour.MessageMethods.OnEnable, behaviour);
 			}
-			else if (!live && b.m_enabledCalled)
+			else if (!live && behaviour.enabledCalled)
 			{
-				b.m_enabledCalled = false;
-				Call(b.Msgs.OnDisable, b);
+				behaviour.enabledCalled = false;
+				Call(behaviour.MessageMethods.OnDisable, behaviour);
 			}
 		}
 
-		// After activeInHierarchy of go may have changed: refresh go and every descendant that is active itself.
-		internal static void RefreshSubtree(GameObject go)
+		// After activeInHierarchy of gameObject may have changed: refresh it and every descendant that is active itself.
+		internal static void RefreshSubtree(GameObject gameObject)
 		{
-			if (go.m_isAsset || go.m_destroyed) return;
-			var comps = go.m_components;
-			for (int i = 0; i < comps.Count; i++)
-				if (comps[i] is MonoBehaviour b) Refresh(b);
-			var children = go.m_transform.m_children;
+			if (gameObject.isAsset || gameObject.destroyed) return;
+			List<Component> components = gameObject.components;
+			for (int i = 0; i < components.Count; i++)
+				if (components[i] is MonoBehaviour) Refresh((MonoBehaviour)components[i]);
+			List<Transform> children = gameObject.ownTransform.children;
 			if (children.Count == 0) return;
-			foreach (var child in children.ToArray())
-				if (child.m_go.m_activeSelf && ReferenceEquals(child.m_parent, go.m_transform)) RefreshSubtree(child.m_go);
+			foreach (Transform child in children.ToArray())
+				if (child.owner.activeSelfValue && ReferenceEquals(child.parentTransform, gameObject.ownTransform)) RefreshSubtree(child.owner);
 		}
 
 		internal static void ActivateSubtree(GameObject root)
@@ -408,87 +441,99 @@ namespace UnityEngine
 		{
 			public Action<MonoBehaviour> Zero;
 			public Action<MonoBehaviour, object> One;
-			public Type ParamType;
+			public Type ParameterType;
 		}
 
-		static readonly Dictionary<Type, Messages> s_cache = new Dictionary<Type, Messages>();
+		private static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
 
-		readonly Type m_type;
-		readonly Dictionary<string, Target> m_byName = new Dictionary<string, Target>();
+		private readonly Type type;
+		private readonly Dictionary<string, Target> targetsByName = new Dictionary<string, Target>();
 		public Action<MonoBehaviour> Awake, Start, Update, OnEnable, OnDisable, OnDestroy;
 		public Action<MonoBehaviour, object> OnTriggerEnter;
 
-		Messages(Type type)
+		private Messages(Type type)
 		{
-			m_type = type;
-			Awake = Find("Awake")?.Zero;
-			Start = Find("Start")?.Zero;
-			Update = Find("Update")?.Zero;
-			OnEnable = Find("OnEnable")?.Zero;
-			OnDisable = Find("OnDisable")?.Zero;
-			OnDestroy = Find("OnDestroy")?.Zero;
-			var t = Find("OnTriggerEnter");
-			if (t != null && t.One != null && t.ParamType.IsAssignableFrom(typeof(Collider))) OnTriggerEnter = t.One;
+			this.type = type;
+			Target target = Find("Awake");
+			if (target != null) Awake = target.Zero;
+			target = Find("Start");
+			if (target != null) Start = target.Zero;
+			target = Find("Update");
+			if (target != null) Update = target.Zero;
+			target = Find("OnEnable");
+			if (target != null) OnEnable = target.Zero;
+			target = Find("OnDisable");
+			if (target != null) OnDisable = target.Zero;
+			target = Find("OnDestroy");
+			if (target != null) OnDestroy = target.Zero;
+			target = Find("OnTriggerEnter");
+			if (target != null && target.One != null && target.ParameterType.IsAssignableFrom(typeof(Collider))) OnTriggerEnter = target.One;
 		}
 
 		internal static Messages For(Type type)
 		{
-			lock (s_cache)
+			lock (cache)
 			{
-				if (!s_cache.TryGetValue(type, out var m)) { m = new Messages(type); s_cache[type] = m; }
-				return m;
+				Messages messages;
+				if (!cache.TryGetValue(type, out messages))
+				{
+					messages = new Messages(type);
+					cache[type] = messages;
+				}
+				return messages;
 			}
 		}
 
 		internal Target Find(string name)
 		{
-			if (m_byName.TryGetValue(name, out var target)) return target;
+			Target target;
+			if (targetsByName.TryGetValue(name, out target)) return target;
 			MethodInfo zero = null, one = null;
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			for (var t = m_type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			for (Type current = type; current != null && current != typeof(MonoBehaviour); current = current.BaseType)
 			{
-				foreach (var mi in t.GetMethods(flags))
+				foreach (MethodInfo method in current.GetMethods(flags))
 				{
-					if (mi.Name != name || mi.IsGenericMethodDefinition) continue;
-					var ps = mi.GetParameters();
-					if (ps.Length == 0 && zero == null) zero = mi;
-					else if (ps.Length == 1 && one == null && !ps[0].ParameterType.IsByRef) one = mi;
+					if (method.Name != name || method.IsGenericMethodDefinition) continue;
+					ParameterInfo[] parameters = method.GetParameters();
+					if (parameters.Length == 0 && zero == null) zero = method;
+					else if (parameters.Length == 1 && one == null && !parameters[0].ParameterType.IsByRef) one = method;
 				}
 			}
 			if (zero != null || one != null)
 			{
 				target = new Target();
-				var self = Expression.Parameter(typeof(MonoBehaviour), "self");
+				ParameterExpression self = Expression.Parameter(typeof(MonoBehaviour), "self");
 				if (zero != null)
 					target.Zero = Expression.Lambda<Action<MonoBehaviour>>(
 						Expression.Call(Expression.Convert(self, zero.DeclaringType), zero), self).Compile();
 				if (one != null)
 				{
-					var arg = Expression.Parameter(typeof(object), "arg");
-					target.ParamType = one.GetParameters()[0].ParameterType;
+					ParameterExpression argument = Expression.Parameter(typeof(object), "arg");
+					target.ParameterType = one.GetParameters()[0].ParameterType;
 					target.One = Expression.Lambda<Action<MonoBehaviour, object>>(
-						Expression.Call(Expression.Convert(self, one.DeclaringType), one, Expression.Convert(arg, target.ParamType)), self, arg).Compile();
+						Expression.Call(Expression.Convert(self, one.DeclaringType), one, Expression.Convert(argument, target.ParameterType)), self, argument).Compile();
 				}
 			}
-			m_byName[name] = target;
+			targetsByName[name] = target;
 			return target;
 		}
 
 		// SendMessage to one behaviour: the one-parameter method when the value fits, else the parameterless one.
-		internal static bool Send(MonoBehaviour b, string name, object value)
+		internal static bool Send(MonoBehaviour behaviour, string name, object value)
 		{
-			var t = b.Msgs.Find(name);
-			if (t == null) return false;
+			Target target = behaviour.MessageMethods.Find(name);
+			if (target == null) return false;
 			try
 			{
-				if (t.One != null && (value != null ? t.ParamType.IsInstanceOfType(value) : (t.Zero == null && !t.ParamType.IsValueType)))
-					t.One(b, value);
-				else if (t.Zero != null)
-					t.Zero(b);
+				if (target.One != null && (value != null ? target.ParameterType.IsInstanceOfType(value) : (target.Zero == null && !target.ParameterType.IsValueType)))
+					target.One(behaviour, value);
+				else if (target.Zero != null)
+					target.Zero(behaviour);
 				else
 					return false;
 			}
-			catch (Exception e) { EngineLoop.Report(e); }
+			catch (Exception exception) { EngineLoop.Report(exception); }
 			return true;
 		}
 	}

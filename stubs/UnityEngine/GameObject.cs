@@ -6,10 +6,10 @@ namespace UnityEngine
 {
 	public sealed class GameObject : Object
 	{
-		internal readonly List<Component> m_components = new List<Component>(4);
-		internal readonly Transform m_transform;
-		internal bool m_activeSelf = true;
-		internal readonly bool m_isAsset;
+		internal readonly List<Component> components = new List<Component>(4);
+		internal readonly Transform ownTransform;
+		internal bool activeSelfValue = true;
+		internal readonly bool isAsset;
 
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
@@ -17,106 +17,112 @@ namespace UnityEngine
 		public GameObject(string name = "New Game Object")
 		{
 			this.name = name;
-			m_isAsset = EngineLoop.CreatingAssets;
-			m_transform = new Transform();
-			m_transform.m_go = this;
-			m_components.Add(m_transform);
+			isAsset = EngineLoop.CreatingAssets;
+			ownTransform = new Transform();
+			ownTransform.owner = this;
+			components.Add(ownTransform);
 			EngineLoop.RegisterObject(this);
 		}
 
-		public Transform transform => m_transform;
-		public GameObject gameObject => this;
-		public bool activeSelf => m_activeSelf;
+		public Transform transform { get { return ownTransform; } }
+		public GameObject gameObject { get { return this; } }
+		public bool activeSelf { get { return activeSelfValue; } }
 
 		public bool activeInHierarchy
 		{
 			get
 			{
-				for (var t = m_transform; t != null; t = t.m_parent)
-					if (!t.m_go.m_activeSelf) return false;
+				for (Transform current = ownTransform; current != null; current = current.parentTransform)
+					if (!current.owner.activeSelfValue) return false;
 				return true;
 			}
 		}
 
 		public void SetActive(bool value)
 		{
-			if (m_activeSelf == value) return;
-			var p = m_transform.m_parent;
-			bool parentActive = p == null || p.m_go.activeInHierarchy;
-			m_activeSelf = value;
-			if (parentActive && !m_destroyed) Lifecycle.RefreshSubtree(this);
+			if (activeSelfValue == value) return;
+			Transform parent = ownTransform.parentTransform;
+			bool parentActive = parent == null || parent.owner.activeInHierarchy;
+			activeSelfValue = value;
+			if (parentActive && !destroyed) Lifecycle.RefreshSubtree(this);
 		}
 
-		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)AddComponent(typeof(T));
+		}
 
 		public Component AddComponent(Type type)
 		{
-			if (type == typeof(Transform)) return m_transform;
-			var c = (Component)Activator.CreateInstance(type, true);
-			c.m_go = this;
-			m_components.Add(c);
-			if (!m_isAsset) EngineLoop.RegisterComponent(c);
-			if (c is MonoBehaviour mb) Lifecycle.Refresh(mb);
-			return c;
+			if (type == typeof(Transform)) return ownTransform;
+			Component component = (Component)Activator.CreateInstance(type, true);
+			component.owner = this;
+			components.Add(component);
+			if (!isAsset) EngineLoop.RegisterComponent(component);
+			if (component is MonoBehaviour) Lifecycle.Refresh((MonoBehaviour)component);
+			return component;
 		}
 
 		public T GetComponent<T>()
 		{
-			var comps = m_components;
-			for (int i = 0; i < comps.Count; i++)
-				if (comps[i] is T t) return t;
-			return default;
+			for (int i = 0; i < components.Count; i++)
+				if (components[i] is T) return (T)(object)components[i];
+			return default(T);
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			var all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : default;
+			T[] all = GetComponentsInChildren<T>(includeInactive);
+			return all.Length > 0 ? all[0] : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
-			var result = new List<T>();
+			List<T> result = new List<T>();
 			Collect(this, includeInactive || activeInHierarchy, includeInactive, result);
 			return result.ToArray();
 		}
 
-		static void Collect<T>(GameObject go, bool active, bool includeInactive, List<T> result)
+		private static void Collect<T>(GameObject gameObject, bool active, bool includeInactive, List<T> result)
 		{
 			if (!active) return;
-			foreach (var c in go.m_components)
-				if (c is T t) result.Add(t);
-			foreach (var child in go.m_transform.m_children)
-				Collect(child.m_go, includeInactive || child.m_go.m_activeSelf, includeInactive, result);
+			foreach (Component component in gameObject.components)
+				if (component is T) result.Add((T)(object)component);
+			foreach (Transform child in gameObject.ownTransform.children)
+				Collect(child.owner, includeInactive || child.owner.activeSelfValue, includeInactive, result);
 		}
 
 		public void SendMessage(string methodName, object value = null)
 		{
-			if (m_destroyed || !activeInHierarchy) return;
-			var comps = m_components.ToArray();
-			foreach (var c in comps)
-				if (c is MonoBehaviour b && !b.m_destroyed) Messages.Send(b, methodName, value);
+			if (destroyed || !activeInHierarchy) return;
+			Component[] snapshot = components.ToArray();
+			foreach (Component component in snapshot)
+			{
+				if (!(component is MonoBehaviour)) continue;
+				MonoBehaviour behaviour = (MonoBehaviour)component;
+				if (!behaviour.destroyed) Messages.Send(behaviour, methodName, value);
+			}
 		}
 
 		public static GameObject Find(string name)
 		{
-			var objs = EngineLoop.s_sceneObjects;
-			for (int i = 0; i < objs.Count; i++)
+			List<GameObject> objects = EngineLoop.sceneObjects;
+			for (int i = 0; i < objects.Count; i++)
 			{
-				var go = objs[i];
-				if (!go.m_destroyed && go.name == name && go.activeInHierarchy) return go;
+				GameObject gameObject = objects[i];
+				if (!gameObject.destroyed && gameObject.name == name && gameObject.activeInHierarchy) return gameObject;
 			}
 			return null;
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
-			var result = new List<GameObject>();
-			var objs = EngineLoop.s_sceneObjects;
-			for (int i = 0; i < objs.Count; i++)
+			List<GameObject> result = new List<GameObject>();
+			List<GameObject> objects = EngineLoop.sceneObjects;
+			for (int i = 0; i < objects.Count; i++)
 			{
-				var go = objs[i];
-				if (!go.m_destroyed && go.tag == tag && go.activeInHierarchy) result.Add(go);
+				GameObject gameObject = objects[i];
+				if (!gameObject.destroyed && gameObject.tag == tag && gameObject.activeInHierarchy) result.Add(gameObject);
 			}
 			return result.ToArray();
 		}
@@ -124,15 +130,26 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		internal GameObject m_go;
+		internal GameObject owner;
 
-		public GameObject gameObject => m_go;
-		public Transform transform => m_go.m_transform;
-		public override string name { get => m_go.name; set => m_go.name = value; }
+		public GameObject gameObject { get { return owner; } }
+		public Transform transform { get { return owner.ownTransform; } }
+		public override string name { get { return owner.name; } set { owner.name = value; } }
 
-		public T GetComponent<T>() => m_go.GetComponent<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => m_go.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_go.GetComponentsInChildren<T>(includeInactive);
+		public T GetComponent<T>()
+		{
+			return owner.GetComponent<T>();
+		}
+
+		public T GetComponentInChildren<T>(bool includeInactive = false)
+		{
+			return owner.GetComponentInChildren<T>(includeInactive);
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		{
+			return owner.GetComponentsInChildren<T>(includeInactive);
+		}
 
 		// Called on each component made by Instantiate, after its references were remapped.
 		protected internal virtual void OnCloned() { }
@@ -142,12 +159,17 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool m_enabled = true;
+		private bool enabledValue = true;
 
 		public bool enabled
 		{
-			get => m_enabled;
-			set { if (m_enabled == value) return; m_enabled = value; EnabledChanged(); }
+			get { return enabledValue; }
+			set
+			{
+				if (enabledValue == value) return;
+				enabledValue = value;
+				EnabledChanged();
+			}
 		}
 
 		internal virtual void EnabledChanged() { }
@@ -155,13 +177,31 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool m_awoken, m_started, m_enabledCalled;
-		Messages m_msgs;
-		internal Messages Msgs => m_msgs ??= Messages.For(GetType());
+		internal bool awoken, started, enabledCalled;
+		private Messages messageMethods;
 
-		internal override void EnabledChanged() => Lifecycle.Refresh(this);
-		internal override void ResetBookkeeping() { m_awoken = m_started = m_enabledCalled = false; }
+		internal Messages MessageMethods
+		{
+			get
+			{
+				if (messageMethods == null) messageMethods = Messages.For(GetType());
+				return messageMethods;
+			}
+		}
 
-		public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time);
+		internal override void EnabledChanged()
+		{
+			Lifecycle.Refresh(this);
+		}
+
+		internal override void ResetBookkeeping()
+		{
+			awoken = started = enabledCalled = false;
+		}
+
+		public void Invoke(string methodName, float time)
+		{
+			EngineLoop.AddInvoke(this, methodName, time);
+		}
 	}
 }

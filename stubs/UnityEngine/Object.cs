@@ -9,45 +9,66 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		string m_name = "";
-		internal bool m_destroyed;
+		private string nameValue = "";
+		internal bool destroyed;
 
-		public virtual string name { get => m_name; set => m_name = value; }
+		public virtual string name { get { return nameValue; } set { nameValue = value; } }
 
-		static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_destroyed;
+		private static bool IsNull(Object target)
+		{
+			return ReferenceEquals(target, null) || target.destroyed;
+		}
 
 		public static bool operator ==(Object a, Object b)
 		{
-			bool an = IsNull(a), bn = IsNull(b);
-			if (an || bn) return an && bn;
+			bool aIsNull = IsNull(a), bIsNull = IsNull(b);
+			if (aIsNull || bIsNull) return aIsNull && bIsNull;
 			return ReferenceEquals(a, b);
 		}
-		public static bool operator !=(Object a, Object b) => !(a == b);
+
+		public static bool operator !=(Object a, Object b)
+		{
+			return !(a == b);
+		}
 
 		public override bool Equals(object other)
 		{
 			if (other != null && !(other is Object)) return false;
 			return this == (Object)other;
 		}
-		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => name + " (" + GetType().FullName + ")";
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
+		public override int GetHashCode()
+		{
+			return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+		}
 
-		public static void Destroy(Object obj, float t = 0f) => EngineLoop.ScheduleDestroy(obj, t);
+		public override string ToString()
+		{
+			return name + " (" + GetType().FullName + ")";
+		}
+
+		public static T Instantiate<T>(T original) where T : Object
+		{
+			return (T)Cloner.Clone(original);
+		}
+
+		public static void Destroy(Object obj, float t = 0f)
+		{
+			EngineLoop.ScheduleDestroy(obj, t);
+		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			var result = new List<T>();
-			var objs = EngineLoop.s_sceneObjects;
-			for (int i = 0; i < objs.Count; i++)
+			List<T> result = new List<T>();
+			List<GameObject> objects = EngineLoop.sceneObjects;
+			for (int i = 0; i < objects.Count; i++)
 			{
-				var go = objs[i];
-				if (go.m_destroyed || !go.activeInHierarchy) continue;
-				if (go is T g) { result.Add(g); continue; }
-				var comps = go.m_components;
-				for (int j = 0; j < comps.Count; j++)
-					if (comps[j] is T t) result.Add(t);
+				GameObject gameObject = objects[i];
+				if (gameObject.destroyed || !gameObject.activeInHierarchy) continue;
+				if (gameObject is T) { result.Add((T)(Object)gameObject); continue; }
+				List<Component> components = gameObject.components;
+				for (int j = 0; j < components.Count; j++)
+					if (components[j] is T) result.Add((T)(Object)components[j]);
 			}
 			return result.ToArray();
 		}
@@ -55,7 +76,10 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			return (ScriptableObject)Activator.CreateInstance(type, true);
+		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -64,126 +88,142 @@ namespace UnityEngine
 	// Instantiate: copies a whole GameObject hierarchy and points references inside it at the copies.
 	static class Cloner
 	{
-		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
+		private static readonly Dictionary<Type, FieldInfo[]> fieldsByType = new Dictionary<Type, FieldInfo[]>();
 
 		public static Object Clone(Object original)
 		{
-			if (ReferenceEquals(original, null) || original.m_destroyed)
+			if (ReferenceEquals(original, null) || original.destroyed)
 				throw new ArgumentException("The Object you want to instantiate is null.");
-			if (original is GameObject go) return CloneHierarchy(go, null);
-			if (original is Component c)
+			if (original is GameObject) return CloneHierarchy((GameObject)original, null);
+			if (original is Component)
 			{
-				var map = NewMap();
-				CloneHierarchy(c.gameObject, map);
-				return map[c];
+				Component component = (Component)original;
+				Dictionary<Object, Object> map = NewMap();
+				CloneHierarchy(component.gameObject, map);
+				return map[component];
 			}
-			var copy = (Object)CloneShallow(original);
-			copy.m_destroyed = false;
+			Object copy = (Object)CloneShallow(original);
+			copy.destroyed = false;
 			copy.name = original.name + "(Clone)";
 			return copy;
 		}
 
-		static Dictionary<Object, Object> NewMap() => new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+		private static Dictionary<Object, Object> NewMap()
+		{
+			return new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+		}
 
-		static readonly Func<object, object> CloneShallow = (Func<object, object>)Delegate.CreateDelegate(typeof(Func<object, object>),
+		private static readonly Func<object, object> CloneShallow = (Func<object, object>)Delegate.CreateDelegate(typeof(Func<object, object>),
 			typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic));
 
-		static GameObject CloneHierarchy(GameObject original, Dictionary<Object, Object> map)
+		private static GameObject CloneHierarchy(GameObject original, Dictionary<Object, Object> map)
 		{
-			map ??= NewMap();
-			var created = new List<GameObject>();
-			var root = CopyNode(original, null, map, created);
+			if (map == null) map = NewMap();
+			List<GameObject> created = new List<GameObject>();
+			GameObject root = CopyNode(original, null, map, created);
 			root.name = original.name + "(Clone)";
-			root.m_transform.m_localPosition = original.m_transform.position;
+			root.ownTransform.localPositionValue = original.ownTransform.position;
 
-			foreach (var go in created)
-				foreach (var comp in go.m_components)
-					if (!(comp is Transform)) Remap(comp, map);
-			foreach (var go in created)
-				foreach (var comp in go.m_components)
-					if (!(comp is Transform)) comp.OnCloned();
+			foreach (GameObject gameObject in created)
+				foreach (Component component in gameObject.components)
+					if (!(component is Transform)) Remap(component, map);
+			foreach (GameObject gameObject in created)
+				foreach (Component component in gameObject.components)
+					if (!(component is Transform)) component.OnCloned();
 
-			if (!root.m_isAsset)
-				foreach (var go in created)
-					foreach (var comp in go.m_components)
-						EngineLoop.RegisterComponent(comp);
+			if (!root.isAsset)
+				foreach (GameObject gameObject in created)
+					foreach (Component component in gameObject.components)
+						EngineLoop.RegisterComponent(component);
 			Lifecycle.ActivateSubtree(root);
 			return root;
 		}
 
-		static GameObject CopyNode(GameObject src, Transform parent, Dictionary<Object, Object> map, List<GameObject> created)
+		private static GameObject CopyNode(GameObject source, Transform parent, Dictionary<Object, Object> map, List<GameObject> created)
 		{
-			var go = new GameObject(src.name);
-			go.tag = src.tag;
-			go.layer = src.layer;
-			go.m_activeSelf = src.m_activeSelf;
-			created.Add(go);
-			map[src] = go;
-			var st = src.m_transform;
-			var t = go.m_transform;
-			map[st] = t;
-			t.m_localPosition = st.m_localPosition;
-			t.m_localScale = st.m_localScale;
-			t.m_localEuler = st.m_localEuler;
-			if (parent != null) { t.m_parent = parent; parent.m_children.Add(t); }
-			foreach (var comp in src.m_components)
+			GameObject gameObject = new GameObject(source.name);
+			gameObject.tag = source.tag;
+			gameObject.layer = source.layer;
+			gameObject.activeSelfValue = source.activeSelfValue;
+			created.Add(gameObject);
+			map[source] = gameObject;
+			Transform sourceTransform = source.ownTransform;
+			Transform copyTransform = gameObject.ownTransform;
+			map[sourceTransform] = copyTransform;
+			copyTransform.localPositionValue = sourceTransform.localPositionValue;
+			copyTransform.localScaleValue = sourceTransform.localScaleValue;
+			copyTransform.localEulerAngles = sourceTransform.localEulerAngles;
+			if (parent != null) { copyTransform.parentTransform = parent; parent.children.Add(copyTransform); }
+			foreach (Component component in source.components)
 			{
-				if (comp is Transform) continue;
-				var copy = (Component)CloneShallow(comp);
-				copy.m_go = go;
-				copy.m_destroyed = false;
+				if (component is Transform) continue;
+				Component copy = (Component)CloneShallow(component);
+				copy.owner = gameObject;
+				copy.destroyed = false;
 				copy.ResetBookkeeping();
-				go.m_components.Add(copy);
-				map[comp] = copy;
+				gameObject.components.Add(copy);
+				map[component] = copy;
 			}
-			foreach (var child in st.m_children)
-				CopyNode(child.m_go, t, map, created);
-			return go;
+			foreach (Transform child in sourceTransform.children)
+				CopyNode(child.owner, copyTransform, map, created);
+			return gameObject;
 		}
 
-		static FieldInfo[] FieldsOf(Type type)
+		private static FieldInfo[] FieldsOf(Type type)
 		{
-			if (s_fields.TryGetValue(type, out var fields)) return fields;
-			var list = new List<FieldInfo>();
-			for (var t = type; t != null && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+			FieldInfo[] fields;
+			if (fieldsByType.TryGetValue(type, out fields)) return fields;
+			List<FieldInfo> list = new List<FieldInfo>();
+			for (Type current = type; current != null && current != typeof(Behaviour) && current != typeof(Component) && current != typeof(Object); current = current.BaseType)
 			{
-				if (t == typeof(MonoBehaviour)) break;
-				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (current == typeof(MonoBehaviour)) break;
+				foreach (FieldInfo field in current.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					var ft = f.FieldType;
-					if (ft.IsValueType || ft == typeof(string) || typeof(Delegate).IsAssignableFrom(ft)) continue;
-					list.Add(f);
+					Type fieldType = field.FieldType;
+					if (fieldType.IsValueType || fieldType == typeof(string) || typeof(Delegate).IsAssignableFrom(fieldType)) continue;
+					list.Add(field);
 				}
 			}
 			fields = list.ToArray();
-			s_fields[type] = fields;
+			fieldsByType[type] = fields;
 			return fields;
 		}
 
-		static void Remap(Component comp, Dictionary<Object, Object> map)
+		private static void Remap(Component component, Dictionary<Object, Object> map)
 		{
-			foreach (var f in FieldsOf(comp.GetType()))
+			foreach (FieldInfo field in FieldsOf(component.GetType()))
 			{
-				object v = f.GetValue(comp);
-				if (v == null) continue;
-				if (v is Object o)
+				object value = field.GetValue(component);
+				if (value == null) continue;
+				if (value is Object)
 				{
-					if (map.TryGetValue(o, out var m)) f.SetValue(comp, m);
+					Object mapped;
+					if (map.TryGetValue((Object)value, out mapped)) field.SetValue(component, mapped);
 				}
-				else if (v is Array arr)
+				else if (value is Array)
 				{
-					var copy = (Array)arr.Clone();
-					if (arr.Rank == 1 && !arr.GetType().GetElementType().IsValueType)
+					Array array = (Array)value;
+					Array copy = (Array)array.Clone();
+					if (array.Rank == 1 && !array.GetType().GetElementType().IsValueType)
 						for (int i = 0; i < copy.Length; i++)
-							if (copy.GetValue(i) is Object e && map.TryGetValue(e, out var me)) copy.SetValue(me, i);
-					f.SetValue(comp, copy);
+						{
+							object element = copy.GetValue(i);
+							Object mapped;
+							if (element is Object && map.TryGetValue((Object)element, out mapped)) copy.SetValue(mapped, i);
+						}
+					field.SetValue(component, copy);
 				}
-				else if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
+				else if (value is IList && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
 				{
-					var copy = (IList)Activator.CreateInstance(v.GetType(), list);
+					IList list = (IList)value;
+					IList copy = (IList)Activator.CreateInstance(value.GetType(), list);
 					for (int i = 0; i < copy.Count; i++)
-						if (copy[i] is Object e && map.TryGetValue(e, out var me)) copy[i] = me;
-					f.SetValue(comp, copy);
+					{
+						object element = copy[i];
+						Object mapped;
+						if (element is Object && map.TryGetValue((Object)element, out mapped)) copy[i] = mapped;
+					}
+					field.SetValue(component, copy);
 				}
 			}
 		}

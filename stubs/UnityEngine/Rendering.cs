@@ -4,24 +4,35 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerRight }
 	public enum HorizontalWrapMode { Wrap, Overflow }
 
 	public sealed class Animator : Behaviour
 	{
-		Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
+		private Dictionary<string, bool> boolParameters = new Dictionary<string, bool>();
 
 		public float speed = 1f;
 		public string state { get; private set; } = "";
-		public IReadOnlyDictionary<string, bool> bools => m_bools;
+		public IReadOnlyDictionary<string, bool> bools { get { return boolParameters; } }
 
-		public void SetTrigger(string name) { state = name; }
-		public void SetBool(string name, bool value) { m_bools[name] = value; }
-		public void Play(string stateName) { state = stateName; }
+		public void SetTrigger(string name)
+		{
+			state = name;
+		}
+
+		public void SetBool(string name, bool value)
+		{
+			boolParameters[name] = value;
+		}
+
+		public void Play(string stateName)
+		{
+			state = stateName;
+		}
 
 		protected internal override void OnCloned()
 		{
-			m_bools = new Dictionary<string, bool>(m_bools);
+			boolParameters = new Dictionary<string, bool>(boolParameters);
 		}
 	}
 
@@ -56,7 +67,14 @@ namespace UnityEngine.UI
 		public int fontSize { get; set; } = 14;
 		public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
 		public HorizontalWrapMode horizontalOverflow { get; set; } = HorizontalWrapMode.Wrap;
-		public float preferredWidth => (text ?? "").Length * fontSize * 0.5f;
+		public float preferredWidth
+		{
+			get
+			{
+				if (text == null) return 0f;
+				return text.Length * fontSize * 0.5f;
+			}
+		}
 	}
 
 	public class Outline : Behaviour

@@ -11,117 +11,125 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		static readonly Dictionary<string, Object> s_registered = new Dictionary<string, Object>();
-		static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
-		static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+		private static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
+		private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
-		public static void Register(string path, Object asset) { s_registered[path] = asset; }
+		public static void Register(string path, Object asset)
+		{
+			registered[path] = asset;
+		}
 
 		internal static void Clear()
 		{
-			s_registered.Clear();
-			s_cache.Clear();
+			registered.Clear();
+			cache.Clear();
 		}
 
 		public static Object Load(string path)
 		{
-			if (s_registered.TryGetValue(path, out var asset)) return asset;
-			if (s_cache.TryGetValue(path, out var cached)) return cached;
-			var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+			Object asset;
+			if (registered.TryGetValue(path, out asset)) return asset;
+			if (cache.TryGetValue(path, out asset)) return asset;
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
 			if (!File.Exists(file)) return null;
 
 			JObject json;
 			try { json = JObject.Parse(File.ReadAllText(file)); }
-			catch (Exception e) { Debug.LogError("Resources.Load(" + path + "): " + e.Message); return null; }
+			catch (Exception exception) { Debug.LogError("Resources.Load(" + path + "): " + exception.Message); return null; }
 			string typeName = (string)json["type"];
-			var type = typeName == null ? null : FindType(typeName);
+			Type type = typeName == null ? null : FindType(typeName);
 			if (type == null) { Debug.LogError("Resources.Load(" + path + "): no ScriptableObject type '" + typeName + "'"); return null; }
 
-			var so = ScriptableObject.CreateInstance(type);
+			ScriptableObject scriptableObject = ScriptableObject.CreateInstance(type);
 			int slash = path.LastIndexOf('/');
-			so.name = slash < 0 ? path : path.Substring(slash + 1);
-			s_cache[path] = so;
-			foreach (var prop in json.Properties())
+			scriptableObject.name = slash < 0 ? path : path.Substring(slash + 1);
+			cache[path] = scriptableObject;
+			foreach (JProperty property in json.Properties())
 			{
-				if (prop.Name == "type") continue;
+				if (property.Name == "type") continue;
 				try
 				{
-					if (!SetMember(so, prop.Name, prop.Value))
-						Debug.LogWarning("Resources.Load(" + path + "): " + type.Name + " has no field '" + prop.Name + "'");
+					if (!SetMember(scriptableObject, property.Name, property.Value))
+						Debug.LogWarning("Resources.Load(" + path + "): " + type.Name + " has no field '" + property.Name + "'");
 				}
-				catch (Exception e) { Debug.LogError("Resources.Load(" + path + "): field '" + prop.Name + "': " + e.Message); }
+				catch (Exception exception) { Debug.LogError("Resources.Load(" + path + "): field '" + property.Name + "': " + exception.Message); }
 			}
-			return so;
+			return scriptableObject;
 		}
 
-		static Type FindType(string name)
+		private static Type FindType(string name)
 		{
-			if (s_types.TryGetValue(name, out var found)) return found;
-			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+			Type found;
+			if (types.TryGetValue(name, out found)) return found;
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				Type[] types;
-				try { types = asm.GetTypes(); }
-				catch (ReflectionTypeLoadException e) { types = e.Types; }
+				Type[] assemblyTypes;
+				try { assemblyTypes = assembly.GetTypes(); }
+				catch (ReflectionTypeLoadException exception) { assemblyTypes = exception.Types; }
 				catch { continue; }
-				foreach (var t in types)
-					if (t != null && (t.Name == name || t.FullName == name) && !t.IsAbstract && typeof(ScriptableObject).IsAssignableFrom(t))
+				foreach (Type candidate in assemblyTypes)
+					if (candidate != null && (candidate.Name == name || candidate.FullName == name) && !candidate.IsAbstract && typeof(ScriptableObject).IsAssignableFrom(candidate))
 					{
-						found = t;
+						found = candidate;
 						break;
 					}
 				if (found != null) break;
 			}
-			if (found != null) s_types[name] = found;
+			if (found != null) types[name] = found;
 			return found;
 		}
 
-		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		static bool SetMember(object target, string name, JToken value)
+		private static bool SetMember(object target, string name, JToken value)
 		{
-			for (var t = target.GetType(); t != null && t != typeof(ScriptableObject); t = t.BaseType)
+			for (Type type = target.GetType(); type != null && type != typeof(ScriptableObject); type = type.BaseType)
 			{
-				var f = t.GetField(name, Members);
-				if (f != null) { f.SetValue(target, Convert(value, f.FieldType)); return true; }
-				var p = t.GetProperty(name, Members);
-				if (p != null && p.GetSetMethod(true) != null) { p.SetValue(target, Convert(value, p.PropertyType)); return true; }
+				FieldInfo field = type.GetField(name, Members);
+				if (field != null) { field.SetValue(target, Convert(value, field.FieldType)); return true; }
+				PropertyInfo property = type.GetProperty(name, Members);
+				if (property != null && property.GetSetMethod(true) != null) { property.SetValue(target, Convert(value, property.PropertyType)); return true; }
 			}
 			return false;
 		}
 
-		static float F(JToken o, string key, float def = 0f) => o[key] != null ? o[key].Value<float>() : def;
-
-		static object Convert(JToken v, Type type)
+		private static float ReadFloat(JToken token, string key, float fallback = 0f)
 		{
-			if (v == null || v.Type == JTokenType.Null)
+			return token[key] != null ? token[key].Value<float>() : fallback;
+		}
+
+		private static object Convert(JToken value, Type type)
+		{
+			if (value == null || value.Type == JTokenType.Null)
 				return type.IsValueType ? Activator.CreateInstance(type) : null;
 			if (typeof(Object).IsAssignableFrom(type))
 			{
-				var obj = Load((string)v);
-				if (obj == null) Debug.LogWarning("Resources.Load: no resource at '" + (string)v + "'");
-				return type.IsInstanceOfType(obj) ? obj : null;
+				Object loaded = Load((string)value);
+				if (loaded == null) Debug.LogWarning("Resources.Load: no resource at '" + (string)value + "'");
+				return type.IsInstanceOfType(loaded) ? loaded : null;
 			}
 			if (type.IsArray)
 			{
-				var elem = type.GetElementType();
-				var items = (JArray)v;
-				var arr = Array.CreateInstance(elem, items.Count);
-				for (int i = 0; i < items.Count; i++) arr.SetValue(Convert(items[i], elem), i);
-				return arr;
+				Type elementType = type.GetElementType();
+				JArray items = (JArray)value;
+				Array array = Array.CreateInstance(elementType, items.Count);
+				for (int i = 0; i < items.Count; i++) array.SetValue(Convert(items[i], elementType), i);
+				return array;
 			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			{
-				var elem = type.GetGenericArguments()[0];
-				var list = (IList)Activator.CreateInstance(type);
-				foreach (var item in (JArray)v) list.Add(Convert(item, elem));
+				Type elementType = type.GetGenericArguments()[0];
+				IList list = (IList)Activator.CreateInstance(type);
+				foreach (JToken item in (JArray)value) list.Add(Convert(item, elementType));
 				return list;
 			}
 			if (type.IsEnum)
-				return v.Type == JTokenType.String ? Enum.Parse(type, (string)v) : Enum.ToObject(type, v.Value<long>());
-			if (type == typeof(Vector2)) return new Vector2(F(v, "x"), F(v, "y"));
-			if (type == typeof(Vector3)) return new Vector3(F(v, "x"), F(v, "y"), F(v, "z"));
-			if (type == typeof(Color)) return new Color(F(v, "r"), F(v, "g"), F(v, "b"), F(v, "a", 1f));
-			return v.ToObject(type);
+				return value.Type == JTokenType.String ? Enum.Parse(type, (string)value) : Enum.ToObject(type, value.Value<long>());
+			if (type == typeof(Vector2)) return new Vector2(ReadFloat(value, "x"), ReadFloat(value, "y"));
+			if (type == typeof(Vector3)) return new Vector3(ReadFloat(value, "x"), ReadFloat(value, "y"), ReadFloat(value, "z"));
+			if (type == typeof(Color)) return new Color(ReadFloat(value, "r"), ReadFloat(value, "g"), ReadFloat(value, "b"), ReadFloat(value, "a", 1f));
+			return value.ToObject(type);
 		}
 	}
 }

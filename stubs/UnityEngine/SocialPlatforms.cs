@@ -12,8 +12,8 @@ namespace UnityEngine.SocialPlatforms.Impl
 {
 	public class LocalUser : ILocalUser
 	{
-		public string userName => "Local Player";
-		public string id => "local-player";
+		public string userName { get { return "Local Player"; } }
+		public string id { get { return "local-player"; } }
 	}
 }
 

@@ -5,30 +5,30 @@ namespace UnityEngine
 {
 	public sealed class Transform : Component
 	{
-		internal Transform m_parent;
-		internal readonly List<Transform> m_children = new List<Transform>();
-		internal Vector3 m_localPosition;
-		internal Vector3 m_localScale = Vector3.one;
-		internal Vector3 m_localEuler;
+		internal Transform parentTransform;
+		internal readonly List<Transform> children = new List<Transform>();
+		internal Vector3 localPositionValue;
+		internal Vector3 localScaleValue = Vector3.one;
+		internal Vector3 localEulerAngles;
 
 		internal Transform() { }
 
-		public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
-		public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
+		public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; } }
+		public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; } }
 
 		public Vector3 position
 		{
 			get
 			{
-				if (m_parent == null) return m_localPosition;
-				Vector3 pp = m_parent.position, ps = m_parent.lossyScale;
-				return new Vector3(pp.x + ps.x * m_localPosition.x, pp.y + ps.y * m_localPosition.y, pp.z + ps.z * m_localPosition.z);
+				if (parentTransform == null) return localPositionValue;
+				Vector3 parentPosition = parentTransform.position, parentScale = parentTransform.lossyScale;
+				return new Vector3(parentPosition.x + parentScale.x * localPositionValue.x, parentPosition.y + parentScale.y * localPositionValue.y, parentPosition.z + parentScale.z * localPositionValue.z);
 			}
 			set
 			{
-				if (m_parent == null) { m_localPosition = value; return; }
-				Vector3 pp = m_parent.position, ps = m_parent.lossyScale;
-				m_localPosition = new Vector3(Div(value.x - pp.x, ps.x), Div(value.y - pp.y, ps.y), Div(value.z - pp.z, ps.z));
+				if (parentTransform == null) { localPositionValue = value; return; }
+				Vector3 parentPosition = parentTransform.position, parentScale = parentTransform.lossyScale;
+				localPositionValue = new Vector3(Divide(value.x - parentPosition.x, parentScale.x), Divide(value.y - parentPosition.y, parentScale.y), Divide(value.z - parentPosition.z, parentScale.z));
 			}
 		}
 
@@ -36,75 +36,86 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (m_parent == null) return m_localScale;
-				Vector3 ps = m_parent.lossyScale;
-				return new Vector3(ps.x * m_localScale.x, ps.y * m_localScale.y, ps.z * m_localScale.z);
+				if (parentTransform == null) return localScaleValue;
+				Vector3 parentScale = parentTransform.lossyScale;
+				return new Vector3(parentScale.x * localScaleValue.x, parentScale.y * localScaleValue.y, parentScale.z * localScaleValue.z);
 			}
 		}
 
 		public Vector3 eulerAngles
 		{
-			get => m_parent == null ? m_localEuler : m_parent.eulerAngles + m_localEuler;
-			set => m_localEuler = m_parent == null ? value : value - m_parent.eulerAngles;
+			get { return parentTransform == null ? localEulerAngles : parentTransform.eulerAngles + localEulerAngles; }
+			set { localEulerAngles = parentTransform == null ? value : value - parentTransform.eulerAngles; }
 		}
 
 		// World position and lossy scale in one walk up the parents.
-		internal void GetWorld(out Vector3 pos, out Vector3 scale)
+		internal void GetWorld(out Vector3 worldPosition, out Vector3 worldScale)
 		{
-			if (m_parent == null) { pos = m_localPosition; scale = m_localScale; return; }
-			m_parent.GetWorld(out var pp, out var ps);
-			pos = new Vector3(pp.x + ps.x * m_localPosition.x, pp.y + ps.y * m_localPosition.y, pp.z + ps.z * m_localPosition.z);
-			scale = new Vector3(ps.x * m_localScale.x, ps.y * m_localScale.y, ps.z * m_localScale.z);
+			if (parentTransform == null) { worldPosition = localPositionValue; worldScale = localScaleValue; return; }
+			Vector3 parentPosition, parentScale;
+			parentTransform.GetWorld(out parentPosition, out parentScale);
+			worldPosition = new Vector3(parentPosition.x + parentScale.x * localPositionValue.x, parentPosition.y + parentScale.y * localPositionValue.y, parentPosition.z + parentScale.z * localPositionValue.z);
+			worldScale = new Vector3(parentScale.x * localScaleValue.x, parentScale.y * localScaleValue.y, parentScale.z * localScaleValue.z);
 		}
 
-		static float Div(float a, float b) => b == 0f ? 0f : a / b;
+		private static float Divide(float numerator, float denominator)
+		{
+			return denominator == 0f ? 0f : numerator / denominator;
+		}
 
 		// Keeps world position, scale and angles, as Unity does.
 		public Transform parent
 		{
-			get => m_parent;
+			get { return parentTransform; }
 			set
 			{
-				var p = value;
-				if (p == m_parent) return;
-				for (var a = p; a != null; a = a.m_parent)
-					if (a == this) { Debug.LogError("Cannot make " + name + " a child of itself"); return; }
+				Transform newParent = value;
+				if (newParent == parentTransform) return;
+				for (Transform ancestor = newParent; ancestor != null; ancestor = ancestor.parentTransform)
+					if (ancestor == this) { Debug.LogError("Cannot make " + name + " a child of itself"); return; }
 
-				bool wasActive = m_go.activeInHierarchy;
-				Vector3 pos = position, scale = lossyScale, euler = eulerAngles;
-				m_parent?.m_children.Remove(this);
-				m_parent = p;
-				p?.m_children.Add(this);
-				position = pos;
-				if (p == null) m_localScale = scale;
+				bool wasActive = owner.activeInHierarchy;
+				Vector3 worldPosition = position, worldScale = lossyScale, worldEulerAngles = eulerAngles;
+				if (!ReferenceEquals(parentTransform, null)) parentTransform.children.Remove(this);
+				parentTransform = newParent;
+				if (!ReferenceEquals(newParent, null)) newParent.children.Add(this);
+				position = worldPosition;
+				if (newParent == null) localScaleValue = worldScale;
 				else
 				{
-					Vector3 ps = p.lossyScale;
-					m_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+					Vector3 parentScale = newParent.lossyScale;
+					localScaleValue = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
 				}
-				eulerAngles = euler;
-				if (m_go.activeInHierarchy != wasActive) Lifecycle.RefreshSubtree(m_go);
+				eulerAngles = worldEulerAngles;
+				if (owner.activeInHierarchy != wasActive) Lifecycle.RefreshSubtree(owner);
 			}
 		}
 
-		public int childCount => m_children.Count;
-		public Transform GetChild(int index) => m_children[index];
+		public int childCount { get { return children.Count; } }
+
+		public Transform GetChild(int index)
+		{
+			return children[index];
+		}
 
 		// Direct child by name; "a/b" walks down a path.
 		public Transform Find(string name)
 		{
-			var t = this;
-			foreach (var part in name.Split('/'))
+			Transform current = this;
+			foreach (string part in name.Split('/'))
 			{
 				Transform found = null;
-				foreach (var c in t.m_children)
-					if (c.m_go.name == part) { found = c; break; }
+				foreach (Transform child in current.children)
+					if (child.owner.name == part) { found = child; break; }
 				if (found == null) return null;
-				t = found;
+				current = found;
 			}
-			return t;
+			return current;
 		}
 
-		public Transform FindChild(string name) => Find(name);
+		public Transform FindChild(string name)
+		{
+			return Find(name);
+		}
 	}
 }

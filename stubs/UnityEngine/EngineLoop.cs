@@ -454,20 +454,21 @@ namespace UnityEngine
 		private Messages(Type type)
 		{
 			this.type = type;
-			Target target = Find("Awake");
-			if (target != null) Awake = target.Zero;
-			target = Find("Start");
-			if (target != null) Start = target.Zero;
-			target = Find("Update");
-			if (target != null) Update = target.Zero;
-			target = Find("OnEnable");
-			if (target != null) OnEnable = target.Zero;
-			target = Find("OnDisable");
-			if (target != null) OnDisable = target.Zero;
-			target = Find("OnDestroy");
-			if (target != null) OnDestroy = target.Zero;
-			target = Find("OnTriggerEnter");
+			Awake = FindWithoutArgument("Awake");
+			Start = FindWithoutArgument("Start");
+			Update = FindWithoutArgument("Update");
+			OnEnable = FindWithoutArgument("OnEnable");
+			OnDisable = FindWithoutArgument("OnDisable");
+			OnDestroy = FindWithoutArgument("OnDestroy");
+			Target target = Find("OnTriggerEnter");
 			if (target != null && target.One != null && target.ParameterType.IsAssignableFrom(typeof(Collider))) OnTriggerEnter = target.One;
+		}
+
+		private Action<MonoBehaviour> FindWithoutArgument(string name)
+		{
+			Target target = Find(name);
+			if (target == null) return null;
+			return target.Zero;
 		}
 
 		internal static Messages For(Type type)

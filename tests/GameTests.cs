@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class GameTests
 {
@@ -32,13 +33,6 @@ public class GameTests
 		Play p = RunWithoutTutorial();
 		Assert.True(Until(p, () => Gm.gameState == GameState.Normal, 5));
 		return p;
-	}
-
-	static bool Until(Play p, Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++)
-			p.Wait(1 / 60f);
-		return done();
 	}
 
 	static bool Showing(string screen)

@@ -5,6 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class MenuTests
 {
@@ -194,8 +195,7 @@ public class MenuTests
 		p.StartRun();
 		p.Tap("Pause_Button");
 		p.Tap("BackToMenu_Btn");
-		for (int i = 0; i < 60 && EngineLoop.CurrentScene != "MenuScene"; i++)
-			p.Wait(1 / 60f);
+		Assert.True(Until(p, () => EngineLoop.CurrentScene == "MenuScene", 1));
 		title = MainMenu.Instance.menuTitleText;
 		Assert.Equal(Mathf.RoundToInt(size * 1.2f), title.fontSize);
 		Assert.Equal(y + size * 0.1f, title.transform.localPosition.y, 3);
@@ -262,8 +262,7 @@ public class MenuTests
 		p.Tap("ChooseLevel_Button");
 		Assert.Matches("text LoadingText: LOADING [0-9]+%\n", p.Look());
 		Assert.Equal("MenuScene", EngineLoop.CurrentScene);
-		for (int i = 0; i < 12 && EngineLoop.CurrentScene != "GameScene"; i++)
-			p.Wait(1 / 60f);
+		Until(p, () => EngineLoop.CurrentScene == "GameScene", 0.2f);
 		// The first look at the game scene shows it as its scripts' Start set it up.
 		string look = p.Look();
 		Assert.Equal("GameScene", EngineLoop.CurrentScene);

@@ -69,6 +69,14 @@ public sealed class Play : IDisposable
 
 	public void Press() { Game.Down(new Vector2(960, 540)); Game.Up(); }
 
+	// Runs frames until done holds, for at most that many seconds; whether it holds.
+	public static bool Until(Play p, Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++)
+			p.Wait(1 / 60f);
+		return done();
+	}
+
 	// From the menu into a Candyland run as Mellero.
 	public void StartRun()
 	{

@@ -29,7 +29,7 @@ public class AchievementScreen : MonoBehaviour
 		
 		boardSprite.SetSprite(DataModule.currentLevel.gameGUISpriteCollectionData, "achievements_board");
 		
-		Vector2 boardPosition = boardSprite.transform.localPosition;
+		Vector3 boardPosition = boardSprite.transform.localPosition;
 		boardPosition.x += DataModule.currentLevel.achievementsBoardOffset.x;
 		boardPosition.y += DataModule.currentLevel.achievementsBoardOffset.y;
 		boardSprite.transform.localPosition = boardPosition;
@@ -53,7 +53,8 @@ public class AchievementScreen : MonoBehaviour
 	void PositionForScreen()
 	{
 		// Reposition the back button
-		Camera cam = GameObject.Find("GUICamera").gameObject.GetComponent<Camera>();
+		GameObject guiCameraObject = GameObject.Find("GUICamera");
+		Camera cam = guiCameraObject == null ? null : guiCameraObject.GetComponent<Camera>();
 		if (cam == null)
 			cam = Camera.main;
 		

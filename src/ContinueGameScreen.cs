@@ -33,7 +33,7 @@ public class ContinueGameScreen : MonoBehaviour
 	{
 		boardSprite.SetSprite(DataModule.currentLevel.gameGUISpriteCollectionData, "blank_board");
 		
-		Vector2 boardPosition = boardSprite.transform.localPosition;
+		Vector3 boardPosition = boardSprite.transform.localPosition;
 		boardPosition.x += DataModule.currentLevel.blankBoardOffset.x;
 		boardPosition.y += DataModule.currentLevel.blankBoardOffset.y;
 		boardSprite.transform.localPosition = boardPosition;
@@ -87,7 +87,7 @@ public class ContinueGameScreen : MonoBehaviour
 			buyButtonDateUpSprite.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 			buyButtonDateDownSprite.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 			dateIconSprite.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-			dateGlowAnimator.gameObject.SetActive(false);
+			dateGlowAnimator.gameObject.SetActive(true);
 		}
 		else
 		{

@@ -270,8 +270,7 @@ public class DataModule {
 		
 		string facePlantText = Language.Get("TUTORIAL_CARD_7", range, false);
 		facePlantText = facePlantText.Replace("[%amount]", string.Empty+GameBalancing.facePlantTaps);
-		// Unlike the other cards this one is rebuilt, which drops its completed and current state.
-		tutorials[6] = new Tutorial(TutorialStage.FacePlant, facePlantText, "button_bg", 1, false, 0.1f, 0.05f);
+		tutorials[6].UpdateText(facePlantText);
 	}
 	
 	public TutorialStage GetNextIntroTutorialStage() {

@@ -138,6 +138,8 @@ public class Enemy : MonoBehaviour {
 	}
 	
 	public void Stop() {
-		animator.speed = 0;
+		if (animator != null) {
+			animator.speed = 0;
+		}
 	}
 }

@@ -120,7 +120,7 @@ public class GameHUD : MonoBehaviour
 
 				tapBoardSprite.SetSprite(DataModule.currentLevel.gameGUISpriteCollectionData, "blank_board"); 
 
-				Vector2 adjustedTapBoardLp = tapBoardSprite.transform.localPosition;
+				Vector3 adjustedTapBoardLp = tapBoardSprite.transform.localPosition;
 
 				adjustedTapBoardLp.x += DataModule.currentLevel.blankBoardOffset.x;
 				
@@ -182,7 +182,7 @@ public class GameHUD : MonoBehaviour
 				
 				debugPlayerAction.transform.position = new Vector3(worldPos.x, worldPos.y, 0);
 
-				worldPos = cam.ScreenToWorldPoint(new Vector3(Screen.width * rightHUDWidthFactor, Screen.height * bottomHUDScreenFactor));
+				worldPos = cam.ScreenToWorldPoint(new Vector3(Screen.width * rightHUDWidthFactor, Screen.height * 0.18f));
 				
 				debugGameSpeed.transform.position = new Vector3(worldPos.x, worldPos.y, 0);
 
@@ -344,9 +344,8 @@ public class GameHUD : MonoBehaviour
 			
 				string seconds = GameManager.Instance.elapsedTime.Seconds.ToString().PadLeft(2, '0');
 
-				// Truncates to tenths, so 990 ms gives 9 instead of rounding up to 10. At exactly
-				// 0 ms, -0.5 rounds to the even 0.
-				int tenths = Mathf.RoundToInt((float) GameManager.Instance.elapsedTime.Milliseconds / 100f - 0.5f);
+				// Truncates to tenths, so 990 ms gives 9 instead of rounding up to 10.
+				int tenths = GameManager.Instance.elapsedTime.Milliseconds / 100;
 
 				string deciseconds = tenths.ToString().PadLeft(1, '0');
 			

@@ -108,6 +108,7 @@ public class LevelCarousel : MonoBehaviour
 		
 		int index = NearestEntryIndex();
 		index--;
+		if( ! isCircular ) index = Mathf.Clamp( index, 0, entries.Length - 1 );
 		_snapTarget = index * -entrySeperationDistance;
 		_snapOn = true;
 	}
@@ -120,6 +121,7 @@ public class LevelCarousel : MonoBehaviour
 		ClearHistory();
 		int index = NearestEntryIndex();
 		index++;
+		if( ! isCircular ) index = Mathf.Clamp( index, 0, entries.Length - 1 );
 		_snapTarget = index * -entrySeperationDistance;
 		_snapOn = true;
 	}

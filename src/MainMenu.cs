@@ -158,9 +158,8 @@ public class MainMenu : MonoBehaviour {
     /// y and z and take only the screen-based x.
     /// </summary>
     private void PositionForScreen () {
-        // GameObject.Find returning null would throw here before the Camera.main fallback is
-        // reached. The fallback only covers an object that exists but has no Camera component.
-        Camera cam = GameObject.Find("GUICamera").gameObject.GetComponent<Camera>();
+        GameObject guiCameraObject = GameObject.Find("GUICamera");
+        Camera cam = guiCameraObject == null ? null : guiCameraObject.GetComponent<Camera>();
         if (cam == null) {
             cam = Camera.main;
         }

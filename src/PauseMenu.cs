@@ -26,7 +26,7 @@ public class PauseMenu : MonoBehaviour
 		boardSprite.SetSprite(DataModule.currentLevel.gameGUISpriteCollectionData, "options_board");
 
 		//offset for nicer rendering on specific levels
-		Vector2 boardPos = boardSprite.transform.localPosition;
+		Vector3 boardPos = boardSprite.transform.localPosition;
 		boardPos.x += DataModule.currentLevel.optionsBoardOffset.x;
 		boardPos.y += DataModule.currentLevel.optionsBoardOffset.y;
 		boardSprite.transform.localPosition = boardPos;

@@ -244,7 +244,7 @@ public class Platform : MonoBehaviour
 										{
 											blockSprite.SetSprite(collection, "hole_left");
 
-											Vector3 leftEdgeBlockLp = frontSpriteObject.transform.localPosition;
+											Vector3 leftEdgeBlockLp = blockPosition;
 
 											// Edge tiles sit at x 0 and at the full width, not at
 											// tile centres like the others.
@@ -256,7 +256,7 @@ public class Platform : MonoBehaviour
 										{
 											blockSprite.SetSprite(collection, "hole_right");
 
-											Vector3 rightEdgeBlockLp = frontSpriteObject.transform.localPosition;
+											Vector3 rightEdgeBlockLp = blockPosition;
 
 											rightEdgeBlockLp.x = frontSpriteSize.x * numBlocksHorizontal;
 

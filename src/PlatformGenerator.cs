@@ -291,7 +291,7 @@ public class PlatformGenerator : MonoBehaviour {
 		bool usedMarker = false;
 		
 		if ( ! DataModule.tutorialIntroOn ) {
-			CheckForMarkers(platform);
+			usedMarker = CheckForMarkers(platform);
 		}
 		
 	    // Platforms at least 4 blocks wide get two object slots, one per half (parts 1 and 2).

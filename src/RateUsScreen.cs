@@ -8,7 +8,7 @@ public class RateUsScreen : MonoBehaviour {
 		boardSprite.SetSprite(DataModule.currentLevel.gameGUISpriteCollectionData, "blank_board");
 
 		//offset for nicer rendering on specific levels
-		Vector2 boardPos = boardSprite.transform.localPosition;
+		Vector3 boardPos = boardSprite.transform.localPosition;
 		boardPos.x += DataModule.currentLevel.blankBoardOffset.x;
 		boardPos.y += DataModule.currentLevel.blankBoardOffset.y;
 		boardSprite.transform.localPosition = boardPos;
@@ -17,10 +17,10 @@ public class RateUsScreen : MonoBehaviour {
 	void Yes_Button()
 	{
 		AudioController.Play(DataModule.buttonSFXName);
-		// Unlike No, Yes neither hides this screen nor resets the game; only the answer is
-		// recorded before the store page opens.
 		DataModule.Instance().FinishedRateUs(true);
 		Application.OpenURL("market://details?id=com.example.app.runnergame");
+		MenuManager.Instance.HideRateUs();
+		GameManager.Instance.Reset(false);
 	}
 
 	void No_Button()

@@ -52,7 +52,7 @@ public class ResultsMenu : MonoBehaviour
 		boardSprite.SetSprite(DataModule.currentLevel.gameGUISpriteCollectionData, "results_board");
 		
 		//offset for nicer rendering on specific levels
-		Vector2 boardPos = boardSprite.transform.localPosition;
+		Vector3 boardPos = boardSprite.transform.localPosition;
 		boardPos.x += DataModule.currentLevel.resultsBoardOffset.x;
 		boardPos.y += DataModule.currentLevel.resultsBoardOffset.y;
 		boardSprite.transform.localPosition = boardPos;
@@ -257,7 +257,7 @@ public class ResultsMenu : MonoBehaviour
 		//distance
 		if(animationSequence == 1)
 		{
-			if(runningDistance < myDistance)
+			if(runningDistance <= myDistance)
 			{
 				int distIncrement = Mathf.RoundToInt(myDistance/2f * Time.deltaTime);
 				distIncrement = Mathf.Max(distIncrement, 1);

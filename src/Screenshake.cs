@@ -41,6 +41,7 @@ public class Screenshake : MonoBehaviour
 			localPos.y = Mathf.Max(originalPosition.y, localPos.y);
 			
 			transform.localPosition = localPos;
+			shakeTimer -= Time.deltaTime;
 		}
 		else
 		{

@@ -36,8 +36,7 @@ public class StaticTranslator : MonoBehaviour {
 
 		// parent
 		tk2dTextMesh tkParent = gameObject.GetComponent<tk2dTextMesh>();
-		// The tk2d path always asks with context on, whatever contextOn holds.
-		tkParent.text = Language.Get(this.localisationKey, 0f, true);
+		tkParent.text = Language.Get(this.localisationKey, 0f, contextOn);
 
 		// children
 		tk2dTextMesh[] tkChildren = gameObject.GetComponentsInChildren<tk2dTextMesh>();

@@ -453,12 +453,17 @@ public class GameTests
 		Assert.Equal(LevelState.Available, DataModule.Instance().GetMetaForLevelType(LevelType.Desert).levelState);
 		Assert.True(Until(p, () => Showing("ResultsMenu") && MenuManager.Instance.resultsScreenHolder.buttonHolder.localPosition.y > 36, 6));
 		Assert.Contains("text BestDistance: " + distance + " !", p.Look());
+		// Results of a run of 0 m end with the buttons too.
+		p.Wait(1);
+		MenuManager.Instance.SetupResultsMenu(0, 0, 0, 0, 0);
+		MenuManager.Instance.ShowResultsMenu();
+		Assert.True(Until(p, () => MenuManager.Instance.resultsScreenHolder.buttonHolder.localPosition.y > 36, 3));
 		p.Start();
 		Assert.Equal(LevelState.Available, DataModule.Instance().GetMetaForLevelType(LevelType.Desert).levelState);
 	}
 
-	// G14, G15: Restart starts a new run, or first asks to rate when due (5 plays), where Yes opens the store page;
-	// Main menu goes back.
+	// G14, G15: Restart starts a new run, or first asks to rate when due (5 plays), where Yes opens the store page
+	// and goes on to the new run; Main menu goes back.
 	[Fact]
 	public void G14_G15_RestartAsksRateUsWhenDueYesOpensTheStoreAndMainMenu()
 	{
@@ -478,7 +483,7 @@ public class GameTests
 		p.Tap("Yes_Button");
 		Assert.Contains("[url] market://details?id=com.example.app.runnergame", p.Output);
 		Assert.False(DataModule.Instance().ShouldShowRateUs());
-		p.Tap("No_Button");
+		Assert.False(Showing("RateUs"));
 		Assert.Equal(GameState.Beginning, Gm.gameState);
 		ToResults(p);
 		p.Tap("MainMenu_Btn");

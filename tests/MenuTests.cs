@@ -74,6 +74,13 @@ public class MenuTests
 		Assert.Contains("text Label: RUN\n", look);
 		Assert.DoesNotContain("button ChooseCharacter_Button", look);
 
+		// A carousel that does not wrap stays on its first and last entries.
+		LevelCarousel carousel = MainMenu.Instance.levelCarousel;
+		carousel.isCircular = false;
+		p.Tap("NavLeft_Button");
+		p.Wait(1);
+		Assert.Equal(0f, carousel.carouselTrans.localPosition.x);
+
 		p.Tap("NavRight_Button");
 		p.Wait(1);
 		look = p.Look();
@@ -87,6 +94,10 @@ public class MenuTests
 		Assert.Contains("text MenuChoice: SPACE\n", look);
 		Assert.Contains("button ComingSoon_Button", look);
 		Assert.DoesNotContain("button Buy_Button", look);
+		p.Tap("NavRight_Button");
+		p.Wait(1);
+		Assert.Equal(-2 * carousel.entrySeperationDistance, carousel.carouselTrans.localPosition.x);
+		Assert.Contains("text MenuChoice: SPACE\n", p.Look());
 	}
 
 	// M4

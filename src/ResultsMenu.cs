@@ -257,7 +257,7 @@ public class ResultsMenu : MonoBehaviour
 		//distance
 		if(animationSequence == 1)
 		{
-			if(runningDistance <= myDistance)
+			if(runningDistance < myDistance)
 			{
 				int distIncrement = Mathf.RoundToInt(myDistance/2f * Time.deltaTime);
 				distIncrement = Mathf.Max(distIncrement, 1);
@@ -277,12 +277,12 @@ public class ResultsMenu : MonoBehaviour
 						highDistanceTextMesh.text = string.Empty+myOldHighDistance+" "+"!";
 					}
 				}
-				// Only the distance counter ends the sequence; score and apples may still be
-				// counting when the buttons or unlock screen are scheduled.
-				if(runningDistance == myDistance)
-				{
-					FinishedTotalsAnimations();
-				}
+			}
+			// Only the distance counter ends the sequence; score and apples may still be
+			// counting when the buttons or unlock screen are scheduled.
+			if(runningDistance == myDistance)
+			{
+				FinishedTotalsAnimations();
 			}
 		}
 		

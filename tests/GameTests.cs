@@ -453,7 +453,7 @@ public class GameTests
 		Assert.Equal(LevelState.Available, DataModule.Instance().GetMetaForLevelType(LevelType.Desert).levelState);
 		Assert.True(Until(p, () => Showing("ResultsMenu") && MenuManager.Instance.resultsScreenHolder.buttonHolder.localPosition.y > 36, 6));
 		Assert.Contains("text BestDistance: " + distance + " !", p.Look());
-		// Results of a run of 0 m end with the buttons too.
+		// Once the buttons' slide has ended, results of a run of 0 m end with the buttons too.
 		p.Wait(1);
 		MenuManager.Instance.SetupResultsMenu(0, 0, 0, 0, 0);
 		MenuManager.Instance.ShowResultsMenu();

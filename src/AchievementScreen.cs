@@ -103,8 +103,8 @@ public class AchievementScreen : MonoBehaviour
 			newBadge.transform.localPosition = new Vector3(x, y, 0.0f);
 			
 			// setup for the achievement
-			AchievementBadge ach = newBadge.GetComponent<AchievementBadge>();
-			ach.SetupForAchievement(achievements[index]);
+			AchievementBadge badge = newBadge.GetComponent<AchievementBadge>();
+			badge.SetupForAchievement(achievements[index]);
 		}
 		// check nav GUI - show if needed
 		CheckNavGUI(DataModule.achievements.Length);
@@ -141,10 +141,10 @@ public class AchievementScreen : MonoBehaviour
 		// get total page num
 		int pages = Mathf.Max(1, Mathf.CeilToInt((float)length/numPerPage));
 		// update the text mesh
-		string sPageM = Language.Get("ACHIEVEMENTS_PAGE");
-		sPageM = sPageM.Replace("[%page]", "" + (currentPage + 1));
-		sPageM = sPageM.Replace("[%total]", "" + pages);
-		pageNumTextMesh.text = sPageM;
+		string pageText = Language.Get("ACHIEVEMENTS_PAGE");
+		pageText = pageText.Replace("[%page]", "" + (currentPage + 1));
+		pageText = pageText.Replace("[%total]", "" + pages);
+		pageNumTextMesh.text = pageText;
 	} 
 	
 	public void ChangeDescriptionTextMesh(Achievement achievement)
@@ -175,26 +175,26 @@ public class AchievementScreen : MonoBehaviour
 	{
 		AudioController.Play(DataModule.buttonSFXName);
 		// go onto the next page
-		int num = currentPage+1;
+		int nextPage = currentPage+1;
 		// reset of we are too far!
 		if (currentPage * numPerPage > DataModule.achievements.Length - 1)
 		{
 			currentPage = 0;
 		}
-		SetupForAchievements(DataModule.achievements, num);
+		SetupForAchievements(DataModule.achievements, nextPage);
 	}
 	
 	void Prev_Btn()
 	{
 		AudioController.Play(DataModule.buttonSFXName);
 		// go onto the prev page
-		int num = currentPage-1;
+		int previousPage = currentPage-1;
 		// reset of we are too far!
 		if (currentPage < 0)
 		{
 			currentPage = 0;
 		}
-		SetupForAchievements(DataModule.achievements, num);
+		SetupForAchievements(DataModule.achievements, previousPage);
 	}
 	#endregion
 }

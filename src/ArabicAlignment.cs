@@ -21,16 +21,16 @@ public class ArabicAlignment : MonoBehaviour {
 		if (!IsRightToLeftLanguage()) return;
 		
 		// Locates the TextMesh component;
-		tk2dTextMesh			importText = gameObject.GetComponent<tk2dTextMesh>();
+		tk2dTextMesh			textMesh = gameObject.GetComponent<tk2dTextMesh>();
 		UnityEngine.UI.Text 	uiText = gameObject.GetComponent<UnityEngine.UI.Text>();
 		
 		// Makes alignment swap in the main gameObject, if there is a TextMesh component attached to it.
 		if (swapAlignment)
 		{
 			// When both component types are present, only the 2D Toolkit mesh is changed.
-			if (importText != null)
+			if (textMesh != null)
 			{
-				SwapAlignment(importText);
+				SwapAlignment(textMesh);
 			}
 			else if (uiText != null)
 			{
@@ -52,9 +52,9 @@ public class ArabicAlignment : MonoBehaviour {
 		// Makes text adjustments (positioning and scaling)
 		if (makeAdjustments)
 		{
-			if (importText != null)
+			if (textMesh != null)
 			{
-				MakeTextAdjustments(importText);
+				MakeTextAdjustments(textMesh);
 			}
 			else if (uiText != null)
 			{

@@ -134,7 +134,7 @@ public class DataModule {
 	
 	
 	
-	public void UpdateLangugae () {
+	public void UpdateLanguage () {
 		UpdateLanguageTutorials();
 		UpdateLanguageAchievements();
 	}

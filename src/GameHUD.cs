@@ -653,15 +653,15 @@ public class GameHUD : MonoBehaviour
 		}
 
 		
-	public void UpdateDebug(GameState gs, PlayerAction pa, float sp, float sp2, float sp3)
+	public void UpdateDebug(GameState gameState, PlayerAction playerAction, float dieTimer, float gameSpeed, float monsterSpeed)
 	{
-		debugPlayerAction.text = "PA: " + pa;
+		debugPlayerAction.text = "PA: " + playerAction;
 		debugPlayerAction.Commit();
 
-		debugGameState.text = "GS: " + gs;
+		debugGameState.text = "GS: " + gameState;
 		debugGameState.Commit();
 
-		debugGameSpeed.text = "" + sp + ", " + sp2 + ", " + sp3;
+		debugGameSpeed.text = "" + dieTimer + ", " + gameSpeed + ", " + monsterSpeed;
 		debugGameSpeed.Commit();
 
 	}

@@ -92,12 +92,12 @@ public class GameManager : MonoBehaviour {
 
     private void Update() {
 
-        float animIntroGameSpeed = 50f;
+        float introZoomDistance = 50f;
 
         // During the first 50 distance units of a non-tutorial run, zoom eases linearly from the
         // intro zoom to the minimum zoom. At distance 25 it sits halfway between them.
-        if(distance < animIntroGameSpeed && wasTutorialRun == false) {
-            float newZoom = deviceIntroZoom + ((deviceMinZoom - deviceIntroZoom) / animIntroGameSpeed) * distance;
+        if(distance < introZoomDistance && wasTutorialRun == false) {
+            float newZoom = deviceIntroZoom + ((deviceMinZoom - deviceIntroZoom) / introZoomDistance) * distance;
 
             cameraZoom.StartZoom(newZoom, 1f);
         } else if(playerMover.currentAction == PlayerAction.FacePlanting && this.gameState == GameState.Normal) {
@@ -111,16 +111,16 @@ public class GameManager : MonoBehaviour {
             newZoom = Mathf.Min(newZoom, deviceMaxZoom);
 
             //  For the table level, the tutorial intro camera moving over to Mellero is not zoomed in, so we apply player y-position based zoom
-            float newZoom2 = newZoom;
+            float heightZoom = newZoom;
             if(!DataModule.tutorialIntroOn) {
                 float playerYPos = playerMover.transform.localPosition.y;
                 playerYPos = Mathf.Max(0f, playerYPos);
-                newZoom2 = deviceMinZoom + playerYPos * .5f;
+                heightZoom = deviceMinZoom + playerYPos * .5f;
 
-                newZoom2 = Math.Min(newZoom2, deviceMaxZoom);
+                heightZoom = Math.Min(heightZoom, deviceMaxZoom);
 
                 // always take the max zoom of player height based and game speed baed zoom
-                newZoom = Math.Max(newZoom, newZoom2);
+                newZoom = Math.Max(newZoom, heightZoom);
             }
 
             this.cameraZoom.StartZoom(newZoom, 1f);
@@ -426,23 +426,23 @@ public class GameManager : MonoBehaviour {
         GameOver(GameOverReason.MonsterCatch);
     }
 
-    public void PickUpApple(Vector3 position, int num, float somePower) {
+    public void PickUpApple(Vector3 position, int fruitCount, float somePower) {
 
         if (this.twoMultiplierOn) {
-            num *= 2;
+            fruitCount *= 2;
         }
 
-        AddFruit(num);
+        AddFruit(fruitCount);
 
         int pointsPerApple = 10;
-        AddScore(pointsPerApple * num, position);
+        AddScore(pointsPerApple * fruitCount, position);
         AddPower(somePower);
         CreateApplePickupFX(position);
 
         int totalApples = DataModule.totalApples + this.numApples;
         TryShowAchievement(AchievementType.ApplesCollected, totalApples);
 
-        if(num > 1) {
+        if(fruitCount > 1) {
             AudioController.Play(DataModule.pickupBigFruitSFXName);
         } else {
             int whichApple = UnityEngine.Random.Range(1, 3);
@@ -800,16 +800,16 @@ public class GameManager : MonoBehaviour {
     }
 
     public void TryShowAchievement(AchievementType type, int value) {
-        Achievement roll = DataModule.Instance().TestAchievementType(type, value);
-        if(roll != null) {
-            this.gameHUD.QueueAchievementEarned(roll);
+        Achievement achievement = DataModule.Instance().TestAchievementType(type, value);
+        if(achievement != null) {
+            this.gameHUD.QueueAchievementEarned(achievement);
         }
     }
 
     public void TryShowAchievement(AchievementType type, EnemyType enemyType) {
-        Achievement roll = DataModule.Instance().TestAchievementType(type, enemyType);
-        if(roll != null) {
-            this.gameHUD.QueueAchievementEarned(roll);
+        Achievement achievement = DataModule.Instance().TestAchievementType(type, enemyType);
+        if(achievement != null) {
+            this.gameHUD.QueueAchievementEarned(achievement);
         }
     }
 

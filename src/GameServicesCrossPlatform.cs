@@ -13,7 +13,7 @@ public class GameServicesCrossPlatform  {
     private const string leaderboard_id = "YOUR_LEADERBOARD_ID";
 	private static GameServicesCrossPlatform _instance;
 
-    public bool _authenticated { get; private set; }
+    public bool authenticated { get; private set; }
 	
 	public GameServicesCrossPlatform() {
 		Debug.Log( "#GAMES_SERVICES Constructor" );
@@ -26,7 +26,7 @@ public class GameServicesCrossPlatform  {
 			Prime31.GPGManager.submitScoreSucceededEvent += SubmitScoreSucceededEvent_GP;
 			Prime31.GPGManager.submitScoreFailedEvent += SubmitScoreFailedEvent_GP;
 		
-        _authenticated = false;
+        authenticated = false;
         Authenticate();
 	}
     ~GameServicesCrossPlatform() {
@@ -50,8 +50,8 @@ public class GameServicesCrossPlatform  {
 
     public void EnterScore()
     {
-         Debug.Log("#GAMES_SERVICES EnterScore (" + _authenticated + ")");
-        if(!_authenticated)
+         Debug.Log("#GAMES_SERVICES EnterScore (" + authenticated + ")");
+        if(!authenticated)
         {
             Authenticate();
             return;
@@ -72,18 +72,18 @@ public class GameServicesCrossPlatform  {
 
 
 #region ios stuff
-    private void AuthenticationCompetedEvent_iOS(bool success)
+    private void AuthenticationCompletedEvent_iOS(bool success)
     {
              if (success)
              {
                  Debug.Log("#GAMES_SERVICES: Authenticated user '" + Social.localUser.userName + "', id:'" + Social.localUser.id + "'");
-                 _authenticated = true;
+                 authenticated = true;
                  EnterScore();
              }
              else
              {
                  Debug.Log("#GAMES_SERVICES: Failed to authenticate");
-                 _authenticated = false;
+                 authenticated = false;
              }
      }
 #endregion
@@ -92,14 +92,14 @@ public class GameServicesCrossPlatform  {
      public void AuthenticationSucceededEvent_GP(string userId)
      {
              Debug.Log("#GAMES_SERVICES: Authenticated user '" + userId + "'");
-             _authenticated = true;
+             authenticated = true;
              EnterScore();
      }
 
      public void AuthenticationFailedEvent_GP(string userId)
      {
              Debug.Log("#GAMES_SERVICES: Failed to authenticate '" + userId + "'" );
-             _authenticated = false;
+             authenticated = false;
      }
 
      public void SubmitScoreSucceededEvent_GP(string leaderboardId, Dictionary<string, object> dict)

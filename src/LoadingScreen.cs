@@ -22,14 +22,14 @@ public class LoadingScreen : MonoBehaviour
 			arabicLogoIcon.transform.localPosition = new Vector3(189f, 104f, arabicLogoIcon.transform.localPosition.z);
 			arabicLogoIcon.scale = new Vector3(350f, 350f, arabicLogoIcon.scale.z);
 		}
-		ScaleForScreeen();
+		ScaleForScreen();
 	}
 	
 	void Update()
 	{
 		if (GameBalancing.dynamicScreenPos)
 		{
-			ScaleForScreeen();
+			ScaleForScreen();
 		}
 		
 		if (loadOp != null)
@@ -42,7 +42,7 @@ public class LoadingScreen : MonoBehaviour
 		}
 	}
 	
-	void ScaleForScreeen()
+	void ScaleForScreen()
 	{
 		
 	}

@@ -107,7 +107,7 @@ public class OptionsMenu : MonoBehaviour
 		optionsToggles.UpdateLanguage();
 		
 		// Other language-dependent data refreshes after the visible menus have their new text.
-		DataModule.Instance(false).UpdateLangugae();
+		DataModule.Instance(false).UpdateLanguage();
 		
 		// The alignment direction is chosen from the new language, so this must run after
 		// SwitchLanguage.

@@ -47,11 +47,11 @@ public class Platform : MonoBehaviour
 				myType = PlatformType.Normal;
 
 				//single block sprite size
-				tk2dSprite frontSpriteAсcessor = frontSpriteObject.GetComponent<tk2dSprite>();
+				tk2dSprite frontSprite = frontSpriteObject.GetComponent<tk2dSprite>();
 
-				float blockWidth = frontSpriteAсcessor.GetBounds().size.x;
+				float blockWidth = frontSprite.GetBounds().size.x;
 				
-				float blockHeight = frontSpriteAсcessor.GetBounds().size.y;
+				float blockHeight = frontSprite.GetBounds().size.y;
 				
 				frontSpriteSize = new Vector2(blockWidth, blockHeight);
 

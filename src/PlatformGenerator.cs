@@ -259,11 +259,11 @@ public class PlatformGenerator : MonoBehaviour {
 		int h = 1 * blockSize;
 		
 		// Level 2 floaters sit at 500 and level 3 floaters at 700, with block size 200.
-		int height = Mathf.RoundToInt( (makeBig ? 3.5f : 2.5f) * blockSize );
+		int floaterY = Mathf.RoundToInt( (makeBig ? 3.5f : 2.5f) * blockSize );
 		
 		string id = (makeBig ? "level3floater" : "level2floater");
 		
-		GeneratePlatform(contentEndPoint, w, h, height, 1, PlatformType.Floating, id);
+		GeneratePlatform(contentEndPoint, w, h, floaterY, 1, PlatformType.Floating, id);
 		
 		lastFloaterWasLevel3 = makeBig;
 	}
@@ -387,8 +387,8 @@ public class PlatformGenerator : MonoBehaviour {
 				GenerateEnemyOnPlatform(platform, platformPart, trainingEnemy);
 			}
 			else {
-				int maybeEnemy = UnityEngine.Random.Range(0,3);
-				if (maybeEnemy != 0) {
+				int fruitRoll = UnityEngine.Random.Range(0,3);
+				if (fruitRoll != 0) {
 					GenerateApplesOnPlatform(platform, TutorialStage.Unknown, platformPart);
 				}
 			}
@@ -634,9 +634,9 @@ public class PlatformGenerator : MonoBehaviour {
 
 		instance.transform.parent = platform.objectHolder;
 
-		float worldStart = GetPositionOnPlatformPart( platform, platformPart, false );
+		float x = GetPositionOnPlatformPart( platform, platformPart, false );
 
-		instance.transform.localPosition = new Vector3(worldStart, platform.myHeight + 70f, 0);
+		instance.transform.localPosition = new Vector3(x, platform.myHeight + 70f, 0);
 		
 		if (powerUp == PowerUp.MegaDate) {
 			instance.transform.localPosition += (Vector3.up * 15f);
@@ -659,26 +659,26 @@ public class PlatformGenerator : MonoBehaviour {
 	
 	public void RemoveOffScreenItemsWithTag (string aTag) {
 		GameObject[] items = GameObject.FindGameObjectsWithTag(aTag);
-		float leftOfCamOffset = UtilityFunctions.GetCamWorldWidth() * 0.5f;
+		float halfCamWidth = UtilityFunctions.GetCamWorldWidth() * 0.5f;
 		
 		foreach (GameObject item in items) {
 			// This hides items whose x is more than half a screen to the right of the camera
 			// centre, not those behind it.
-			if (Camera.main.transform.position.x < item.transform.position.x - leftOfCamOffset) {
+			if (Camera.main.transform.position.x < item.transform.position.x - halfCamWidth) {
 				item.gameObject.SetActive(false);
 			}
 		}
 	}
 	
 	public void SmackDown () {
-		float leftOfCamOffset = UtilityFunctions.GetCamWorldWidth() * 0.5f;
+		float halfCamWidth = UtilityFunctions.GetCamWorldWidth() * 0.5f;
 		
 		GameObject[] items = GameObject.FindGameObjectsWithTag("Enemy");
 		
 		foreach (GameObject item in items) {
 			// This kills enemies left of the point half a screen ahead of the camera, which
 			// includes those on screen.
-			if (Camera.main.transform.position.x > item.transform.position.x - leftOfCamOffset) {
+			if (Camera.main.transform.position.x > item.transform.position.x - halfCamWidth) {
 				Enemy e = item.GetComponent<Enemy>();
 				if (e != null) {
 					e.GetKilled(false);
@@ -699,14 +699,14 @@ public class PlatformGenerator : MonoBehaviour {
 	}
 	
 	public void MagnetStarted (bool started) {
-		ApplePickup[] sprites = GetComponentsInChildren<ApplePickup>();
+		ApplePickup[] apples = GetComponentsInChildren<ApplePickup>();
 		
-		foreach (ApplePickup s in sprites) {
+		foreach (ApplePickup apple in apples) {
 		  if (started) {
-		    s.Magnetise();
+		    apple.Magnetise();
 		  }
 		  else {
-		    s.MagnetStopped();
+		    apple.MagnetStopped();
 		  }
 		}
 	}

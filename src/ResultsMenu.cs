@@ -37,7 +37,7 @@ public class ResultsMenu : MonoBehaviour
 	private int myOldHighDistance;
 	private int runningScore;
 	private int runningDistance;
-	private int runnningTotalApples;
+	private int runningTotalApples;
 
 	/// <summary>
 	/// Only the value 1 lets CheckAnimationCounters advance anything.
@@ -189,7 +189,7 @@ public class ResultsMenu : MonoBehaviour
 		runningScore = 0;
 		runningDistance = 0;
 		myNewTotalApples = DataModule.totalApples + myApples;
-		runnningTotalApples = DataModule.totalApples;
+		runningTotalApples = DataModule.totalApples;
 		animationSequence = 0;
 		finishedCountUps = false;
 
@@ -202,7 +202,7 @@ public class ResultsMenu : MonoBehaviour
 		highDistanceTextMesh.text = string.Empty+highDistance;
 		scoreTextMesh.text = string.Empty+runningScore;
 		highscoreTextMesh.text = string.Empty+highscore;
-		totalApplesTextMesh.text = string.Empty+runnningTotalApples;
+		totalApplesTextMesh.text = string.Empty+runningTotalApples;
 
 		//hide buttons
 		buttonHolder.localPosition = new Vector3(buttonHolder.localPosition.x, -250, buttonHolder.localPosition.z);
@@ -290,13 +290,13 @@ public class ResultsMenu : MonoBehaviour
 		//total apples
 		if(animationSequence == 1)
 		{
-			if(runnningTotalApples < myNewTotalApples)
+			if(runningTotalApples < myNewTotalApples)
 			{
 				int totalIncrement = Mathf.RoundToInt(myNewTotalApples/2f * Time.deltaTime);
 				totalIncrement = Mathf.Max(totalIncrement, 1);
-				runnningTotalApples += totalIncrement;
-				runnningTotalApples = Mathf.Min(runnningTotalApples, myNewTotalApples);;
-				totalApplesTextMesh.text = string.Empty+runnningTotalApples;
+				runningTotalApples += totalIncrement;
+				runningTotalApples = Mathf.Min(runningTotalApples, myNewTotalApples);;
+				totalApplesTextMesh.text = string.Empty+runningTotalApples;
 			}
 		}
 	}
@@ -349,23 +349,23 @@ public class ResultsMenu : MonoBehaviour
 			return LevelType.Desert;
 		}
 
-		LevelMeta m = DataModule.Instance().GetMetaForCurrentLevel();
+		LevelMeta currentMeta = DataModule.Instance().GetMetaForCurrentLevel();
 
 		//check if there is an unlock for this level
-		if(m.levelTypeUnlocked != LevelType.None)
+		if(currentMeta.levelTypeUnlocked != LevelType.None)
 		{
 			//check if the next level is nto already unlocked (just in case, if so we don't want the unlock screen to show up)
-			LevelMeta nextLevel = DataModule.Instance().GetMetaForLevelType(m.levelTypeUnlocked);
+			LevelMeta nextLevel = DataModule.Instance().GetMetaForLevelType(currentMeta.levelTypeUnlocked);
 			// A level that is already unlocked never triggers the screen again.
 			if(nextLevel.levelState == LevelState.Locked)
 			{
 				//check if, based on this latest distance run, it's been unlocked
-				if(myDistance >= m.metersToUnlock)
+				if(myDistance >= currentMeta.metersToUnlock)
 				{
-					Debug.Log("Yey! Unlocked level: " + m.levelTypeUnlocked + "!");
-					DataModule.Instance().UnlockLevelOfType(m.levelTypeUnlocked);
+					Debug.Log("Yey! Unlocked level: " + currentMeta.levelTypeUnlocked + "!");
+					DataModule.Instance().UnlockLevelOfType(currentMeta.levelTypeUnlocked);
 
-					return m.levelTypeUnlocked;
+					return currentMeta.levelTypeUnlocked;
 				}
 			}
 		}

@@ -137,9 +137,9 @@ public class SaveModule : MonoBehaviour
 		return ES2.Load<int>(GetGeneralDataTagPath(numPlaysTag));
 	}
 
-	public static void SaveNextRateUsPlays(int numPlays)
+	public static void SaveNextRateUsPlays(int nextRateUsNumPlays)
 	{
-		ES2.Save<int>(numPlays, GetGeneralDataTagPath(nextRateUsNumPlaysTag));
+		ES2.Save<int>(nextRateUsNumPlays, GetGeneralDataTagPath(nextRateUsNumPlaysTag));
 	}
 
 	/// <summary>

@@ -20,9 +20,9 @@ public class StaticEnvironment : MonoBehaviour {
 		sky.transform.localScale = new Vector3(112, 1, 0);
 		sky.name = "TiledSky_Bottom";
 		
-		tk2dTiledSprite s1 = sky.GetComponent<tk2dTiledSprite>();
+		tk2dTiledSprite skySprite = sky.GetComponent<tk2dTiledSprite>();
 		// The tiled width is set to 25 and the prefab's height is kept.
-		s1.dimensions = new Vector2(25, s1.dimensions.y);
+		skySprite.dimensions = new Vector2(25, skySprite.dimensions.y);
 		
 		
 		GameObject topSky = Instantiate(DataModule.currentLevel.tiledSkyPrefab) as GameObject;
@@ -33,7 +33,7 @@ public class StaticEnvironment : MonoBehaviour {
 		topSky.transform.localScale = new Vector3(112, -2, 0);
 		topSky.name = "TiledSky_Top";
 		
-		tk2dTiledSprite s2 = topSky.GetComponent<tk2dTiledSprite>();
-		s2.dimensions = new Vector2(25, s2.dimensions.y);
+		tk2dTiledSprite topSkySprite = topSky.GetComponent<tk2dTiledSprite>();
+		topSkySprite.dimensions = new Vector2(25, topSkySprite.dimensions.y);
 	}
 }

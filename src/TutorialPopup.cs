@@ -18,10 +18,10 @@ public class TutorialPopup : MonoBehaviour
 		// Moves the board by the current level's blank board offset, so each level can shift it
 		// from its scene position.
 		boardSprite.SetSprite( DataModule.currentLevel.gameGUISpriteCollectionData, "blank_board" );
-		Vector3 sourceParentPosition = boardSprite.transform.localPosition;
-		sourceParentPosition.x += DataModule.currentLevel.blankBoardOffset.x;
-		sourceParentPosition.y += DataModule.currentLevel.blankBoardOffset.y;
-		boardSprite.transform.localPosition = sourceParentPosition;
+		Vector3 boardPosition = boardSprite.transform.localPosition;
+		boardPosition.x += DataModule.currentLevel.blankBoardOffset.x;
+		boardPosition.y += DataModule.currentLevel.blankBoardOffset.y;
+		boardSprite.transform.localPosition = boardPosition;
 	}
 	
 	public void SetupForTutorial( Tutorial tutorial )

@@ -22,9 +22,9 @@ public class UnlockLevelScreen : MonoBehaviour {
 	/// </summary>
 	public void SetupForLevel(LevelType levelType)
 	{
-		LevelMeta m = DataModule.Instance().GetMetaForLevelType(levelType);
+		LevelMeta levelMeta = DataModule.Instance().GetMetaForLevelType(levelType);
 
-		levelNameTextMesh.text = Language.Get(m.levelDisplayName).ToUpper();
+		levelNameTextMesh.text = Language.Get(levelMeta.levelDisplayName).ToUpper();
 
 		congratulationTextTransform.localScale = Vector3.zero;
 		youveUnlockedTextTransform.localScale = Vector3.zero;

@@ -74,8 +74,8 @@ public class VariedSpriteBackground : MonoBehaviour {
     public void Reset(){
         // Walks children backwards so the index stays valid while children are destroyed.
         for(int i = holder.childCount; i > 0; i--){
-            GameObject previousChild = holder.GetChild(i-1).gameObject;
-            Destroy(previousChild);
+            GameObject child = holder.GetChild(i-1).gameObject;
+            Destroy(child);
         }
     }
 
@@ -102,14 +102,14 @@ public class VariedSpriteBackground : MonoBehaviour {
         }
 
         for(int i = holder.childCount; i > 0; i--){
-            GameObject previousChild = holder.GetChild(i-1).gameObject;
-            float bgObjEndpoint = GetObjectEndPos(previousChild);
+            GameObject child = holder.GetChild(i-1).gameObject;
+            float bgObjEndpoint = GetObjectEndPos(child);
             
             Vector3 screenPointEnd = Camera.main.WorldToScreenPoint(new Vector3(bgObjEndpoint, 0f, 0f));
             // Destroys an object only once its right edge is half a screen width past the left
             // border, which keeps a margin before removal.
             if(screenPointEnd.x < Screen.width * -0.5f){
-                Destroy(previousChild);
+                Destroy(child);
             }
         }
     }

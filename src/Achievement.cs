@@ -90,18 +90,18 @@ public class Achievement
 				if (ArabicAlignment.IsRightToLeftLanguage()) {
 					return Language.Get("ABBREVIATION_METERS", 0f, true) + v;
 				} else {
-					return string.Empty + v + Language.Get("ABBREVIATION_METERS", 0f, true);
+					return v + Language.Get("ABBREVIATION_METERS", 0f, true);
 				}
 			} else {
 				if (ArabicAlignment.IsRightToLeftLanguage()) {
 					return Language.Get("ABBREVIATION_KILOMETERS", 0f, true) + v/1000;
 				} else {
-					return string.Empty + v/1000 + Language.Get("ABBREVIATION_KILOMETERS", 0f, true);
+					return v/1000 + Language.Get("ABBREVIATION_KILOMETERS", 0f, true);
 				}
 			}
 		} else if (ty == AchievementType.MinutesPlayed) {
 			// Minutes are shown as a clock face, e.g. 3 becomes "3:00".
-			return string.Empty + v + ":00";
+			return v + ":00";
 		} else if (ty == AchievementType.ApplesCollected) {
 			return string.Empty + v;
 		}

@@ -373,8 +373,7 @@ public class DataModule {
 			// Saves shorter than the achievement list leave newer achievements locked, so
 			// achievements must only be appended to keep indexes stable.
 			if (locks.Length > i) {
-				Achievement a = achievements[i];
-				a.ForceLock(locks[i]);
+				achievements[i].ForceLock(locks[i]);
 			}
 		}
 	}
@@ -472,8 +471,7 @@ public class DataModule {
 	}
 	
 	private Achievement MakeApplesAchievement(int apples) {
-		string fileName = "apple Separate_25-2-2014";
-		return new Achievement("ACH_FRUIT_TITLE", "ACH_FRUIT_TEXT", fileName, AchievementType.ApplesCollected, apples);
+		return new Achievement("ACH_FRUIT_TITLE", "ACH_FRUIT_TEXT", "apple Separate_25-2-2014", AchievementType.ApplesCollected, apples);
 	}
 	
 	private Achievement MakeMinutesAchievement(int minutes) {

@@ -34,7 +34,7 @@ public class Enemy : MonoBehaviour {
 		
 		// Only Activated or Hit enemies move; Dormant ones wait for the camera and Dead ones stop
 		// driving the controller.
-		if ((moveSpeed != Vector3.zero)) {	
+		if (moveSpeed != Vector3.zero) {	
 			if ((state == EnemyState.Activated) || (state == EnemyState.Hit)) {
 				characterController.Move(moveSpeed * Time.smoothDeltaTime);
 			}
@@ -42,7 +42,7 @@ public class Enemy : MonoBehaviour {
 		
 		// Torque is added every frame while dead, so the spin keeps building until the object is
 		// gone.
-		if ((flysWhenDies) && (state == EnemyState.Dead)) {
+		if (flysWhenDies && state == EnemyState.Dead) {
 			GetComponent<Rigidbody>().AddTorque(new Vector3(0f, 0f, -5000f));
 		}
 		

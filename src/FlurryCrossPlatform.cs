@@ -88,10 +88,8 @@ public class FlurryCrossPlatform
 		}
 		else
 		{
-			string[] keys;
-			string[] values;
-			keys = new string[paramsDict.Count];
-			values = new string[paramsDict.Count];
+			string[] keys = new string[paramsDict.Count];
+			string[] values = new string[paramsDict.Count];
 
 			using (Dictionary<string,string>.Enumerator e = paramsDict.GetEnumerator())
 			{

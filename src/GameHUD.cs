@@ -640,16 +640,12 @@ public class GameHUD : MonoBehaviour
 
 		public Vector3 GetAppleDestination()
 		{
-				Vector3 destination = applesFlyerTarget.transform.position;
-		
-				return destination;
+				return applesFlyerTarget.transform.position;
 		}
 
 		public Vector3 GetDateDestination()
 		{
-				Vector3 destination = datesFlyerTarget.transform.position;
-				
-				return destination;
+				return datesFlyerTarget.transform.position;
 		}
 
 		

@@ -101,9 +101,7 @@ public class GameManager : MonoBehaviour {
 
             cameraZoom.StartZoom(newZoom, 1f);
         } else if(playerMover.currentAction == PlayerAction.FacePlanting && this.gameState == GameState.Normal) {
-            float newZoom = deviceIntroZoom;
-
-            cameraZoom.StartZoom(newZoom, 6f);
+            cameraZoom.StartZoom(deviceIntroZoom, 6f);
         } else if(this.gameState == GameState.Normal) {
             // Zoom grows with speed above the minimum. At speed 1800 it is deviceMinZoom + 1000 *
             // 0.05 = +50, capped at deviceMaxZoom.
@@ -197,9 +195,7 @@ public class GameManager : MonoBehaviour {
         // dieTimer is the gap to the monster: it grows when the player outruns the monster and
         // shrinks otherwise. Low values bring the monster closer and trigger shaking.
         if (DataModule.tutorialIntroOn == false && GameBalancing.runForever == false && this.gameState == GameState.Normal) {
-            float monsterSpeed = 0;
-            // monster speed
-            monsterSpeed = this.gameSpeed * 1.05f;
+            float monsterSpeed = this.gameSpeed * 1.05f;
 
             if(this.playerMover.currentAction == PlayerAction.FacePlanting || this.playerMover.currentPowerUp == PowerUp.PowerSlide || this.playerMover.speedBoostOn) {
                 // While the player is knocked down or in a forced-speed state, the monster moves
@@ -446,7 +442,7 @@ public class GameManager : MonoBehaviour {
             AudioController.Play(DataModule.pickupBigFruitSFXName);
         } else {
             int whichApple = UnityEngine.Random.Range(1, 3);
-            AudioController.Play(DataModule.pickupFruitSFXName + string.Empty + whichApple);
+            AudioController.Play(DataModule.pickupFruitSFXName + whichApple);
         }
     }
 

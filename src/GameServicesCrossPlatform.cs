@@ -62,7 +62,7 @@ public class GameServicesCrossPlatform  {
             return;
         }
 
-            Prime31.PlayGameServices.submitScore(leaderboard_id, (long)DataModule.Instance(false).GetCurrentHighScore(), string.Empty);
+            Prime31.PlayGameServices.submitScore(leaderboard_id, DataModule.Instance(false).GetCurrentHighScore(), string.Empty);
     }
 
     public void ShowLeaderboard()

@@ -10,7 +10,7 @@ public class IAPProduct
 		price = aPrice;
 		currencySymbol = aCurrencySymbol;
 		// Built once here, symbol first with no space: "$" and "0.99" give "$0.99".
-		displayPrice = currencySymbol + "" + aPrice;
+		displayPrice = currencySymbol + aPrice;
 	}
 
 	public string productID { get; private set; }

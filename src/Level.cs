@@ -97,11 +97,6 @@ public class Level : ScriptableObject
 	[SerializeField]
 	public bool lakesAreGaps;
 
-	public Level()
-	{
-
-	}
-
 	public void SetupFromAsset()
 	{
 	}

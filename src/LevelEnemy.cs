@@ -11,11 +11,6 @@ public class LevelEnemy : ScriptableObject
 	[SerializeField]
 	public float yOffset;
 
-	public LevelEnemy()
-	{
-
-	}
-
 	public void SetupFromAsset()
 	{
 	}

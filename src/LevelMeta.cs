@@ -199,7 +199,7 @@ public class LevelMeta : ScriptableObject
 		}
 		else
 		{
-			result = result.Replace("[%amount]", "<color=#ff0000ff>" + metersToUnlock + "");
+			result = result.Replace("[%amount]", "<color=#ff0000ff>" + metersToUnlock);
 			result = result.Replace("[%unit]", Language.Get("ABBREVIATION_METERS") + "</color>");
 		}
 		return result;

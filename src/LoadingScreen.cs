@@ -37,7 +37,7 @@ public class LoadingScreen : MonoBehaviour
 			// Update the loading percent here
 			string loadText = Language.Get("SPLASH_LOADING_PERCENT");
 			// progress runs 0 to 1 and becomes a rounded percent in the "[%amount]" placeholder.
-			loadText = loadText.Replace("[%amount]", "" + Mathf.RoundToInt((loadOp.progress*100)));
+			loadText = loadText.Replace("[%amount]", "" + Mathf.RoundToInt(loadOp.progress*100));
 			loadingTextMesh.text = loadText;
 		}
 	}

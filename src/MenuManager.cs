@@ -37,7 +37,7 @@ public class MenuManager : MonoBehaviour
 	{
 		Instance = this;
 		// Make sure we have a datamodule
-		DataModule data = DataModule.Instance(false);
+		DataModule.Instance(false);
 	}
 	
 	// Use this for initialization

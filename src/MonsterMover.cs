@@ -59,11 +59,8 @@ public class MonsterMover : MonoBehaviour {
 	public void ActForTimer(float dieTimer, bool faceplanting) {
 		if (dieTimer < GameBalancing.dieTimerShowMonster) {
 			float percentThroughTime = (GameBalancing.dieTimerShowMonster - dieTimer) / GameBalancing.dieTimerShowMonster;
-			float targetPercent = percentThroughTime * 1f;
-			
-			
 			myState = MonsterState.Approaching;
-			SetSpriteWidthTarget(targetPercent, appearSpeed * (GameManager.Instance.playerMover.currentAction == PlayerAction.FacePlanting ? 5 : 1));
+			SetSpriteWidthTarget(percentThroughTime, appearSpeed * (GameManager.Instance.playerMover.currentAction == PlayerAction.FacePlanting ? 5 : 1));
 		} else {
 			Retreat();
 		}

@@ -54,7 +54,7 @@ public class OrthoZoom : MonoBehaviour
 	public void StartZoom(float zoom, float extraSpeedFactor = 1.0f)
 	{
 		// 480 zoom -> 20
-		float moveOffset = 0.0f + (zoom - 480.0f);
+		float moveOffset = zoom - 480.0f;
 		moveOffset += 20.0f;
 		StartZoom(zoom, moveOffset, extraSpeedFactor);
 	}

@@ -586,8 +586,6 @@ public class PlatformGenerator : MonoBehaviour {
 		
 		if (platform.myType == PlatformType.Floating)  lastFloaterHasMinion = true;
 		
-	    GameObject minion;
-		
 		if (enemyIndex < 0) {
 			enemyIndex = GetRandomEnemyIndex();
 		}
@@ -596,7 +594,7 @@ public class PlatformGenerator : MonoBehaviour {
 		}
 		
 		LevelEnemy enemy = DataModule.currentLevel.GetMinionForIndex(enemyIndex);
-		minion = Instantiate(enemy.prefab) as GameObject;
+		GameObject minion = Instantiate(enemy.prefab) as GameObject;
 		minion.transform.parent = platform.objectHolder;
 
 		float x = GetPositionOnPlatformPart( platform, platformPart, true );
@@ -720,9 +718,7 @@ public class PlatformGenerator : MonoBehaviour {
 		
 		float markerY = platform.transform.position.y + platform.myHeight;
 		
-		bool usedMarker = TryAndPlaceMarkerOverPoints(localStart, width, markerY);
-		
-		return usedMarker;
+		return TryAndPlaceMarkerOverPoints(localStart, width, markerY);
 	}
 	
 	private bool TryAndPlaceMarkerOverPoints (float start, float width, float y) {

@@ -232,7 +232,7 @@ public class ResultsMenu : MonoBehaviour
 				int scoreIncrement = Mathf.RoundToInt(myScore/2f * Time.deltaTime);
 				scoreIncrement = Mathf.Max(scoreIncrement, 1);
 				runningScore += scoreIncrement;
-				runningScore = Mathf.Min(runningScore, myScore);;
+				runningScore = Mathf.Min(runningScore, myScore);
 				scoreTextMesh.text = string.Empty+runningScore;
 				
 				// Once the running value passes the old best, the best text follows it with a "!"
@@ -262,7 +262,7 @@ public class ResultsMenu : MonoBehaviour
 				int distIncrement = Mathf.RoundToInt(myDistance/2f * Time.deltaTime);
 				distIncrement = Mathf.Max(distIncrement, 1);
 				runningDistance += distIncrement;
-				runningDistance = Mathf.Min(runningDistance, myDistance);;
+				runningDistance = Mathf.Min(runningDistance, myDistance);
 				distanceTextMesh.text = string.Empty+runningDistance;
 				
 				if(runningDistance > myOldHighDistance)
@@ -295,7 +295,7 @@ public class ResultsMenu : MonoBehaviour
 				int totalIncrement = Mathf.RoundToInt(myNewTotalApples/2f * Time.deltaTime);
 				totalIncrement = Mathf.Max(totalIncrement, 1);
 				runningTotalApples += totalIncrement;
-				runningTotalApples = Mathf.Min(runningTotalApples, myNewTotalApples);;
+				runningTotalApples = Mathf.Min(runningTotalApples, myNewTotalApples);
 				totalApplesTextMesh.text = string.Empty+runningTotalApples;
 			}
 		}

@@ -85,7 +85,7 @@ public class Screenshake : MonoBehaviour
 	{
 		// Int Range excludes the upper bound, so the sound suffix is 1, 2 or 3.
 		int soundIndex = Random.Range(1,4);
-		AudioController.Play(DataModule.monsterRoarSFXName + "" + soundIndex);
+		AudioController.Play(DataModule.monsterRoarSFXName + soundIndex);
 		
 		if (DataModule.vibrationOn)
 		{

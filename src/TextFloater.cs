@@ -20,7 +20,7 @@ public class TextFloater : MonoBehaviour
 
 				tk2dTextMesh textMesh = GetComponent<tk2dTextMesh>();
 
-				textMesh.text = symbol + "" + num;
+				textMesh.text = symbol + num;
 
 				textMesh.color = color;
 

@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class UtilityFunctions : MonoBehaviour {
 
-	public UtilityFunctions ()
-	{
-	}
-
 	public static float GetCamWorldWidth(){ 
 		return GetCamWorldWidth(Camera.main);
 	}
@@ -38,17 +34,15 @@ public class UtilityFunctions : MonoBehaviour {
 	/// </summary>
 	public static float GetSpreadXPositionFromCentre(float gap, int index, int totalObjects, float centerX){
 		
-		float o;
 		float offsetEx;
 		
 		if(totalObjects % 2 == 0){							// Even
-			offsetEx = centerX - (gap * ((int)(Mathf.FloorToInt((float)(totalObjects / 2))) - 0.5f) );
+			offsetEx = centerX - (gap * (Mathf.FloorToInt(totalObjects / 2) - 0.5f) );
 		}else{												// Odd
 			offsetEx = centerX - (gap * (Mathf.FloorToInt(totalObjects / 2)));
 		}
 		
-		o = offsetEx + (gap * index);
-		return o;
+		return offsetEx + (gap * index);
 	}
 
 	/// <summary>

@@ -93,11 +93,11 @@ public class VariedSpriteBackground : MonoBehaviour {
         holderPos.x -= hSpeed * parallaxSpeed * Time.deltaTime;
         holder.transform.position = holderPos;
 
-        float halfWorldWidth = UtilityFunctions.GetCamWorldWidth() * 1f;
+        float camWorldWidth = UtilityFunctions.GetCamWorldWidth();
         float bgContentEndPoint = GetContentEndPoint(true);
     
         // At most one object is added per frame, so a very fast scroll can briefly show a gap.
-        if(Camera.main.transform.position.x + halfWorldWidth > bgContentEndPoint){
+        if(Camera.main.transform.position.x + camWorldWidth > bgContentEndPoint){
             MakeObject();
         }
 
@@ -139,10 +139,7 @@ public class VariedSpriteBackground : MonoBehaviour {
            // 1.5 puts the next one 6 units on.
            size *= DataModule.currentLevel.GetSpreadFactorForBackgroundType(backgroundType);
         }
-        float spriteEndPos = anObj.transform.position.x + size;
-        
-
-        return spriteEndPos;
+        return anObj.transform.position.x + size;
     }
 
     void MakeObject(){
@@ -194,7 +191,7 @@ public class VariedSpriteBackground : MonoBehaviour {
 
         lastChoice = spriteIdForSprite;
 
-        newObj.name = string.Empty + backgroundType + "_" + objectCount + "_" + spriteIdForSprite;
+        newObj.name = backgroundType + "_" + objectCount + "_" + spriteIdForSprite;
 
         tk2dSprite aSprite = newObj.GetComponent<tk2dSprite>();
         // Keeps the prefab's own sprite when the layer has no variants.

@@ -548,9 +548,7 @@ public class DataModule {
 	}
 	
 	public bool HasMaxMegaDates () {
-		// Compares against a literal 3, which matches GameBalancing.maxMegaDates only while that
-		// stays 3.
-		return megaDates >= 3;
+		return megaDates >= GameBalancing.maxMegaDates;
 	}
 	
 	public void LoadOptions () {

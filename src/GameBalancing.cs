@@ -96,10 +96,6 @@ public class GameBalancing {
 	public static float continueGamePc = 0.33f;
 	public static int continueGameMin = 20; // 20 meters minimum
 	
-	/// <summary>
-	/// DataModule.HasMaxMegaDates compares against a literal 3, so changing this alone does not
-	/// change that check.
-	/// </summary>
 	public static int maxMegaDates = 3;
 	
 	

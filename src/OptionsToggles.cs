@@ -30,8 +30,8 @@ public class OptionsToggles : MonoBehaviour
 		// Toggles sit 240 units apart: positions 0, 240, 480 and 720.
 		musicToggleButton.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 		sfxToggleButton.transform.localPosition = new Vector3(toggleSpacing, 0.0f, 0.0f);
-		vibrationToggleButton.transform.localPosition = new Vector3(240f*2f, 0.0f, 0.0f);
-		tutorialToggleButton.transform.localPosition = new Vector3(240f*3f, 0.0f, 0.0f);
+		vibrationToggleButton.transform.localPosition = new Vector3(toggleSpacing*2f, 0.0f, 0.0f);
+		tutorialToggleButton.transform.localPosition = new Vector3(toggleSpacing*3f, 0.0f, 0.0f);
 		
 		vibrationToggleButton.gameObject.SetActive(UtilityFunctions.CanVibrate());
 		tutorialToggleButton.gameObject.SetActive(options);
@@ -42,13 +42,13 @@ public class OptionsToggles : MonoBehaviour
 		{
 			if (UtilityFunctions.CanVibrate())
 			{
-				tutorialToggleButton.transform.localPosition = new Vector3(240f*3f, 0.0f, 0.0f);
+				tutorialToggleButton.transform.localPosition = new Vector3(toggleSpacing*3f, 0.0f, 0.0f);
 				transform.localPosition = new Vector3(-360f, transform.localPosition.y, transform.localPosition.z);
 			}
 			else
 			{
 				// Without vibration the tutorial toggle moves into the empty third slot.
-				tutorialToggleButton.transform.localPosition = new Vector3(240f*2f, 0.0f, 0.0f);
+				tutorialToggleButton.transform.localPosition = new Vector3(toggleSpacing*2f, 0.0f, 0.0f);
 				transform.localPosition = new Vector3(-240f, transform.localPosition.y, transform.localPosition.z);
 			}
 		}

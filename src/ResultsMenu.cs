@@ -229,7 +229,7 @@ public class ResultsMenu : MonoBehaviour
 		{
 			if(runningScore < myScore)
 			{
-				int scoreIncrement = Mathf.RoundToInt(myScore/2f * Time.deltaTime);
+				int scoreIncrement = Mathf.RoundToInt(myScore/countUpTime * Time.deltaTime);
 				scoreIncrement = Mathf.Max(scoreIncrement, 1);
 				runningScore += scoreIncrement;
 				runningScore = Mathf.Min(runningScore, myScore);
@@ -259,7 +259,7 @@ public class ResultsMenu : MonoBehaviour
 		{
 			if(runningDistance < myDistance)
 			{
-				int distIncrement = Mathf.RoundToInt(myDistance/2f * Time.deltaTime);
+				int distIncrement = Mathf.RoundToInt(myDistance/countUpTime * Time.deltaTime);
 				distIncrement = Mathf.Max(distIncrement, 1);
 				runningDistance += distIncrement;
 				runningDistance = Mathf.Min(runningDistance, myDistance);
@@ -292,7 +292,7 @@ public class ResultsMenu : MonoBehaviour
 		{
 			if(runningTotalApples < myNewTotalApples)
 			{
-				int totalIncrement = Mathf.RoundToInt(myNewTotalApples/2f * Time.deltaTime);
+				int totalIncrement = Mathf.RoundToInt(myNewTotalApples/countUpTime * Time.deltaTime);
 				totalIncrement = Mathf.Max(totalIncrement, 1);
 				runningTotalApples += totalIncrement;
 				runningTotalApples = Mathf.Min(runningTotalApples, myNewTotalApples);

@@ -5,82 +5,82 @@ using UnityEngine.UI;
 
 static class Build
 {
-	public static GameObject Obj(string name, Transform parent, float x = 0, float y = 0, float z = 0)
+	public static GameObject NewObject(string name, Transform parent, float x = 0, float y = 0, float z = 0)
 	{
-		GameObject go = new GameObject(name);
+		GameObject gameObject = new GameObject(name);
 		if (parent != null)
-			go.transform.parent = parent;
-		go.transform.localPosition = new Vector3(x, y, z);
-		return go;
+			gameObject.transform.parent = parent;
+		gameObject.transform.localPosition = new Vector3(x, y, z);
+		return gameObject;
 	}
 
 	public static tk2dSprite Sprite(Transform parent, string name, tk2dSpriteCollectionData collection, string sprite, float x = 0, float y = 0)
 	{
-		tk2dSprite s = Obj(name, parent, x, y).AddComponent<tk2dSprite>();
-		s.SetSprite(collection, sprite);
-		return s;
+		tk2dSprite result = NewObject(name, parent, x, y).AddComponent<tk2dSprite>();
+		result.SetSprite(collection, sprite);
+		return result;
 	}
 
 	// A level-skinned GUI sprite: GUISkinSpriteChanger swaps it to the level's sprite of the same name.
 	public static tk2dSprite SkinSprite(Transform parent, string name, string sprite, float x = 0, float y = 0)
 	{
-		tk2dSprite s = Sprite(parent, name, Art.Gui("Candyland"), sprite, x, y);
-		s.gameObject.tag = "GUISkinSprite";
-		return s;
+		tk2dSprite result = Sprite(parent, name, Art.Gui("Candyland"), sprite, x, y);
+		result.gameObject.tag = "GUISkinSprite";
+		return result;
 	}
 
 	// A UI text; a key gives it a StaticTranslator, so it is translated when its scene loads.
 	public static Text Label(Transform parent, string name, string key = null, float x = 0, float y = 0, TextAnchor anchor = TextAnchor.MiddleCenter)
 	{
-		GameObject go = Obj(name, parent, x, y);
-		Text t = go.AddComponent<Text>();
-		t.fontSize = 40;
-		t.alignment = anchor;
-		t.text = "";
+		GameObject gameObject = NewObject(name, parent, x, y);
+		Text text = gameObject.AddComponent<Text>();
+		text.fontSize = 40;
+		text.alignment = anchor;
+		text.text = "";
 		if (key != null)
-			go.AddComponent<StaticTranslator>().localisationKey = key;
-		return t;
+			gameObject.AddComponent<StaticTranslator>().localisationKey = key;
+		return text;
 	}
 
 	// Labels that change sides in right-to-left languages.
 	public static Text SideLabel(Transform parent, string name, string key = null, float x = 0, float y = 0)
 	{
-		Text t = Label(parent, name, key, x, y, TextAnchor.MiddleLeft);
-		t.gameObject.AddComponent<ArabicAlignment>().swapAlignment = true;
-		return t;
+		Text text = Label(parent, name, key, x, y, TextAnchor.MiddleLeft);
+		text.gameObject.AddComponent<ArabicAlignment>().swapAlignment = true;
+		return text;
 	}
 
 	// A tk2d button: child 0 is its background sprite, then an optional label.
 	public static tk2dUIItem Button(Transform parent, string name, string method, GameObject target, float x = 0, float y = 0, string labelKey = null)
 	{
-		GameObject go = Obj(name, parent, x, y);
-		tk2dUIItem item = go.AddComponent<tk2dUIItem>();
+		GameObject gameObject = NewObject(name, parent, x, y);
+		tk2dUIItem item = gameObject.AddComponent<tk2dUIItem>();
 		item.sendMessageTarget = target;
 		item.SendMessageOnClickMethodName = method;
-		Sprite(go.transform, "Background", Art.Menu, "button_bg");
+		Sprite(gameObject.transform, "Background", Art.Menu, "button_bg");
 		if (labelKey != null)
-			Label(go.transform, "Label", labelKey);
+			Label(gameObject.transform, "Label", labelKey);
 		return item;
 	}
 
 	public static tk2dUIToggleButton Toggle(Transform parent, string name, string method, GameObject target, float x = 0, float y = 0)
 	{
-		GameObject go = Obj(name, parent, x, y);
-		tk2dUIToggleButton toggle = go.AddComponent<tk2dUIToggleButton>();
+		GameObject gameObject = NewObject(name, parent, x, y);
+		tk2dUIToggleButton toggle = gameObject.AddComponent<tk2dUIToggleButton>();
 		toggle.sendMessageTarget = target;
 		toggle.SendMessageOnToggleMethodName = method;
-		Sprite(go.transform, "Background", Art.Menu, "toggle_bg");
+		Sprite(gameObject.transform, "Background", Art.Menu, "toggle_bg");
 		return toggle;
 	}
 
-	public static Animator Anim(Transform parent, string name, float x = 0, float y = 0)
+	public static Animator NewAnimator(Transform parent, string name, float x = 0, float y = 0)
 	{
-		return Obj(name, parent, x, y).AddComponent<Animator>();
+		return NewObject(name, parent, x, y).AddComponent<Animator>();
 	}
 
-	public static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger)
+	public static BoxCollider Box(GameObject gameObject, Vector3 center, Vector3 size, bool trigger)
 	{
-		BoxCollider box = go.AddComponent<BoxCollider>();
+		BoxCollider box = gameObject.AddComponent<BoxCollider>();
 		box.center = center;
 		box.size = size;
 		box.isTrigger = trigger;
@@ -88,20 +88,20 @@ static class Build
 	}
 
 	// A character controller whose box stands on the transform: its feet are at the transform's y.
-	public static CharacterController Controller(GameObject go, float height, float radius)
+	public static CharacterController Controller(GameObject gameObject, float height, float radius)
 	{
-		CharacterController cc = go.AddComponent<CharacterController>();
-		cc.center = new Vector3(0, height / 2, 0);
-		cc.height = height;
-		cc.radius = radius;
-		return cc;
+		CharacterController controller = gameObject.AddComponent<CharacterController>();
+		controller.center = new Vector3(0, height / 2, 0);
+		controller.height = height;
+		controller.radius = radius;
+		return controller;
 	}
 
 	public static Camera Camera(string name, Transform parent, float size)
 	{
-		Camera cam = Obj(name, parent, 0, 0, -10).AddComponent<Camera>();
-		cam.orthographicSize = size;
-		return cam;
+		Camera camera = NewObject(name, parent, 0, 0, -10).AddComponent<Camera>();
+		camera.orthographicSize = size;
+		return camera;
 	}
 }
 
@@ -112,16 +112,16 @@ static class Art
 
 	public static tk2dSpriteCollectionData Get(string path, Vector2 size, params string[] names)
 	{
-		tk2dSpriteCollectionData c;
-		if (collections.TryGetValue(path, out c) && c != null)
-			return c;
-		tk2dSpriteDefinition[] defs = new tk2dSpriteDefinition[names.Length];
+		tk2dSpriteCollectionData collection;
+		if (collections.TryGetValue(path, out collection) && collection != null)
+			return collection;
+		tk2dSpriteDefinition[] definitions = new tk2dSpriteDefinition[names.Length];
 		for (int i = 0; i < names.Length; i++)
-			defs[i] = new tk2dSpriteDefinition(names[i], size);
-		c = new tk2dSpriteCollectionData(path, defs);
-		collections[path] = c;
-		Resources.Register(path, c);
-		return c;
+			definitions[i] = new tk2dSpriteDefinition(names[i], size);
+		collection = new tk2dSpriteCollectionData(path, definitions);
+		collections[path] = collection;
+		Resources.Register(path, collection);
+		return collection;
 	}
 
 	public static void Clear()

@@ -15,8 +15,8 @@ static class Prefabs
 		Apple = MakeApple();
 		PageDot = Sprite(null, "PageDot", Art.Menu, "menu_indicator_off").gameObject;
 		Badge = MakeBadge();
-		AppleEffect = Anim(null, "AppleEffect").gameObject;
-		DateEffect = Anim(null, "DateEffect").gameObject;
+		AppleEffect = NewAnimator(null, "AppleEffect").gameObject;
+		DateEffect = NewAnimator(null, "DateEffect").gameObject;
 		Register("Prefabs/Minions/Normal", MakeMinion("NormalMinion", EnemyType.Minion_Normal, Vector3.zero, true));
 		Register("Prefabs/Minions/Skittle", MakeMinion("SkittleMinion", EnemyType.Minion_Skittle, new Vector3(-150, -400, 0), false));
 		Register("Prefabs/Minions/Bouncing", MakeMinion("BouncingMinion", EnemyType.Minion_Bouncing, Vector3.zero, false));
@@ -35,7 +35,7 @@ static class Prefabs
 			Register("Prefabs/" + level + "/Hills", Background(level, "Hills", 5));
 			Register("Prefabs/" + level + "/Clouds", Background(level, "Clouds", 3));
 			Register("Prefabs/" + level + "/Sun", Sprite(null, "Sun", Art.Menu, "sun").gameObject);
-			tk2dTiledSprite sky = Obj("TiledSky", null).AddComponent<tk2dTiledSprite>();
+			tk2dTiledSprite sky = NewObject("TiledSky", null).AddComponent<tk2dTiledSprite>();
 			sky.SetSprite(Art.Menu, "sky");
 			sky.dimensions = new Vector2(10, 32);
 			Register("Prefabs/" + level + "/TiledSky", sky.gameObject);
@@ -54,26 +54,26 @@ static class Prefabs
 	// Root at the bottom-left corner; tiles under FrontSpriteHolder; colliders are unit boxes sized by their scale.
 	public static GameObject MakePlatform()
 	{
-		GameObject root = Obj("Platform", null);
-		Platform p = root.AddComponent<Platform>();
-		Transform holder = Obj("FrontSpriteHolder", root.transform).transform;
-		p.frontSpriteObject = Sprite(holder, "FrontSprite", Art.Blocks("Candyland"), "middleblock_1").gameObject;
-		p.normalCubeCollider = Box(Obj("NormalCube", root.transform), Vector3.zero, Vector3.one, false);
-		p.aboveCubeCollider = Box(Obj("AboveCube", root.transform), Vector3.zero, Vector3.one, true);
-		p.aboveCubeCollider.gameObject.tag = "AbovePlatform";
-		p.inCubeCollider = Box(Obj("InCube", root.transform), Vector3.zero, Vector3.one, true);
-		p.inCubeCollider.gameObject.tag = "InPlatform";
-		p.lakeTriggerCollider = Box(Obj("LakeTrigger", root.transform), Vector3.zero, Vector3.one, true);
-		p.lakeTriggerCollider.gameObject.tag = "Lake";
-		p.objectHolder = Obj("ObjectHolder", root.transform).transform;
+		GameObject root = NewObject("Platform", null);
+		Platform platform = root.AddComponent<Platform>();
+		Transform holder = NewObject("FrontSpriteHolder", root.transform).transform;
+		platform.frontSpriteObject = Sprite(holder, "FrontSprite", Art.Blocks("Candyland"), "middleblock_1").gameObject;
+		platform.normalCubeCollider = Box(NewObject("NormalCube", root.transform), Vector3.zero, Vector3.one, false);
+		platform.aboveCubeCollider = Box(NewObject("AboveCube", root.transform), Vector3.zero, Vector3.one, true);
+		platform.aboveCubeCollider.gameObject.tag = "AbovePlatform";
+		platform.inCubeCollider = Box(NewObject("InCube", root.transform), Vector3.zero, Vector3.one, true);
+		platform.inCubeCollider.gameObject.tag = "InPlatform";
+		platform.lakeTriggerCollider = Box(NewObject("LakeTrigger", root.transform), Vector3.zero, Vector3.one, true);
+		platform.lakeTriggerCollider.gameObject.tag = "Lake";
+		platform.objectHolder = NewObject("ObjectHolder", root.transform).transform;
 		return root;
 	}
 
 	// The fruit script sits on a child; the parent carries position and scale.
 	static GameObject MakeApple()
 	{
-		GameObject root = Obj("Apple", null);
-		GameObject child = Obj("Fruit", root.transform);
+		GameObject root = NewObject("Apple", null);
+		GameObject child = NewObject("Fruit", root.transform);
 		child.tag = "Apple";
 		ApplePickup apple = child.AddComponent<ApplePickup>();
 		apple.sprite = child.AddComponent<tk2dSprite>();
@@ -84,16 +84,16 @@ static class Prefabs
 
 	static GameObject MakePickup(string tag)
 	{
-		tk2dSprite s = Sprite(null, tag, Art.Menu, "button_bg");
-		s.gameObject.tag = tag;
-		Box(s.gameObject, Vector3.zero, new Vector3(120, 120, 50), true);
-		return s.gameObject;
+		tk2dSprite pickup = Sprite(null, tag, Art.Menu, "button_bg");
+		pickup.gameObject.tag = tag;
+		Box(pickup.gameObject, Vector3.zero, new Vector3(120, 120, 50), true);
+		return pickup.gameObject;
 	}
 
 	// Minions stand on their feet: the box rises from the transform. The trigger child passes player contact on.
 	static GameObject MakeMinion(string name, EnemyType type, Vector3 moveSpeed, bool flies)
 	{
-		GameObject root = Obj(name, null);
+		GameObject root = NewObject(name, null);
 		root.tag = "Enemy";
 		root.layer = LayerMask.NameToLayer("Enemy");
 		Controller(root, 120, 50);
@@ -105,7 +105,7 @@ static class Prefabs
 		enemy.moveSpeed = moveSpeed;
 		enemy.flysWhenDies = flies;
 		enemy.activateSoundName = "Candyland Minion_Obstacle Activate";
-		GameObject trigger = Obj("Trigger", root.transform);
+		GameObject trigger = NewObject("Trigger", root.transform);
 		Box(trigger, new Vector3(0, 60, 0), new Vector3(100, 120, 50), true);
 		trigger.AddComponent<SpiderTrigger>();
 		return root;
@@ -118,16 +118,16 @@ static class Prefabs
 
 	static GameObject MakeCharacterSprite(string character)
 	{
-		GameObject go = Obj(character + "Sprite", null);
-		go.AddComponent<Animator>();
-		go.AddComponent<SpriteRenderer>().sprite = new Sprite(character.ToLower(), new Vector2(200, 200));
-		go.AddComponent<Blinker>();
-		return go;
+		GameObject root = NewObject(character + "Sprite", null);
+		root.AddComponent<Animator>();
+		root.AddComponent<SpriteRenderer>().sprite = new Sprite(character.ToLower(), new Vector2(200, 200));
+		root.AddComponent<Blinker>();
+		return root;
 	}
 
 	static GameObject MakeBadge()
 	{
-		GameObject root = Obj("AchievementBadge", null);
+		GameObject root = NewObject("AchievementBadge", null);
 		AchievementBadge badge = root.AddComponent<AchievementBadge>();
 		tk2dUIItem view = root.AddComponent<tk2dUIItem>();
 		view.sendMessageTarget = root;

@@ -1,5 +1,6 @@
 // The host's run of the game: starts the menu scene, runs the frames and carries out the player's typed commands.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
 using System.Threading;
@@ -124,31 +125,31 @@ public class Session
 	// What a player sees: texts with words, buttons, toggles, animators and a showing alert.
 	public string Look()
 	{
-		StringBuilder s = new StringBuilder("== " + EngineLoop.CurrentScene + " ==\n");
-		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
-			if (!string.IsNullOrEmpty(t.text))
-				s.Append("text ").Append(t.gameObject.name).Append(": ").Append(t.text).Append('\n');
-		foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>())
-			if (!string.IsNullOrEmpty(t.text))
-				s.Append("text ").Append(t.gameObject.name).Append(": ").Append(t.text).Append('\n');
-		foreach (tk2dUIItem b in UnityEngine.Object.FindObjectsOfType<tk2dUIItem>())
-			s.Append("button ").Append(b.SendMessageOnClickMethodName).Append(" (").Append(b.gameObject.name).Append(")\n");
-		foreach (tk2dUIToggleButton b in UnityEngine.Object.FindObjectsOfType<tk2dUIToggleButton>())
-			s.Append("toggle ").Append(b.SendMessageOnToggleMethodName).Append(" (").Append(b.gameObject.name).Append("): ").Append(b.IsOn ? "on" : "off").Append('\n');
-		foreach (Animator a in UnityEngine.Object.FindObjectsOfType<Animator>())
+		StringBuilder look = new StringBuilder("== " + EngineLoop.CurrentScene + " ==\n");
+		foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+			if (!string.IsNullOrEmpty(text.text))
+				look.Append("text ").Append(text.gameObject.name).Append(": ").Append(text.text).Append('\n');
+		foreach (tk2dTextMesh text in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>())
+			if (!string.IsNullOrEmpty(text.text))
+				look.Append("text ").Append(text.gameObject.name).Append(": ").Append(text.text).Append('\n');
+		foreach (tk2dUIItem button in UnityEngine.Object.FindObjectsOfType<tk2dUIItem>())
+			look.Append("button ").Append(button.SendMessageOnClickMethodName).Append(" (").Append(button.gameObject.name).Append(")\n");
+		foreach (tk2dUIToggleButton button in UnityEngine.Object.FindObjectsOfType<tk2dUIToggleButton>())
+			look.Append("toggle ").Append(button.SendMessageOnToggleMethodName).Append(" (").Append(button.gameObject.name).Append("): ").Append(button.IsOn ? "on" : "off").Append('\n');
+		foreach (Animator animator in UnityEngine.Object.FindObjectsOfType<Animator>())
 		{
-			s.Append("animator ").Append(a.gameObject.name).Append(": ").Append(a.state);
-			foreach (var b in a.bools)
-				s.Append(' ').Append(b.Key).Append('=').Append(b.Value ? "on" : "off");
-			if (a.speed != 1)
-				s.Append(" speed=").Append(a.speed);
-			if (!a.enabled)
-				s.Append(" disabled");
-			Vector3 p = a.transform.position;
-			s.Append(" at (").Append(Mathf.RoundToInt(p.x)).Append(", ").Append(Mathf.RoundToInt(p.y)).Append(")\n");
+			look.Append("animator ").Append(animator.gameObject.name).Append(": ").Append(animator.state);
+			foreach (KeyValuePair<string, bool> flag in animator.bools)
+				look.Append(' ').Append(flag.Key).Append('=').Append(flag.Value ? "on" : "off");
+			if (animator.speed != 1)
+				look.Append(" speed=").Append(animator.speed);
+			if (!animator.enabled)
+				look.Append(" disabled");
+			Vector3 position = animator.transform.position;
+			look.Append(" at (").Append(Mathf.RoundToInt(position.x)).Append(", ").Append(Mathf.RoundToInt(position.y)).Append(")\n");
 		}
 		if (NativeAlert.Title != null)
-			s.Append("alert ").Append(NativeAlert.Title).Append(": ").Append(NativeAlert.Message).Append(" [").Append(string.Join("] [", NativeAlert.Buttons)).Append("]\n");
-		return s.ToString();
+			look.Append("alert ").Append(NativeAlert.Title).Append(": ").Append(NativeAlert.Message).Append(" [").Append(string.Join("] [", NativeAlert.Buttons)).Append("]\n");
+		return look.ToString();
 	}
 }

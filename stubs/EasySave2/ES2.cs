@@ -38,11 +38,11 @@ public static class ES2
 	// "GeneralData.txt?tag=sfxOnTag" -> file "GeneralData.txt", tag "sfxOnTag"; no tag means the file's one value, tag "".
 	private static void Split(string path, out string file, out string tag)
 	{
-		int q = path.IndexOf('?');
-		file = q < 0 ? path : path.Substring(0, q);
+		int questionMark = path.IndexOf('?');
+		file = questionMark < 0 ? path : path.Substring(0, questionMark);
 		tag = "";
-		if (q >= 0)
-			foreach (string part in path.Substring(q + 1).Split('&'))
+		if (questionMark >= 0)
+			foreach (string part in path.Substring(questionMark + 1).Split('&'))
 				if (part.StartsWith("tag=")) tag = part.Substring(4);
 	}
 

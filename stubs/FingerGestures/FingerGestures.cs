@@ -38,20 +38,20 @@ public class FingerGestures
 		Send("OnFingerUp", new FingerUpEvent());
 		if (!fingerDown) return;
 		fingerDown = false;
-		Vector2 d = position - downPosition;
-		if (d.magnitude <= SwipeMinDistance) return;
-		SwipeDirection dir = Mathf.Abs(d.x) >= Mathf.Abs(d.y)
-			? (d.x > 0 ? SwipeDirection.Right : SwipeDirection.Left)
-			: (d.y > 0 ? SwipeDirection.Up : SwipeDirection.Down);
-		Send("OnSwipe", new SwipeGesture(dir));
+		Vector2 delta = position - downPosition;
+		if (delta.magnitude <= SwipeMinDistance) return;
+		SwipeDirection direction = Mathf.Abs(delta.x) >= Mathf.Abs(delta.y)
+			? (delta.x > 0 ? SwipeDirection.Right : SwipeDirection.Left)
+			: (delta.y > 0 ? SwipeDirection.Up : SwipeDirection.Down);
+		Send("OnSwipe", new SwipeGesture(direction));
 	}
 
 	// To every active scene object that has a behaviour, each object once.
-	private static void Send(string message, object e)
+	private static void Send(string message, object argument)
 	{
-		var seen = new HashSet<GameObject>();
-		foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
-			if (b != null && seen.Add(b.gameObject))
-				b.gameObject.SendMessage(message, e);
+		HashSet<GameObject> seen = new HashSet<GameObject>();
+		foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>())
+			if (behaviour != null && seen.Add(behaviour.gameObject))
+				behaviour.gameObject.SendMessage(message, argument);
 	}
 }

@@ -28,19 +28,19 @@ public class LTDescr
 		set
 		{
 			if (isScale) target.transform.localScale = value;
-			else { Vector3 p = target.transform.localPosition; p.y = value.y; target.transform.localPosition = p; }
+			else { Vector3 position = target.transform.localPosition; position.y = value.y; target.transform.localPosition = position; }
 		}
 	}
 
-	// Advances by dt; returns true when the tween has finished.
-	internal bool Advance(float dt)
+	// Advances by deltaTime; returns true when the tween has finished.
+	internal bool Advance(float deltaTime)
 	{
-		passed += dt;
-		float t = time <= 0f ? 1f : Mathf.Clamp01(passed / time);
-		float k = ease == LeanTweenType.easeOutSine ? (float)Math.Sin(t * Math.PI / 2) : t;
-		Vector3 a = forward ? from : to, b = forward ? to : from;
-		Current = a + (b - a) * k;
-		if (t < 1f) return false;
+		passed += deltaTime;
+		float progress = time <= 0f ? 1f : Mathf.Clamp01(passed / time);
+		float eased = ease == LeanTweenType.easeOutSine ? (float)Math.Sin(progress * Math.PI / 2) : progress;
+		Vector3 start = forward ? from : to, end = forward ? to : from;
+		Current = start + (end - start) * eased;
+		if (progress < 1f) return false;
 		if (loopCount > 0) loopCount--;
 		if (loopCount == 0) return true;
 		passed = 0f;
@@ -66,31 +66,31 @@ public static class LeanTween
 
 	public static LTDescr moveLocalY(GameObject gameObject, float to, float time)
 	{
-		Vector3 p = gameObject.transform.localPosition;
-		return Add(new LTDescr { target = gameObject, from = p, to = new Vector3(p.x, to, p.z), time = time });
+		Vector3 position = gameObject.transform.localPosition;
+		return Add(new LTDescr { target = gameObject, from = position, to = new Vector3(position.x, to, position.z), time = time });
 	}
 
 	public static void cancel(GameObject gameObject)
 	{
-		tweens.RemoveAll(d => d.target == gameObject);
+		tweens.RemoveAll(tween => tween.target == gameObject);
 	}
 
-	private static LTDescr Add(LTDescr d)
+	private static LTDescr Add(LTDescr tween)
 	{
-		tweens.Add(d);
-		return d;
+		tweens.Add(tween);
+		return tween;
 	}
 
 	private static void Update()
 	{
-		foreach (LTDescr d in tweens.ToArray())
+		foreach (LTDescr tween in tweens.ToArray())
 		{
-			if (!tweens.Contains(d)) continue;   // cancelled by an earlier completion
-			if (d.target == null) { tweens.Remove(d); continue; }
-			if (d.Advance(Time.deltaTime))
+			if (!tweens.Contains(tween)) continue;   // cancelled by an earlier completion
+			if (tween.target == null) { tweens.Remove(tween); continue; }
+			if (tween.Advance(Time.deltaTime))
 			{
-				tweens.Remove(d);
-				if (d.onComplete != null) d.onComplete();
+				tweens.Remove(tween);
+				if (tween.onComplete != null) tween.onComplete();
 			}
 		}
 	}

@@ -22,10 +22,10 @@ public static class NativeAlert
 
 	public static void Show(string title, string message, string[] buttons, Action<string> onPressed)
 	{
-		var alert = new Alert { title = title ?? "", message = message ?? "", buttons = (string[])(buttons ?? new string[0]).Clone(), onPressed = onPressed };
+		Alert alert = new Alert { title = title ?? "", message = message ?? "", buttons = (string[])(buttons ?? new string[0]).Clone(), onPressed = onPressed };
 		showing.Add(alert);
 		string line = "[alert] " + alert.title + ": " + alert.message;
-		foreach (string b in alert.buttons) line += " [" + b + "]";
+		foreach (string label in alert.buttons) line += " [" + label + "]";
 		Console.WriteLine(line);
 	}
 
@@ -34,7 +34,7 @@ public static class NativeAlert
 	{
 		Alert alert = Top;
 		if (alert == null || button == null) return false;
-		string match = Array.Find(alert.buttons, b => string.Equals(b, button, StringComparison.OrdinalIgnoreCase));
+		string match = Array.Find(alert.buttons, candidate => string.Equals(candidate, button, StringComparison.OrdinalIgnoreCase));
 		if (match == null) return false;
 		showing.Remove(alert);
 		if (alert.onPressed != null) alert.onPressed(match);

@@ -23,7 +23,7 @@ public static class FlurryAndroid
 	{
 		if (sessionKey == null) Debug.LogWarning("Flurry: event " + eventName + " logged before onStartSession");
 		if (isTimed) timedEvents[eventName] = DateTime.Now;
-		string args = parameters == null ? "" : string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value));
+		string args = parameters == null ? "" : string.Join(", ", parameters.Select(parameter => parameter.Key + "=" + parameter.Value));
 		Debug.Log("[analytics] " + eventName + " {" + args + "}" + (isTimed ? " timed" : ""));
 	}
 

@@ -29,7 +29,7 @@ public static class PhoneStore
 		error = null;
 		Product[] products = ids.Select(id => new Product {
 			id = id, title = TitleFor(id), description = "Unlocks " + TitleFor(id), price = "0.99", currencySymbol = "$" }).ToArray();
-		Console.WriteLine("[store] products: " + string.Join(", ", products.Select(p => p.id + " " + p.currencySymbol + p.price)));
+		Console.WriteLine("[store] products: " + string.Join(", ", products.Select(product => product.id + " " + product.currencySymbol + product.price)));
 		return products;
 	}
 

@@ -12,14 +12,14 @@ using Xunit;
 
 public sealed class Play : IDisposable
 {
-	public readonly string SaveDir;
+	public readonly string saveDir;
 	public Session Game { get; private set; }
 	readonly StringWriter output = new StringWriter();
 	readonly TextWriter console = Console.Out;
 
 	public Play(RuntimePlatform platform = RuntimePlatform.Android, string saveDir = null)
 	{
-		SaveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "runner-test-" + Guid.NewGuid().ToString("N"));
+		this.saveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "runner-test-" + Guid.NewGuid().ToString("N"));
 		Console.SetOut(output);
 		Start(platform);
 	}
@@ -30,7 +30,7 @@ public sealed class Play : IDisposable
 	// A new start of the program: static state as a fresh process has it, the same save folder.
 	public void Start(RuntimePlatform platform = RuntimePlatform.Android)
 	{
-		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saveDir);
 		EngineLoop.ResetAll();
 		if (fresh == null)
 		{
@@ -40,9 +40,9 @@ public sealed class Play : IDisposable
 				if (type.Namespace != null && type.Namespace.StartsWith("UnityEngine") || type.ContainsGenericParameters)
 					continue;
 				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
-				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					if (!f.IsLiteral)
-						fresh[f] = f.GetValue(null);
+				foreach (FieldInfo staticField in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!staticField.IsLiteral)
+						fresh[staticField] = staticField.GetValue(null);
 			}
 		}
 		foreach (KeyValuePair<FieldInfo, object> field in fresh)
@@ -70,10 +70,10 @@ public sealed class Play : IDisposable
 	public void Press() { Game.Down(new Vector2(960, 540)); Game.Up(); }
 
 	// Runs frames until done holds, for at most that many seconds; whether it holds.
-	public static bool Until(Play p, Func<bool> done, float seconds)
+	public static bool Until(Play play, Func<bool> done, float seconds)
 	{
 		for (int i = 0; i < seconds * 60 && !done(); i++)
-			p.Wait(1 / 60f);
+			play.Wait(1 / 60f);
 		return done();
 	}
 
@@ -89,7 +89,7 @@ public sealed class Play : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(console);
-		try { Directory.Delete(SaveDir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+		try { Directory.Delete(saveDir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
 		Assert.True(EngineLoop.ExceptionCount == 0, "a script threw:\n" + Output);
 	}
 }

@@ -69,7 +69,7 @@ public class Achievement
 		
 		UpdateText();
 		// Always starts locked; saved locks are applied afterwards by
-		// DataModule.LoadAchievementLocks.
+		// DataModule.LoadAchievementUnlocks.
 		unlocked = false;
 	}
 
@@ -178,10 +178,7 @@ public class Achievement
 		return false;
 	}
 	
-	/// <summary>
-	/// Despite the name, true marks the achievement unlocked and false locks it.
-	/// </summary>
-	public void ForceLock(bool aLock) {
-		unlocked = aLock;
+	public void SetUnlocked(bool isUnlocked) {
+		unlocked = isUnlocked;
 	}
 }

@@ -122,10 +122,10 @@ public class DataModule {
 		
 		// prepare stuff
 		MakeAchievements();
-		// Achievements must exist before LoadAchievementLocks indexes into them, and tutorials
+		// Achievements must exist before LoadAchievementUnlocks indexes into them, and tutorials
 		// before LoadPlayerData toggles tutorial mode.
 		MakeTutorials();
-		LoadAchievementLocks();
+		LoadAchievementUnlocks();
 		
 		LoadOptions();
 		
@@ -245,8 +245,8 @@ public class DataModule {
 		tutorials[1] = new Tutorial(TutorialStage.DoubleJump, Language.Get("TUTORIAL_CARD_2", range, false), "button_bg", 3, true, 2.5f, 1f);
 		tutorials[2] = new Tutorial(TutorialStage.JumpAndGlide, Language.Get("TUTORIAL_CARD_3", range, false), "button_bg", 3, true, 2.5f, 1f);
 		tutorials[3] = new Tutorial(TutorialStage.DoubleJumpAndGlide, Language.Get("TUTORIAL_CARD_4", range, false), "button_bg", 3, true, 2.5f, 1f);
-		// The arguments follow the order used for every card; only the first five and the last are
-		// intro cards ending with a shorter gap.
+		// The arguments follow the order used for every card; the first six are intro cards, and this
+		// one and the face-plant card end with a shorter gap.
 		tutorials[4] = new Tutorial(TutorialStage.FillPowerMeter, Language.Get("TUTORIAL_CARD_5", range, false), "button_bg", 1, true, 4.5f, 0.05f);
 		
 		tutorials[5] = new Tutorial(TutorialStage.AvoidStuff, Language.Get("TUTORIAL_CARD_6", range, false), "button_bg", 1, true, 5f, 3f);
@@ -367,24 +367,24 @@ public class DataModule {
 	// ACHIEVEMENTS
 	
 	
-	public void LoadAchievementLocks () {
-		bool[] locks = SaveModule.LoadAchievementUnlocks();
+	public void LoadAchievementUnlocks () {
+		bool[] unlocks = SaveModule.LoadAchievementUnlocks();
 		for (int i=0; i<achievements.Length; i++) {
 			// Saves shorter than the achievement list leave newer achievements locked, so
 			// achievements must only be appended to keep indexes stable.
-			if (locks.Length > i) {
-				achievements[i].ForceLock(locks[i]);
+			if (unlocks.Length > i) {
+				achievements[i].SetUnlocked(unlocks[i]);
 			}
 		}
 	}
 	
-	private void SaveAchievementLocks() {
-		bool[] locks = new bool[achievements.Length];
+	private void SaveAchievementUnlocks() {
+		bool[] unlocks = new bool[achievements.Length];
 		for (int i=0; i<achievements.Length; i++) {
-			locks[i] = achievements[i].unlocked;
+			unlocks[i] = achievements[i].unlocked;
 		}
 		
-		SaveModule.SaveAchievementUnlocks(locks);
+		SaveModule.SaveAchievementUnlocks(unlocks);
 	}
 	
 	public Achievement TestAchievementType (AchievementType type, int value) {
@@ -397,7 +397,7 @@ public class DataModule {
 			// At most one achievement unlocks per call; e.g. running 1000 meters at once unlocks
 			// 100 first, and later calls unlock the rest one by one.
 			if (ach.Test(type, value)) {
-				SaveAchievementLocks();
+				SaveAchievementUnlocks();
 				return ach;
 			}
 		}
@@ -412,7 +412,7 @@ public class DataModule {
 		
 		foreach (Achievement ach in achievements) {
 			if (ach.Test(type, enemyType)) {
-				SaveAchievementLocks();
+				SaveAchievementUnlocks();
 				return ach;
 			}
 		}
@@ -681,9 +681,9 @@ public class DataModule {
 	public void ClearData() {
 		// clear achievements
 		foreach (Achievement ach in achievements) {
-			ach.ForceLock(false);
+			ach.SetUnlocked(false);
 		}
-		SaveAchievementLocks();
+		SaveAchievementUnlocks();
 		
 		// restore tutorials
 		SetTutorialMode(true);

@@ -155,9 +155,9 @@ public class SaveModule : MonoBehaviour
 		return ES2.Load<int>(GetGeneralDataTagPath(nextRateUsNumPlaysTag));
 	}
 
-	public static void SaveAchievementUnlocks(bool[] locks)
+	public static void SaveAchievementUnlocks(bool[] unlocks)
 	{
-		ES2.Save<bool>(locks, GetGeneralDataTagPath(achievementLocksTag));
+		ES2.Save<bool>(unlocks, GetGeneralDataTagPath(achievementLocksTag));
 	}
 	
 	/// <summary>

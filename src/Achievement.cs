@@ -12,24 +12,24 @@ public class Achievement
 	private string titleRaw;
 	private string descriptionRaw;
 	
-    public Achievement (string t, string d, string sn, AchievementType ty)
+    public Achievement (string aTitle, string aDescription, string aSpriteName, AchievementType aType)
 	{
-		Initialise(t, d, sn, ty, -1, EnemyType.Minion_Normal);
+		Initialise(aTitle, aDescription, aSpriteName, aType, -1, EnemyType.Minion_Normal);
 	}
 	
-	public Achievement (string t, string d, string sn, AchievementType ty, int v)
+	public Achievement (string aTitle, string aDescription, string aSpriteName, AchievementType aType, int aValue)
 	{
-		Initialise(t, d, sn, ty, v, EnemyType.Minion_Normal);
+		Initialise(aTitle, aDescription, aSpriteName, aType, aValue, EnemyType.Minion_Normal);
 	}
 	
-	public Achievement (string t, string d, string sn, AchievementType ty, EnemyType ev)
+	public Achievement (string aTitle, string aDescription, string aSpriteName, AchievementType aType, EnemyType anEnemyType)
 	{
-		Initialise(t, d, sn, ty, -1, ev);
+		Initialise(aTitle, aDescription, aSpriteName, aType, -1, anEnemyType);
 	}
 	
-	public Achievement (string t, string d, string sn, AchievementType ty, int v, EnemyType ev)
+	public Achievement (string aTitle, string aDescription, string aSpriteName, AchievementType aType, int aValue, EnemyType anEnemyType)
 	{
-		Initialise(t, d, sn, ty, v, ev);
+		Initialise(aTitle, aDescription, aSpriteName, aType, aValue, anEnemyType);
 	}
 	
 	public bool unlocked {
@@ -57,15 +57,15 @@ public class Achievement
 	}
     
 	
-	private void Initialise(string t, string d, string sn, AchievementType ty, int v, EnemyType ev) {
-		titleRaw = t;
-		descriptionRaw = d;
-		spriteName = sn;
-		type = ty;
+	private void Initialise(string aTitle, string aDescription, string aSpriteName, AchievementType aType, int aValue, EnemyType anEnemyType) {
+		titleRaw = aTitle;
+		descriptionRaw = aDescription;
+		spriteName = aSpriteName;
+		type = aType;
 		// -1 means no threshold, so the int Test unlocks on the first matching type whatever value
 		// is reported.
-		value = v;
-		enemyType = ev;
+		value = aValue;
+		enemyType = anEnemyType;
 		
 		UpdateText();
 		// Always starts locked; saved locks are applied afterwards by
@@ -80,88 +80,88 @@ public class Achievement
 		iconText = MakeIconText(value, type);
 	}
 	
-	private string MakeIconText(int v, AchievementType ty) {
-		if (ty == AchievementType.MetersRan) {
+	private string MakeIconText(int aValue, AchievementType aType) {
+		if (aType == AchievementType.MetersRan) {
 			
 			// Thresholds of 1000 and above are shown in whole kilometers using integer division,
 			// e.g. 2500 shows as 2 km.
-			if (v < 1000) {
+			if (aValue < 1000) {
 				// Right-to-left languages put the unit before the number.
 				if (ArabicAlignment.IsRightToLeftLanguage()) {
-					return Language.Get("ABBREVIATION_METERS", 0f, true) + v;
+					return Language.Get("ABBREVIATION_METERS", 0f, true) + aValue;
 				} else {
-					return v + Language.Get("ABBREVIATION_METERS", 0f, true);
+					return aValue + Language.Get("ABBREVIATION_METERS", 0f, true);
 				}
 			} else {
 				if (ArabicAlignment.IsRightToLeftLanguage()) {
-					return Language.Get("ABBREVIATION_KILOMETERS", 0f, true) + v/1000;
+					return Language.Get("ABBREVIATION_KILOMETERS", 0f, true) + aValue/1000;
 				} else {
-					return v/1000 + Language.Get("ABBREVIATION_KILOMETERS", 0f, true);
+					return aValue/1000 + Language.Get("ABBREVIATION_KILOMETERS", 0f, true);
 				}
 			}
-		} else if (ty == AchievementType.MinutesPlayed) {
+		} else if (aType == AchievementType.MinutesPlayed) {
 			// Minutes are shown as a clock face, e.g. 3 becomes "3:00".
-			return v + ":00";
-		} else if (ty == AchievementType.ApplesCollected) {
-			return string.Empty + v;
+			return aValue + ":00";
+		} else if (aType == AchievementType.ApplesCollected) {
+			return string.Empty + aValue;
 		}
 		
 		return string.Empty;
 	}
 	
-	private string MakeTitleText(string t, int v, AchievementType ty) {
-		string text = Language.Get(t, 0f, true);
+	private string MakeTitleText(string aTitle, int aValue, AchievementType aType) {
+		string text = Language.Get(aTitle, 0f, true);
 		
-		if (ty == AchievementType.MetersRan) {
+		if (aType == AchievementType.MetersRan) {
 			
-			if (v < 1000) {
-				text = text.Replace("[%amount]", v.ToString());
+			if (aValue < 1000) {
+				text = text.Replace("[%amount]", aValue.ToString());
 				text = text.Replace("[%unit]", Language.Get("ABBREVIATION_METERS", 0f, true));
 			} else {
-				text = text.Replace("[%amount]", (v/1000).ToString());
+				text = text.Replace("[%amount]", (aValue/1000).ToString());
 				text = text.Replace("[%unit]", Language.Get("ABBREVIATION_KILOMETERS", 0f, true));
 			}
 			
 		} else {
-			text = text.Replace("[%amount]", v.ToString());
+			text = text.Replace("[%amount]", aValue.ToString());
 		}
 		
 		return text;
 	}
 	
-	private string MakeDescriptionText(string d, int v, AchievementType ty) {
+	private string MakeDescriptionText(string aDescription, int aValue, AchievementType aType) {
 		
 		string text;
 		
-		if (ty == AchievementType.MetersRan) {
-			text = Language.Get(d, 0f, false);
+		if (aType == AchievementType.MetersRan) {
+			text = Language.Get(aDescription, 0f, false);
 			
-			if (v < 1000) {
-				text = text.Replace("[%amount]", v.ToString());
+			if (aValue < 1000) {
+				text = text.Replace("[%amount]", aValue.ToString());
 				text = text.Replace("[%unit]", Language.Get("ABBREVIATION_METERS", 0f, true));
 			} else {
-				text = text.Replace("[%amount]", (v/1000).ToString());
+				text = text.Replace("[%amount]", (aValue/1000).ToString());
 				text = text.Replace("[%unit]", Language.Get("ABBREVIATION_KILOMETERS", 0f, true));
 			}
 			
-		} else if (ty == AchievementType.ApplesCollected) {
-			text = Language.Get(d, 0f, true);
-			text = text.Replace("[%amount]", v.ToString());
+		} else if (aType == AchievementType.ApplesCollected) {
+			text = Language.Get(aDescription, 0f, true);
+			text = text.Replace("[%amount]", aValue.ToString());
 		} else {
 			// The 180 passed here differs from the 0 used for other texts; it is forwarded
 			// unchanged to Language.Get.
-			text = Language.Get(d, 180f, false);
-			text = text.Replace("[%amount]", v.ToString());
+			text = Language.Get(aDescription, 180f, false);
+			text = text.Replace("[%amount]", aValue.ToString());
 		}
 		
 		return text;
 	}
 	
-	public bool Test(AchievementType t, int val) {
-		if (type == t && !unlocked) {
+	public bool Test(AchievementType aType, int aValue) {
+		if (type == aType && !unlocked) {
 			// Reaching the threshold exactly counts, e.g. 500 meters unlocks the 500 meter
 			// achievement.
-			if (value < 0 || val >= value) {
+			if (value < 0 || aValue >= value) {
 				unlocked = true;
 				return true;
 			}
@@ -169,9 +169,9 @@ public class Achievement
 		return false;
 	}
 	
-	public bool Test(AchievementType t, EnemyType et) {
+	public bool Test(AchievementType aType, EnemyType anEnemyType) {
 		// Only the achievement whose enemy type matches unlocks; the int value is ignored here.
-		if (type == t && enemyType == et && !unlocked) {
+		if (type == aType && enemyType == anEnemyType && !unlocked) {
 			unlocked = true;
 			return true;
 		}

@@ -22,8 +22,8 @@ public class GUISkinSpriteChanger : MonoBehaviour
 				continue;
 			// The lookup goes by the current sprite's name, so the level collection must hold a
 			// sprite of each such name.
-			string sName = sprite.GetCurrentSpriteDef().name;
-			sprite.SetSprite(DataModule.currentLevel.gameGUISpriteCollectionData, sName);
+			string spriteName = sprite.GetCurrentSpriteDef().name;
+			sprite.SetSprite(DataModule.currentLevel.gameGUISpriteCollectionData, spriteName);
 		}
 	}
 }

@@ -4,12 +4,12 @@
 /// </summary>
 public class Tutorial
 {
-    public Tutorial(TutorialStage s, string text, string sName, int nr, bool intro, float time, float hideTime)
+    public Tutorial(TutorialStage aStage, string text, string aSpriteName, int aNumRequired, bool intro, float time, float hideTime)
     {
-        stage = s;
+        stage = aStage;
         instructionsText = text;
-        spriteName = sName;
-        numRequired = nr;
+        spriteName = aSpriteName;
+        numRequired = aNumRequired;
         isIntro = intro;
         // Every step that is not an intro pauses the game.
         isPauser = !isIntro;

@@ -107,8 +107,8 @@ public class DataModule {
 		levelMetas[1] = Resources.Load("LevelMeta/DesertMeta") as LevelMeta;
 		levelMetas[2] = Resources.Load("LevelMeta/SpaceMeta") as LevelMeta;
 		
-		foreach (LevelMeta lM in levelMetas) {
-			lM.SetupFromAsset();
+		foreach (LevelMeta levelMeta in levelMetas) {
+			levelMeta.SetupFromAsset();
 		}
 		
 		characterMetas = new CharacterMeta[3];
@@ -116,8 +116,8 @@ public class DataModule {
 		characterMetas[1] = Resources.Load("CharacterMeta/ObaidMeta") as CharacterMeta;
 		characterMetas[2] = Resources.Load("CharacterMeta/ShammaMeta") as CharacterMeta;
 		
-		foreach (CharacterMeta cM in characterMetas) {
-			cM.SetupFromAsset();
+		foreach (CharacterMeta characterMeta in characterMetas) {
+			characterMeta.SetupFromAsset();
 		}
 		
 		// prepare stuff

@@ -8,7 +8,7 @@ public class IAPCrossPlatform {
 
     private static IAPCrossPlatform _instance;
 
-    private List<IAPProduct> _products = new List<IAPProduct>();
+    private List<IAPProduct> products = new List<IAPProduct>();
 
     public static event Action productRequestSucceededEvent;
     public static event Action<string> productRequestFailedEvent;
@@ -40,11 +40,11 @@ public class IAPCrossPlatform {
             return;
         }
 
-        _products.Clear();
-        foreach (PhoneStore.Product p in answer) {
-            IAPProduct product = new IAPProduct(p.id, p.title, p.description, p.price, p.currencySymbol);
+        products.Clear();
+        foreach (PhoneStore.Product storeProduct in answer) {
+            IAPProduct product = new IAPProduct(storeProduct.id, storeProduct.title, storeProduct.description, storeProduct.price, storeProduct.currencySymbol);
             product.PrintOut();
-            _products.Add(product);
+            products.Add(product);
         }
 
         if (productRequestSucceededEvent != null) {
@@ -53,11 +53,11 @@ public class IAPCrossPlatform {
     }
 
     public void TryPurchaseProduct(string productID) {
-        if (_products.Count == 0) {
+        if (products.Count == 0) {
             PurchaseFailed(PurchaseFailReason.NoProducts, "no products loaded");
             return;
         }
-        if (!_products.Exists(p => p.productID == productID)) {
+        if (!products.Exists(product => product.productID == productID)) {
             PurchaseFailed(PurchaseFailReason.ProductNotFound, "product not found: " + productID);
             return;
         }

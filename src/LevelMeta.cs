@@ -183,8 +183,8 @@ public class LevelMeta : ScriptableObject
 		}
 
 		// Assumes a meta exists for levelTypeUnlocked. A missing meta would throw here.
-		LevelMeta lm = DataModule.Instance(false).GetMetaForLevelType(levelTypeUnlocked);
-		if (lm.levelState != LevelState.Locked)
+		LevelMeta nextLevel = DataModule.Instance(false).GetMetaForLevelType(levelTypeUnlocked);
+		if (nextLevel.levelState != LevelState.Locked)
 		{
 			return string.Empty;
 		}

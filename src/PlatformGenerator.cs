@@ -154,10 +154,10 @@ public class PlatformGenerator : MonoBehaviour {
 			
 			platformPool[i] = instance;
 			
-			Platform p = instance.GetComponent<Platform>();
+			Platform platform = instance.GetComponent<Platform>();
 			// Every pooled platform is built once at the maximum size (18x2 blocks, 3600x400 at
 			// block size 200), and Setup later sizes it down.
-			p.CreateForPool( maxBlocksWidth*blockSize, maxBlocksHeight*blockSize );
+			platform.CreateForPool( maxBlocksWidth*blockSize, maxBlocksHeight*blockSize );
 		}
 		
 		ResetPlatformPool();
@@ -165,12 +165,12 @@ public class PlatformGenerator : MonoBehaviour {
 
 	private void ResetPlatformPool () {
 		for (int i = 0; i < platformPool.Length; i++) {
-			GameObject p = platformPool[i];
+			GameObject platformObject = platformPool[i];
 			// Unused platforms are parked far to the left at distinct x values (-5000, -10000 and
 			// so on). This makes them the "oldest" by position and gives them a stable order.
-			p.transform.position = new Vector3(-5000*(i+1), 0, 0);
-			p.name = "Unused_platform_" + i;
-			Platform platform = p.GetComponent<Platform>();
+			platformObject.transform.position = new Vector3(-5000*(i+1), 0, 0);
+			platformObject.name = "Unused_platform_" + i;
+			Platform platform = platformObject.GetComponent<Platform>();
 			platform.ResetForPool();
 		}
 		
@@ -184,12 +184,12 @@ public class PlatformGenerator : MonoBehaviour {
 	/// </summary>
 	private GameObject GetOldestPlatformObjInPool () {
 		GameObject oldest = platformPool[0];
-		foreach (GameObject p in platformPool) {
-			if (p == null) {
+		foreach (GameObject platformObject in platformPool) {
+			if (platformObject == null) {
 				Debug.LogError("Pool object is null!");
 			}
-			else if (p.transform.position.x < oldest.transform.position.x) {
-				oldest = p;
+			else if (platformObject.transform.position.x < oldest.transform.position.x) {
+				oldest = platformObject;
 			}
 		}
 		return oldest;
@@ -677,9 +677,9 @@ public class PlatformGenerator : MonoBehaviour {
 			// This kills enemies left of the point half a screen ahead of the camera, which
 			// includes those on screen.
 			if (Camera.main.transform.position.x > item.transform.position.x - halfCamWidth) {
-				Enemy e = item.GetComponent<Enemy>();
-				if (e != null) {
-					e.GetKilled(false);
+				Enemy enemy = item.GetComponent<Enemy>();
+				if (enemy != null) {
+					enemy.GetKilled(false);
 				}
 			}
 		}
@@ -689,9 +689,9 @@ public class PlatformGenerator : MonoBehaviour {
 		GameObject[] items = GameObject.FindGameObjectsWithTag("Enemy");
 		
 		foreach (GameObject item in items) {
-			Enemy e = item.GetComponent<Enemy>();
-			if (e != null) {
-				e.Stop();
+			Enemy enemy = item.GetComponent<Enemy>();
+			if (enemy != null) {
+				enemy.Stop();
 			}
 		}
 	}

@@ -48,7 +48,6 @@ namespace UnityEngine
 		// world box of the last trigger pass
 		internal float boxMinX, boxMaxX, boxMinY, boxMaxY;
 
-		public bool enabled { get; } = true;
 		public bool isTrigger { get; set; }
 
 		internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
@@ -110,7 +109,7 @@ namespace UnityEngine
 		public CollisionFlags Move(Vector3 motion)
 		{
 			CollisionFlags flags = CollisionFlags.None;
-			if (!enabled || owner.isAsset || !owner.activeInHierarchy) return flags;
+			if (owner.isAsset || !owner.activeInHierarchy) return flags;
 			float minX, maxX, minY, maxY;
 			GetBox(out minX, out maxX, out minY, out maxY);
 			int count = PhysicsWorld.GatherBlockers(this);
@@ -261,7 +260,7 @@ namespace UnityEngine
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				Collider collider = colliders[i];
-				if (ReferenceEquals(collider, mover) || collider.destroyed || !collider.enabled || collider.isTrigger) continue;
+				if (ReferenceEquals(collider, mover) || collider.destroyed || collider.isTrigger) continue;
 				GameObject gameObject = collider.owner;
 				if (ignored[layer * 32 + gameObject.layer] || !gameObject.activeInHierarchy || Related(gameObject, mover.owner)) continue;
 				if (boxes.Length < (count + 1) * 4) Array.Resize(ref boxes, boxes.Length * 2);
@@ -287,7 +286,7 @@ namespace UnityEngine
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				Collider collider = colliders[i];
-				if (collider.destroyed || !collider.enabled || !collider.owner.activeInHierarchy) continue;
+				if (collider.destroyed || !collider.owner.activeInHierarchy) continue;
 				collider.GetBox(out collider.boxMinX, out collider.boxMaxX, out collider.boxMinY, out collider.boxMaxY);
 				if (count == items.Length) { Array.Resize(ref items, count * 2); Array.Resize(ref keys, count * 2); }
 				items[count] = collider;
@@ -332,7 +331,7 @@ namespace UnityEngine
 
 		private static void SendTrigger(Collider self, Collider other)
 		{
-			if (self.destroyed || other.destroyed || !self.enabled || !other.enabled) return;
+			if (self.destroyed || other.destroyed) return;
 			GameObject gameObject = self.owner;
 			if (!gameObject.activeInHierarchy || !other.owner.activeInHierarchy) return;
 			List<Component> components = gameObject.components;

@@ -20,14 +20,15 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (parentTransform == null) return localPositionValue;
-				Vector3 parentPosition = parentTransform.position, parentScale = parentTransform.lossyScale;
-				return new Vector3(parentPosition.x + parentScale.x * localPositionValue.x, parentPosition.y + parentScale.y * localPositionValue.y, parentPosition.z + parentScale.z * localPositionValue.z);
+				Vector3 worldPosition, worldScale;
+				GetWorld(out worldPosition, out worldScale);
+				return worldPosition;
 			}
 			set
 			{
 				if (parentTransform == null) { localPositionValue = value; return; }
-				Vector3 parentPosition = parentTransform.position, parentScale = parentTransform.lossyScale;
+				Vector3 parentPosition, parentScale;
+				parentTransform.GetWorld(out parentPosition, out parentScale);
 				localPositionValue = new Vector3(Divide(value.x - parentPosition.x, parentScale.x), Divide(value.y - parentPosition.y, parentScale.y), Divide(value.z - parentPosition.z, parentScale.z));
 			}
 		}

@@ -53,7 +53,8 @@ public class GameTests
 				play.Press();
 				continue;
 			}
-			GameObject minion = !jump ? null : GameObject.FindGameObjectsWithTag("Enemy").FirstOrDefault(enemy => !seen.Contains(enemy) && player.GetComponent<CharacterController>().isGrounded
+			GameObject minion = !jump || !player.GetComponent<CharacterController>().isGrounded ? null
+				: GameObject.FindGameObjectsWithTag("Enemy").FirstOrDefault(enemy => !seen.Contains(enemy)
 				&& enemy.transform.position.x > player.transform.position.x && enemy.transform.position.x - player.transform.position.x < Manager.gameSpeed * 0.8f
 				&& Math.Abs(enemy.transform.position.y - player.transform.position.y) < 150);
 			if (minion != null)

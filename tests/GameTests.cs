@@ -41,6 +41,12 @@ public class GameTests
 		return screenObject != null && screenObject.activeInHierarchy;
 	}
 
+	// The results buttons have slid in.
+	static bool ResultsButtonsIn()
+	{
+		return MenuManager.Instance.resultsScreenHolder.buttonHolder.localPosition.y > 36;
+	}
+
 	// A player's run: stomps on the minions he sees coming (jump), gets up at once from a face plant (getUp).
 	static void Run(Play play, Func<bool> stop, bool jump = true, bool getUp = true, float seconds = 400)
 	{
@@ -100,7 +106,7 @@ public class GameTests
 	{
 		ToContinueScreen(play);
 		play.Tap("No_Button");
-		Assert.True(Until(play, () => Showing("ResultsMenu") && MenuManager.Instance.resultsScreenHolder.buttonHolder.localPosition.y > 36, 10), play.Look());
+		Assert.True(Until(play, () => Showing("ResultsMenu") && ResultsButtonsIn(), 10), play.Look());
 	}
 
 	static void BuyDesert(Play play)
@@ -452,13 +458,13 @@ public class GameTests
 		Assert.Contains("text Congratulations: CONGRATULATIONS!", look);
 		Assert.Contains("text LevelName: DESERT", look);
 		Assert.Equal(LevelState.Available, DataModule.Instance().GetMetaForLevelType(LevelType.Desert).levelState);
-		Assert.True(Until(play, () => Showing("ResultsMenu") && MenuManager.Instance.resultsScreenHolder.buttonHolder.localPosition.y > 36, 6));
+		Assert.True(Until(play, () => Showing("ResultsMenu") && ResultsButtonsIn(), 6));
 		Assert.Contains("text BestDistance: " + distance + " !", play.Look());
 		// Once the buttons' slide has ended, results of a run of 0 m end with the buttons too.
 		play.Wait(1);
 		MenuManager.Instance.SetupResultsMenu(0, 0, 0, 0, 0);
 		MenuManager.Instance.ShowResultsMenu();
-		Assert.True(Until(play, () => MenuManager.Instance.resultsScreenHolder.buttonHolder.localPosition.y > 36, 3));
+		Assert.True(Until(play, ResultsButtonsIn, 3));
 		play.Start();
 		Assert.Equal(LevelState.Available, DataModule.Instance().GetMetaForLevelType(LevelType.Desert).levelState);
 	}
@@ -655,7 +661,7 @@ public class GameTests
 				return;
 			}
 			play.Tap("No_Button");
-			Assert.True(Until(play, () => MenuManager.Instance.resultsScreenHolder.buttonHolder.localPosition.y > 36, 10));
+			Assert.True(Until(play, ResultsButtonsIn, 10));
 			play.Tap("Restart_Btn");
 			if (Showing("RateUs"))
 				play.Tap("No_Button");

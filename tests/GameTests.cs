@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
-using static Play;
 
 public class GameTests
 {
@@ -31,7 +30,7 @@ public class GameTests
 	static Play NormalRun()
 	{
 		Play play = RunWithoutTutorial();
-		Assert.True(Until(play, () => Manager.gameState == GameState.Normal, 5));
+		Assert.True(play.Until(() => Manager.gameState == GameState.Normal, 5));
 		return play;
 	}
 
@@ -94,19 +93,19 @@ public class GameTests
 
 	static bool PickedUp(Play play, GameObject item)
 	{
-		return Until(play, () => item == null || !item.activeInHierarchy, 5);
+		return play.Until(() => item == null || !item.activeInHierarchy, 5);
 	}
 
 	static void ToContinueScreen(Play play)
 	{
-		Assert.True(Until(play, () => Showing("ContinueGame"), 400), Manager.gameState + " at " + Manager.distance + "\n" + play.Look());
+		Assert.True(play.Until(() => Showing("ContinueGame"), 400), Manager.gameState + " at " + Manager.distance + "\n" + play.Look());
 	}
 
 	static void ToResults(Play play)
 	{
 		ToContinueScreen(play);
 		play.Tap("No_Button");
-		Assert.True(Until(play, () => Showing("ResultsMenu") && ResultsButtonsIn(), 10), play.Look());
+		Assert.True(play.Until(() => Showing("ResultsMenu") && ResultsButtonsIn(), 10), play.Look());
 	}
 
 	static void BuyDesert(Play play)
@@ -128,13 +127,13 @@ public class GameTests
 		using Play play = RunWithoutTutorial();
 		Assert.Equal(GameState.Beginning, Manager.gameState);
 		Assert.Contains("text Distance: 0m", play.Look());
-		Assert.True(Until(play, () => Manager.monsterMover.myState == MonsterState.StartSequenceApproaching, 3));
+		Assert.True(play.Until(() => Manager.monsterMover.myState == MonsterState.StartSequenceApproaching, 3));
 		Assert.True(Manager.gameHUD.introTextImages[0].activeSelf);
 		Assert.Matches(@"\[sound\] Candyland monster \d", play.Output);
-		Assert.True(Until(play, () => Manager.monsterMover.myState == MonsterState.StartSequenceRetreating, 3));
+		Assert.True(play.Until(() => Manager.monsterMover.myState == MonsterState.StartSequenceRetreating, 3));
 		Assert.True(Manager.playerMover.speedBoostOn);
 		Assert.True(Manager.gameSpeed >= 1500);
-		Assert.True(Until(play, () => Manager.gameState == GameState.Normal, 3));
+		Assert.True(play.Until(() => Manager.gameState == GameState.Normal, 3));
 		Assert.Equal(MonsterState.Still, Manager.monsterMover.myState);
 		Assert.False(Manager.playerMover.speedBoostOn);
 		System.Threading.Thread.Sleep(300);
@@ -154,23 +153,23 @@ public class GameTests
 	{
 		using Play play = NormalRun();
 		float startSpeed = Manager.gameSpeed;
-		Assert.True(Until(play, () => play.Output.Contains("[sound] Candyland Minion_Obstacle Bounce 4"), 20), "no lake bounce");
-		Assert.True(Until(play, () => Manager.playerMover.transform.position.y > -100, 1));
-		Assert.True(Until(play, () => Manager.playerMover.currentAction == PlayerAction.Running, 3));
+		Assert.True(play.Until(() => play.Output.Contains("[sound] Candyland Minion_Obstacle Bounce 4"), 20), "no lake bounce");
+		Assert.True(play.Until(() => Manager.playerMover.transform.position.y > -100, 1));
+		Assert.True(play.Until(() => Manager.playerMover.currentAction == PlayerAction.Running, 3));
 		// A floater made solid ahead of him (as its trigger above does) turns passable as he runs under it, so a press
 		// jumps up through it and he stands on it.
 		Func<Platform> ahead = () => UnityEngine.Object.FindObjectsOfType<Platform>().FirstOrDefault(platform => platform.name.Contains("level2floater")
 			&& platform.myWidth >= 1400 && platform.transform.position.x > Manager.playerMover.transform.position.x + 300);
-		Assert.True(Until(play, () => Manager.playerMover.transform.position.y < -270 && ahead() != null, 20), "no floater ahead");
+		Assert.True(play.Until(() => Manager.playerMover.transform.position.y < -270 && ahead() != null, 20), "no floater ahead");
 		Platform floater = ahead();
 		floater.ActivateFloater(true);
-		Assert.True(Until(play, () => Manager.playerMover.transform.position.x > floater.transform.position.x + 100, 10));
+		Assert.True(play.Until(() => Manager.playerMover.transform.position.x > floater.transform.position.x + 100, 10));
 		Assert.True(Manager.playerMover.transform.position.y < -270);
 		Assert.Equal(LayerMask.NameToLayer("IgnorePlatform"), floater.normalCubeCollider.gameObject.layer);
 		play.Press();
-		Assert.True(Until(play, () => Manager.playerMover.transform.position.y > 250, 1));
+		Assert.True(play.Until(() => Manager.playerMover.transform.position.y > 250, 1));
 		Assert.Equal(LayerMask.NameToLayer("Default"), floater.normalCubeCollider.gameObject.layer);
-		Assert.True(Until(play, () => Manager.playerMover.currentAction == PlayerAction.Running, 2));
+		Assert.True(play.Until(() => Manager.playerMover.currentAction == PlayerAction.Running, 2));
 		Assert.InRange(Manager.playerMover.transform.position.y, 200, 240);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<Platform>(), platform => platform.transform.position.x > Manager.playerMover.transform.position.x + 1920);
 		Assert.True(Manager.gameSpeed > startSpeed + 30);
@@ -180,7 +179,7 @@ public class GameTests
 		BuyDesert(desert);
 		desert.Tap("ChooseLevel_Button");
 		desert.Wait(0.2f);
-		Assert.True(Until(desert, () => Manager.gameState == GameState.GameOver, 60));
+		Assert.True(desert.Until(() => Manager.gameState == GameState.GameOver, 60));
 		Assert.Contains("FALL IN GAP!", desert.Output);
 		Assert.Contains("GameOver! Reason:DownHole", desert.Output);
 	}
@@ -196,7 +195,7 @@ public class GameTests
 		play.Wait(0.15f);
 		play.Game.Down(new Vector2(960, 540));
 		Assert.Equal(2, Regex.Matches(play.Output, @"\[sound\] Mellero Run jump").Count);
-		Assert.True(Until(play, () => Manager.playerMover.currentAction == PlayerAction.Gliding, 2));
+		Assert.True(play.Until(() => Manager.playerMover.currentAction == PlayerAction.Gliding, 2));
 		Assert.Contains("mellero_glide", play.Look());
 		float y = Manager.playerMover.transform.position.y;
 		play.Wait(0.2f);
@@ -204,7 +203,7 @@ public class GameTests
 		play.Game.Up();
 		play.Wait(1 / 60f);
 		Assert.Contains("mellero_land", play.Look());
-		Assert.True(Until(play, () => Manager.playerMover.currentAction == PlayerAction.Running, 2));
+		Assert.True(play.Until(() => Manager.playerMover.currentAction == PlayerAction.Running, 2));
 		Assert.Contains("mellero_run", play.Look());
 	}
 
@@ -214,7 +213,7 @@ public class GameTests
 	public void G4_FruitCountsFillsPowerAndFullPowerSlides()
 	{
 		using Play play = RunWithoutTutorial();
-		Assert.True(Until(play, () => Manager.numApples > 0, 30));
+		Assert.True(play.Until(() => Manager.numApples > 0, 30));
 		Assert.Contains("text Fruit: " + Manager.numApples, play.Look());
 		Assert.Equal(20 + 1.35f * Manager.numApples, Manager.power, 2);
 		Run(play, () => Manager.playerMover.currentPowerUp == PowerUp.PowerSlide);
@@ -222,7 +221,7 @@ public class GameTests
 		Assert.Equal(5, Manager.gameHUD.powerMeterBars.Count(bar => bar.activeSelf));
 		Assert.Contains("mellero_powerslide", play.Look());
 		Assert.Contains("[sound] Candyland Powerup_Bonus 2", play.Output);
-		Assert.True(Until(play, () => Manager.playerMover.currentPowerUp == PowerUp.None, 6));
+		Assert.True(play.Until(() => Manager.playerMover.currentPowerUp == PowerUp.None, 6));
 		Assert.InRange(Manager.power, 0, 20);
 		Assert.True(Manager.gracePeriodTimer > 0);
 		Assert.True(PickedUp(play, PlaceAhead(play, Manager.platformGenerator.multiplierPickupPrefab)));
@@ -243,8 +242,8 @@ public class GameTests
 		Run(play, () => Manager.playerMover.onMinionBounceRun > 0);
 		Assert.Contains("[sound] Mellero Run minion hit_bad", play.Output);
 		Assert.Contains("queuing achievement Stomper", play.Output);
-		Assert.True(Until(play, () => play.Look().Contains("SmackDownFlash:  On=on"), 3));
-		Assert.True(Until(play, () => Manager.playerMover.currentAction == PlayerAction.FacePlanting, 60));
+		Assert.True(play.Until(() => play.Look().Contains("SmackDownFlash:  On=on"), 3));
+		Assert.True(play.Until(() => Manager.playerMover.currentAction == PlayerAction.FacePlanting, 60));
 		float power = Manager.power;
 		Assert.Contains("text Tap: TAP!", play.Look());
 		play.Press();
@@ -273,7 +272,7 @@ public class GameTests
 		using Play play = NormalRun();
 		Assert.True(PickedUp(play, PlaceAhead(play, Manager.platformGenerator.bubblePickupPrefab)));
 		Assert.Contains("Bubble:  On=on", play.Look());
-		Assert.True(Until(play, () => Manager.playerMover.currentPowerUp == PowerUp.None, 6));
+		Assert.True(play.Until(() => Manager.playerMover.currentPowerUp == PowerUp.None, 6));
 		Assert.True(PickedUp(play, PlaceAhead(play, Manager.platformGenerator.magnetPickupPrefab)));
 		Assert.Contains("Magnet:  On=on", play.Look());
 		Assert.True(PickedUp(play, PlaceAhead(play, Manager.platformGenerator.multiplierPickupPrefab)));
@@ -290,13 +289,13 @@ public class GameTests
 	public void G7_MonsterClosesInAndCatches()
 	{
 		using Play play = RunWithoutTutorial();
-		Assert.True(Until(play, () => Manager.playerMover.currentAction == PlayerAction.FacePlanting, 60));
+		Assert.True(play.Until(() => Manager.playerMover.currentAction == PlayerAction.FacePlanting, 60));
 		play.Clear();
 		float gap = Manager.playerMover.transform.position.x - Manager.monsterMover.transform.position.x;
-		Assert.True(Until(play, () => Manager.monsterMover.myState == MonsterState.Approaching, 10));
+		Assert.True(play.Until(() => Manager.monsterMover.myState == MonsterState.Approaching, 10));
 		play.Wait(0.5f);
 		Assert.True(Manager.playerMover.transform.position.x - Manager.monsterMover.transform.position.x < gap - 100);
-		Assert.True(Until(play, () => Manager.gameState == GameState.GameOver, 10));
+		Assert.True(play.Until(() => Manager.gameState == GameState.GameOver, 10));
 		Assert.Matches(@"\[sound\] Candyland monster \d", play.Output);
 		Assert.Contains("[vibrate]", play.Output);
 		Assert.Contains("GameOver! Reason:MonsterCatch", play.Output);
@@ -317,7 +316,7 @@ public class GameTests
 		Assert.Contains("text Title: YOUR BEST", play.Look());
 		Run(play, () => marker.transform.position.x - Manager.playerMover.transform.position.x < Manager.gameSpeed * 0.75f);
 		play.Press();
-		Assert.True(Until(play, () => Manager.playerMover.speedBoostOn, 2));
+		Assert.True(play.Until(() => Manager.playerMover.speedBoostOn, 2));
 		Assert.Equal(PlayerAction.Bouncing, Manager.playerMover.currentAction);
 	}
 
@@ -353,7 +352,7 @@ public class GameTests
 				play.Wait(0.8f);
 				play.Game.Up();
 			}
-			Until(play, () => Manager.playerMover.currentAction == PlayerAction.Running, 2);
+			play.Until(() => Manager.playerMover.currentAction == PlayerAction.Running, 2);
 			play.Wait(0.1f);
 		}
 		Assert.False(DataModule.tutorialIntroOn);
@@ -361,7 +360,7 @@ public class GameTests
 			"Collect fruit to fill your power meter!", "Stomp on the minions or jump over them!" }, cards);
 		play.Wait(0.1f);
 		Assert.InRange(Manager.distance, 0, 3);
-		Assert.True(Until(play, () => Manager.gameState == GameState.Paused, 90), play.Look());
+		Assert.True(play.Until(() => Manager.gameState == GameState.Paused, 90), play.Look());
 		Assert.Contains("text Instructions: Ouch! Tap 3 times to get back up!", play.Look());
 		int distance = Manager.distance;
 		play.Wait(1);
@@ -375,10 +374,10 @@ public class GameTests
 	public void G10_AchievementsShowInTurnAndStayUnlocked()
 	{
 		using Play play = RunWithoutTutorial();
-		Assert.True(Until(play, () => Manager.distance >= 101, 30));
+		Assert.True(play.Until(() => Manager.distance >= 101, 30));
 		Assert.Contains("text AchievementText: Achievement earned: 'Run 100m'", play.Look());
 		Assert.True(PickedUp(play, PlaceAhead(play, Manager.platformGenerator.multiplierPickupPrefab)));
-		Assert.True(Until(play, () => play.Look().Contains("text AchievementText: Achievement earned: 'Double Up'"), 4));
+		Assert.True(play.Until(() => play.Look().Contains("text AchievementText: Achievement earned: 'Double Up'"), 4));
 		Assert.True(play.Output.IndexOf("showing achievement Run 100m") < play.Output.IndexOf("showing achievement Double Up"));
 		play.Start();
 		Assert.True(DataModule.achievements[0].unlocked);
@@ -391,7 +390,7 @@ public class GameTests
 	public void G11_PauseResumeRestartMainMenu()
 	{
 		using Play play = RunWithoutTutorial();
-		Assert.True(Until(play, () => Manager.distance > 50, 20));
+		Assert.True(play.Until(() => Manager.distance > 50, 20));
 		play.Tap("Pause_Button");
 		string look = play.Look();
 		Assert.Contains("text Title: PAUSED", look);
@@ -410,7 +409,7 @@ public class GameTests
 		Assert.Contains("text Distance: 0m", play.Look());
 		play.Tap("Pause_Button");
 		play.Tap("BackToMenu_Btn");
-		Assert.True(Until(play, () => EngineLoop.CurrentScene == "MenuScene", 5));
+		Assert.True(play.Until(() => EngineLoop.CurrentScene == "MenuScene", 5));
 	}
 
 	// G12: at game over, continuing for a date keeps the distance; fruit he cannot afford does nothing; No goes on to results.
@@ -423,7 +422,7 @@ public class GameTests
 		int distance = Manager.distance;
 		Assert.Contains("text DateCount: 1", play.Look());
 		play.Tap("UseDate_Button");
-		Assert.True(Until(play, () => Manager.gameState == GameState.Normal, 3));
+		Assert.True(play.Until(() => Manager.gameState == GameState.Normal, 3));
 		Assert.Equal(0, DataModule.megaDates);
 		play.Wait(0.5f);
 		Assert.InRange(Manager.distance, distance, distance + 10);
@@ -434,7 +433,7 @@ public class GameTests
 		Assert.True(Showing("ContinueGame"));
 		Assert.Equal(GameState.GameOver, Manager.gameState);
 		play.Tap("No_Button");
-		Assert.True(Until(play, () => Showing("ResultsMenu"), 2));
+		Assert.True(play.Until(() => Showing("ResultsMenu"), 2));
 		Assert.False(Showing("ContinueGame"));
 	}
 
@@ -452,19 +451,19 @@ public class GameTests
 		play.Wait(1.2f);
 		int shown = int.Parse(Regex.Match(play.Look(), @"text Distance: (\d+)\n").Groups[1].Value);
 		Assert.InRange(shown, 1, distance - 1);
-		Assert.True(Until(play, () => Showing("UnlockLevel"), 6));
+		Assert.True(play.Until(() => Showing("UnlockLevel"), 6));
 		play.Wait(1.5f);
 		string look = play.Look();
 		Assert.Contains("text Congratulations: CONGRATULATIONS!", look);
 		Assert.Contains("text LevelName: DESERT", look);
 		Assert.Equal(LevelState.Available, DataModule.Instance().GetMetaForLevelType(LevelType.Desert).levelState);
-		Assert.True(Until(play, () => Showing("ResultsMenu") && ResultsButtonsIn(), 6));
+		Assert.True(play.Until(() => Showing("ResultsMenu") && ResultsButtonsIn(), 6));
 		Assert.Contains("text BestDistance: " + distance + " !", play.Look());
 		// Once the buttons' slide has ended, results of a run of 0 m end with the buttons too.
 		play.Wait(1);
 		MenuManager.Instance.SetupResultsMenu(0, 0, 0, 0, 0);
 		MenuManager.Instance.ShowResultsMenu();
-		Assert.True(Until(play, ResultsButtonsIn, 3));
+		Assert.True(play.Until(ResultsButtonsIn, 3));
 		play.Start();
 		Assert.Equal(LevelState.Available, DataModule.Instance().GetMetaForLevelType(LevelType.Desert).levelState);
 	}
@@ -494,7 +493,7 @@ public class GameTests
 		Assert.Equal(GameState.Beginning, Manager.gameState);
 		ToResults(play);
 		play.Tap("MainMenu_Btn");
-		Assert.True(Until(play, () => EngineLoop.CurrentScene == "MenuScene", 5));
+		Assert.True(play.Until(() => EngineLoop.CurrentScene == "MenuScene", 5));
 	}
 
 	// G16: Enter score signs in, submits the best score and shows the board.
@@ -567,7 +566,7 @@ public class GameTests
 	public void G19_GameOverAnalytics()
 	{
 		using Play play = RunWithoutTutorial();
-		Assert.True(Until(play, () => Manager.gameState == GameState.GameOver, 60));
+		Assert.True(play.Until(() => Manager.gameState == GameState.GameOver, 60));
 		Assert.Matches(@"\[analytics\] gameover \{distance=" + Manager.distance + ", score=" + Manager.score + @", time=[0-9.E-]+, totalFruit=0\}", play.Output);
 	}
 
@@ -607,7 +606,7 @@ public class GameTests
 		using Play play = new Play();
 		play.StartRun();
 		DataModule data = DataModule.Instance();
-		Assert.True(Until(play, () => play.Look().Contains("text Instructions: Tap to jump!"), 10));
+		Assert.True(play.Until(() => play.Look().Contains("text Instructions: Tap to jump!"), 10));
 		Assert.Equal(TutorialStage.FirstJump, data.GetNextIntroTutorialStage());
 		Assert.False(data.CheckTutorialProhibitsMove(TutorialStage.FirstJump));
 		Assert.True(data.CheckTutorialProhibitsMove(TutorialStage.DoubleJump));
@@ -620,7 +619,7 @@ public class GameTests
 		Assert.Single(Regex.Matches(play.Output, @"\[sound\] Mellero Run jump"));
 		Assert.NotEqual(PlayerAction.Gliding, Manager.playerMover.currentAction);
 		play.Game.Up();
-		Assert.True(Until(play, () => Manager.playerMover.currentAction == PlayerAction.Running, 2));
+		Assert.True(play.Until(() => Manager.playerMover.currentAction == PlayerAction.Running, 2));
 		Assert.Equal(1, DataModule.tutorials[0].numDone);
 		data.SetTutorialMode(false);
 		Assert.False(data.CheckTutorialProhibitsMove(TutorialStage.DoubleJump));
@@ -654,14 +653,14 @@ public class GameTests
 			{
 				int fruit = DataModule.totalApples, distance = Manager.distance;
 				play.Tap("UseFruit_Button");
-				Assert.True(Until(play, () => Manager.gameState == GameState.Normal, 3));
+				Assert.True(play.Until(() => Manager.gameState == GameState.Normal, 3));
 				Assert.Equal(fruit - cost, DataModule.totalApples);
 				play.Wait(0.5f);
 				Assert.InRange(Manager.distance, distance, distance + 10);
 				return;
 			}
 			play.Tap("No_Button");
-			Assert.True(Until(play, ResultsButtonsIn, 10));
+			Assert.True(play.Until(ResultsButtonsIn, 10));
 			play.Tap("Restart_Btn");
 			if (Showing("RateUs"))
 				play.Tap("No_Button");
@@ -703,7 +702,7 @@ public class GameTests
 	public void Rule_FacePlantTaps()
 	{
 		using Play play = RunWithoutTutorial();
-		Assert.True(Until(play, () => Manager.playerMover.currentAction == PlayerAction.FacePlanting, 60));
+		Assert.True(play.Until(() => Manager.playerMover.currentAction == PlayerAction.FacePlanting, 60));
 		Assert.Equal(0, Manager.gameHUD.tapSprites.Count(sprite => sprite.gameObject.activeSelf));
 		play.Press();
 		Assert.Equal(1, Manager.gameHUD.tapSprites.Count(sprite => sprite.gameObject.activeSelf));

@@ -5,7 +5,6 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Play;
 
 public class MenuTests
 {
@@ -206,7 +205,7 @@ public class MenuTests
 		play.StartRun();
 		play.Tap("Pause_Button");
 		play.Tap("BackToMenu_Btn");
-		Assert.True(Until(play, () => EngineLoop.CurrentScene == "MenuScene", 1));
+		Assert.True(play.Until(() => EngineLoop.CurrentScene == "MenuScene", 1));
 		title = MainMenu.Instance.menuTitleText;
 		Assert.Equal(Mathf.RoundToInt(size * 1.2f), title.fontSize);
 		Assert.Equal(y + size * 0.1f, title.transform.localPosition.y, 3);
@@ -273,7 +272,7 @@ public class MenuTests
 		play.Tap("ChooseLevel_Button");
 		Assert.Matches("text LoadingText: LOADING [0-9]+%\n", play.Look());
 		Assert.Equal("MenuScene", EngineLoop.CurrentScene);
-		Until(play, () => EngineLoop.CurrentScene == "GameScene", 0.2f);
+		play.Until(() => EngineLoop.CurrentScene == "GameScene", 0.2f);
 		// The first look at the game scene shows it as its scripts' Start set it up.
 		string look = play.Look();
 		Assert.Equal("GameScene", EngineLoop.CurrentScene);

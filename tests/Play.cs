@@ -70,10 +70,10 @@ public sealed class Play : IDisposable
 	public void Press() { Game.Down(new Vector2(960, 540)); Game.Up(); }
 
 	// Runs frames until done holds, for at most that many seconds; whether it holds.
-	public static bool Until(Play play, Func<bool> done, float seconds)
+	public bool Until(Func<bool> done, float seconds)
 	{
 		for (int i = 0; i < seconds * 60 && !done(); i++)
-			play.Wait(1 / 60f);
+			Wait(1 / 60f);
 		return done();
 	}
 
